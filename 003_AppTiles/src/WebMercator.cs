@@ -1,0 +1,59 @@
+using System;
+
+namespace App.Tiles
+{
+    class WebMercator
+    {
+        #region Статические поля        
+        const double R = 6378137.0;
+
+        #endregion
+
+        #region Функции-утилиты
+
+        /// <summary>
+        /// преобразование метры в градусы по долготе.        
+        /// </summary>
+        /// <param name="x">долгота</param>
+        /// <returns>долгота, градусы</returns>
+        public static double MetersToDegrees(double x)
+        {
+            // This uses the spherical radius R. For example, x = π·R ≈ 20037508.34 m gives 180°.
+            return x / R * 180 / Math.PI; 
+        }
+
+        /// <summary>
+        /// преобразование градусов по широте в метры
+        /// </summary>
+        /// <param name="y">широта в градусах</param>
+        /// <returns>широта в метрах</returns>
+        public static double DegreesToMeters(double y)
+        {
+            // This is the inverse of MetersToDegrees: 180° gives π·R ≈ 20037508.34 m.
+            return y / 180 * Math.PI * R;
+        }
+        /// <summary>
+        /// преобразование градусы по долготе в метры
+        /// </summary>
+        /// <param name="long_рад">долгота в градусах</param>
+        /// <returns>долгота в метрах</returns>
+        public static double InverseMercatorY(double long_рад)
+        {
+            return Math.Atan(Math.Exp((long_рад / 180d * Math.PI))) * R;
+        }
+
+        /// <summary>
+        /// Преобразование градусов по широте в метры
+        /// </summary>
+        /// <param name="lat_рад">широта в градусах</param>
+        /// <returns>широта в метрах</returns>
+        public static double MercatorY(double lat_рад)
+        {
+            // This computes ln(tan(π/4 + lat/2))·R. The equator maps to 0, and ±90° maps to an
+            // infinite value.
+            return Math.Log(Math.Tan((((lat_рад + 90) / 360d) * Math.PI))) * R;
+        }
+
+        #endregion
+    }
+}
