@@ -9,7 +9,7 @@ namespace Toolkit
     /// <summary>
     /// 词典类（输出UTF-8格式文本）
     /// </summary>
-    public class StringTable
+    public class VocabularyTable
     {
         /// <summary>
         /// 词典集合
