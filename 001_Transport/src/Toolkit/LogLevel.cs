@@ -1,18 +1,18 @@
 namespace Toolkit
 {
     /// <summary>
-    /// Ordered by number, from Silent at 0 to Verbose at 8.
+    /// The error kind of ExpressionEvaluator, ordered by number, from None at 0 to UnknownIdentifier at 8.
     /// </summary>
     public enum LogLevel : int
     {
-        Silent = 0,
-        Fatal = 1,
-        Error = 2,
-        Warning = 3,
-        Notice = 4,
-        Info = 5,
-        Debug = 6,
-        Trace = 7,
-        Verbose = 8,
+        None = 0,
+        SyntaxError = 1,
+        LimitExceeded = 2,
+        DomainError = 3,
+        WrongArgumentCount = 4,
+        DivisionByZero = 5,
+        UnbalancedParentheses = 6,
+        UnknownFunction = 7,
+        UnknownIdentifier = 8,
     }
 }

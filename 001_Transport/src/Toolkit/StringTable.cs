@@ -137,7 +137,7 @@ namespace Toolkit
                     Logger.LogMessage(Texts.StringEntry1225() + vocabularyPath + Texts.GetString386() + node);
                     // A new word is stored mapped to itself, both in memory and in the file. Later
                     // calls then find it in the table, so it is written once per table.
-                    File.AppendAllText(vocabularyPath, node + Texts.StringEntry1226() + node + Texts.GetCachedString1030());
+                    File.AppendAllText(vocabularyPath, node + Texts.StringEntry1226() + node + Texts.LookupString37());
                 }
             }
             return node;
@@ -186,7 +186,7 @@ namespace Toolkit
                     // 新词保存到词典
                     string vocabulary = Texts.StringEntry1218() + vocabularyType + Texts.StringEntry1219();
                     Logger.LogMessage(Texts.StringEntry1225() + vocabulary + Texts.GetString386() + node);
-                    File.AppendAllText(vocabulary, node + Texts.StringEntry1226() + node + Texts.GetCachedString1030());
+                    File.AppendAllText(vocabulary, node + Texts.StringEntry1226() + node + Texts.LookupString37());
                 }
             }
             return node;
