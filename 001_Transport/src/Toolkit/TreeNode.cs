@@ -778,6 +778,7 @@ namespace Toolkit
             if (isFirstMove)
             {
                 cursor.Name = parser.Name;
+                cursor.Path = parser.Name;
                 cursor.Parent = null;
                 isFirstMove = false;
                 return;
