@@ -55,7 +55,7 @@ namespace Transport
             if (stream.CanWrite)
             {
                 byte[] output = new byte[count];
-                encryptor.XorStream(ref output, ref data);
+                encryptor.XorStream(ref output, ref data, count);
                 stream.Write(output, 0, count);
             }
         }
