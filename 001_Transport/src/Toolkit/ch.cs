@@ -76,12 +76,12 @@ namespace Toolkit
 
         /// <summary>
         /// Input is degrees followed by two minute digits and a decimal part. "5230.0000" gives 52
-        /// + 30/60 = 52.5, and "01324.5000" gives 13 + 24.5/60 ≈ 13.4083. Input shorter than 8
-        /// characters returns 0.
+        /// + 30/60 = 52.5, and "01324.5000" gives 13 + 24.5/60 ≈ 13.4083. Input shorter than 7
+        /// characters ("ddmm.mm", as FormatDegrees writes a latitude) returns 0.
         /// </summary>
         public static double ParseDegrees(string value)
         {
-            if (value.Length < 8)
+            if (value.Length < 7)
                 return 0;
             int dot = value.IndexOf('.');
             int degrees = ValueConverter.ParseInt(value.Substring(0, dot - 2));
@@ -447,7 +447,7 @@ namespace Toolkit
                 BaudRate = baudRate;
                 Parity = parity;
                 DataBits = dataBits;
-                StopBits = StringTable.LookupString2();
+                StopBits = stopBits;
                 port.PortName = portName;
                 port.BaudRate = baudRate;
                 port.Parity = (System.IO.Ports.Parity)Enum.Parse(typeof(System.IO.Ports.Parity), parity);
