@@ -1,19 +1,19 @@
 namespace Transport
 {
     /// <summary>
-    /// Failed is -1, so every other state is 0 or above. The default value is Idle.
+    /// Transparent is -1, so every other colour is 0 or above. The default value is Black.
     /// </summary>
     public enum ProcessState : int
     {
-        Failed = -1,
-        Idle = 0,
-        Started = 1,
-        Sending = 2,
-        Waiting = 3,
-        Receiving = 4,
-        Parsing = 5,
-        Validating = 6,
-        Completed = 7,
-        Closed = 8,
+        Transparent = -1,
+        Black = 0,
+        Red = 1,
+        Green = 2,
+        Yellow = 3,
+        Blue = 4,
+        Magenta = 5,
+        Cyan = 6,
+        White = 7,
+        Gray = 8,
     }
 }
