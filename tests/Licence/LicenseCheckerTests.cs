@@ -18,6 +18,9 @@ namespace Tests.Licence
             byte[] values = checker.EncryptHexPayload(code);
             Assert.Equal(new byte[] { 0x00, 0x01, 0x00, 0x02, 0x00, 0x00, 0x0D, 0x80 }, values.Take(8).ToArray());
             Assert.Equal(fingerprint, values.Skip(8).ToArray());
+
+            BlockCipher block = new BlockCipher();
+            Assert.Equal(values, block.DecodeAndDecrypt(block.EncodeBlock(1, 2, 3456)));
         }
     }
 }

@@ -83,6 +83,15 @@ namespace Tests.Transport
         }
 
         [Fact]
+        public void StringCipherRoundTripsThroughHex()
+        {
+            string hex = StringCipher.EncryptText("secret", "Holding register 40001 = 1234");
+
+            Assert.Matches("^[0-9A-F]+$", hex);
+            Assert.Equal("Holding register 40001 = 1234", StringCipher.DecryptText("secret", hex));
+        }
+
+        [Fact]
         public void RsaHelperRoundTripsAndRejectsATamperedSignature()
         {
             string privateKey = "";
