@@ -28,6 +28,24 @@ namespace Tests.Toolkit
         }
 
         [Fact]
+        public void TimeZoneHelperShiftsBetweenZonesAndConvertsUnixTime()
+        {
+            var time = new DateTime(2021, 1, 15, 12, 0, 0);
+            Assert.Equal(TimeSpan.FromHours(-9), TimeZoneHelper.ShiftToZone(time, "Asia/Tokyo") - TimeZoneHelper.ShiftToZone(time, "Europe/London"));
+            Assert.Equal(5.5, TimeZoneHelper.GetZoneOffsetHours("Asia/Kolkata"));
+            Assert.Equal(1610712000L, TimeZoneHelper.ToUnixTime(DateTime.SpecifyKind(time, DateTimeKind.Utc)));
+            Assert.Equal(time, TimeZoneHelper.FromUnixTime(1610712000L));
+        }
+
+        [Fact]
+        public void DelimitedTextSortsAndFiltersRowsByAColumn()
+        {
+            string[] rows = { "b|2|x", "c|3|y", "a|1|x" };
+            Assert.Equal(new[] { "a|1|x", "b|2|x", "c|3|y" }, DelimitedText.SortRowsByColumn(rows, 0));
+            Assert.Equal(new[] { "b|2|x", "a|1|x" }, DelimitedText.FilterRowsByColumn(rows, 2, "x"));
+        }
+
+        [Fact]
         public void AssertThrowsOnAFailedComparison()
         {
             var e = Assert.Throws<Exception>(() => ToolkitAssert.AssertEqual("count", 1, 2));
