@@ -48,7 +48,7 @@ public static class ModbusFrameFormatter
                 return adu.Length.ToString() + LanguageSettings.Localize(StringCache.baj(), StringCache.bak());
             // Checks the checksum over the whole frame; the body is still described when it fails,
             // with a marker added.
-            var crcValid = __nabfbd10daf8965c8860b3582.__n58025ee81cc34f4a25418f62.__n52971bcba71a75792dbd36ac(adu, adu.Length);
+            var crcValid = Toolkit.Framing.VerifyCrc(adu, adu.Length);
             // Drops the leading address byte and the trailing two checksum bytes.
             array = adu[1..^2];
             text = StringCache.bal() + adu[0] + (crcValid ? StringCache.CachedText0() : LanguageSettings.Localize(StringCache.bam(), StringCache.ban()));

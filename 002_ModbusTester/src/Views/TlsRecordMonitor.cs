@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using App;
-using ModbusFraming;
 using ModbusLink;
 
 namespace ModbusTester.Views
@@ -303,7 +302,7 @@ namespace ModbusTester.Views
             int expected = ExpectedResponseLength(frame);
             // Trailing bytes are cut only if the expected-length prefix already has a valid CRC,
             // so a real CRC fault is not hidden.
-            if (expected > 0 && frame.Length > expected && Crc16.IsValid(frame, expected))
+            if (expected > 0 && frame.Length > expected && Toolkit.Framing.VerifyCrc(frame, expected))
             {
                 Record(StringCache.CachedText82(), Parity2.Warning,
                     LanguageSettings.Localize(StringCache.CachedText83(), StringCache.CachedText84()),
@@ -317,7 +316,7 @@ namespace ModbusTester.Views
                 return;
             }
             // A frame that was not trimmed is CRC-checked over its full length.
-            if (!Crc16.IsValid(frame, frame.Length))
+            if (!Toolkit.Framing.VerifyCrc(frame, frame.Length))
             {
                 _crcErrors++;
                 Record(StringCache.CachedText96(), Parity2.Critical,
@@ -432,8 +431,8 @@ namespace ModbusTester.Views
             int expected = ExpectedRequestLength(frame);
             // Trailing bytes after a request whose expected-length prefix has a valid CRC are
             // dropped before checking.
-            byte[] request = expected > 0 && frame.Length > expected && Crc16.IsValid(frame, expected) ? frame[..expected] : frame;
-            if (!Crc16.IsValid(request, request.Length))
+            byte[] request = expected > 0 && frame.Length > expected && Toolkit.Framing.VerifyCrc(frame, expected) ? frame[..expected] : frame;
+            if (!Toolkit.Framing.VerifyCrc(request, request.Length))
             {
                 _crcErrors++;
                 Record(StringCache.CachedText96(), Parity2.Critical,
