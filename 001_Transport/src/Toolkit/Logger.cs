@@ -78,8 +78,17 @@ namespace Toolkit
             if (!Active)
                 return;
             Console.WriteLine(text);
-            if (Enabled && SaveToFile && !string.IsNullOrEmpty(FilePath) && !fileLines.IsAddingCompleted)
-                fileLines.Add(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff ") + text);
+            if (Enabled && SaveToFile && !string.IsNullOrEmpty(FilePath))
+            {
+                try
+                {
+                    fileLines.Add(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff ") + text);
+                }
+                catch (InvalidOperationException)
+                {
+                    // Shutdown has ended the file writer; the line still reaches the console.
+                }
+            }
             LineWritten?.Invoke(text, EventArgs.Empty);
         }
 
