@@ -735,8 +735,11 @@ namespace App
             97, 32, 98, 121, 116, 101, 115, 32, 194, 183, 32, 105, 110, 100, 105, 114, 105, 122, 122, 111, 32, 32, 194, 183,
             32, 97, 100, 100, 114, 101, 115, 115, 32, 44, 32, 110, 61, 118, 97, 108, 111, 114, 101, 32, 48, 120, 118, 97,
             108, 117, 101, 32, 48, 120, 88, 52, 79, 70, 70, 79, 78, 32, 194, 183, 32, 118, 97, 108, 111, 114, 101, 32,
-            32, 194, 183, 32, 118, 97, 108, 117, 101, 32,
-            // Bytes 17362 to 19723 are read by no accessor.
+            32, 194, 183, 32, 118, 97, 108, 117, 101, 32, 77, 111, 100, 98, 117, 115, 32, 109, 97, 115, 116, 101, 114, 67,
+            111, 110, 110, 101, 116, 116, 105, 67, 111, 110, 110, 101, 99, 116, 86, 97, 108, 117, 101, 115, 70, 101, 114, 109,
+            97, 32, 112, 111, 108, 108, 105, 110, 103, 83, 116, 111, 112, 32, 112, 111, 108, 108, 105, 110, 103, 77, 97, 115,
+            116, 101, 114, 32, 115, 117, 77, 97, 115, 116, 101, 114, 32, 111, 110,
+            // Bytes 17439 to 19723 are read by no accessor.
             0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
             0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
             0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
@@ -832,10 +835,7 @@ namespace App
             0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
             0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
             0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
-            0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
-            0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
-            0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
-            0, 0, 0, 0, 0, 0, 0, 0, 0, 0,
+            0, 0, 0, 0, 0,
             68, 105, 115, 99, 111, 110, 110, 101, 116, 116, 105, 68, 105, 115, 99, 111, 110, 110, 101, 99, 116, 73, 110, 116,
             101, 114, 118, 97, 108, 108, 111, 82, 101, 116, 114, 105, 101, 115, 73, 110, 116, 101, 114, 118, 97, 108, 84, 101,
             110, 116, 97, 116, 105, 118, 105, 69, 99, 111, 69, 99, 104, 111, 83, 99, 114, 105, 118, 105, 76, 101, 116, 116,
@@ -880,10 +880,10 @@ namespace App
         };
         /// <summary>
         /// Has one slot per accessor, indexed by the number in the accessor's name. A null slot
-        /// means that text has not been decoded yet, and the highest index used is 898, so the
-        /// array needs at least 899 slots.
+        /// means that text has not been decoded yet, and the highest index used is 906, so the
+        /// array needs at least 907 slots.
         /// </summary>
-        internal static string[] DecodedTexts = new string[899];
+        internal static string[] DecodedTexts = new string[907];
 
         /// <summary>
         /// Decodes the bytes from offset up to offset + length as UTF-8 and stores the result at
@@ -4914,6 +4914,62 @@ namespace App
             if (StringCache.DecodedTexts[740] == null)
                 return StringCache.DecodeText(740, 16411, 14);
             return StringCache.DecodedTexts[740];
+        }
+
+        public static string CachedText899()
+        {
+            if (StringCache.DecodedTexts[899] == null)
+                return StringCache.DecodeText(899, 17362, 13);
+            return StringCache.DecodedTexts[899];
+        }
+
+        public static string CachedText900()
+        {
+            if (StringCache.DecodedTexts[900] == null)
+                return StringCache.DecodeText(900, 17375, 8);
+            return StringCache.DecodedTexts[900];
+        }
+
+        public static string CachedText901()
+        {
+            if (StringCache.DecodedTexts[901] == null)
+                return StringCache.DecodeText(901, 17383, 7);
+            return StringCache.DecodedTexts[901];
+        }
+
+        public static string CachedText902()
+        {
+            if (StringCache.DecodedTexts[902] == null)
+                return StringCache.DecodeText(902, 17390, 6);
+            return StringCache.DecodedTexts[902];
+        }
+
+        public static string CachedText903()
+        {
+            if (StringCache.DecodedTexts[903] == null)
+                return StringCache.DecodeText(903, 17396, 13);
+            return StringCache.DecodedTexts[903];
+        }
+
+        public static string CachedText904()
+        {
+            if (StringCache.DecodedTexts[904] == null)
+                return StringCache.DecodeText(904, 17409, 12);
+            return StringCache.DecodedTexts[904];
+        }
+
+        public static string CachedText905()
+        {
+            if (StringCache.DecodedTexts[905] == null)
+                return StringCache.DecodeText(905, 17421, 9);
+            return StringCache.DecodedTexts[905];
+        }
+
+        public static string CachedText906()
+        {
+            if (StringCache.DecodedTexts[906] == null)
+                return StringCache.DecodeText(906, 17430, 9);
+            return StringCache.DecodedTexts[906];
         }
     }
 }
