@@ -159,7 +159,7 @@ namespace Clients
 			}
 		}
 
-		public void ClearReadBuffer()
+		public void ClearInput()
 		{
 			receiveBuffer.Clear();
 		}

@@ -104,7 +104,7 @@ namespace Clients
 			}
 		}
 
-		public void DiscardReceived()
+		public void ClearInput()
 		{
 			receiveBuffer.Clear();
 		}

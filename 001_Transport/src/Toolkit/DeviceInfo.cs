@@ -156,7 +156,7 @@ namespace Toolkit
 			}
 		}
 
-		private string GetObject(byte objectId)
+		internal string GetObject(byte objectId)
 		{
 			lock (objects)
 			{

@@ -130,12 +130,12 @@ namespace Toolkit
                 // buffer returns and waits for more data.
                 int frameLength = 6 + length; if (state.BufferedLength < frameLength) return true;
                 TraceFrame(client, false, state.Buffer, 0, frameLength);
-                Session.Counters.CountBusMessage(); Session.Counters.CountServerMessage();
+                Session.Counters.IncrementBusMessageCount(); Session.Counters.IncrementServerMessageCount();
                 byte unitId = state.Buffer[6]; byte[] pdu = FrameCodec.SubArray(state.Buffer, 7, length - 1);
                 // When Enabled is false, only requests for unit id Mode are processed. Others get
                 // an exception response with the function code's high bit set and code 0x0B.
                 byte[] response = Enabled || unitId == Mode ? RequestProcessor.HandleRequest(model, Session, unitId, pdu, LogPrefix) : new byte[] { (byte)(pdu[0] | 0x80), 0x0B };
-                if (!Enabled && unitId != Mode) Session.Counters.CountNoResponse();
+                if (!Enabled && unitId != Mode) Session.Counters.IncrementServerNoResponseCount();
                 // The reply reuses the request's transaction and protocol ids (bytes 0-3), and its
                 // length field counts the unit id plus the response.
                 byte[] reply = new byte[7 + response.Length]; System.Buffer.BlockCopy(state.Buffer, 0, reply, 0, 4); FrameCodec.WriteUInt16(reply, 4, (ushort)(response.Length + 1)); reply[6] = unitId; System.Buffer.BlockCopy(response, 0, reply, 7, response.Length);

@@ -5,17 +5,17 @@ namespace Transport
     /// </summary>
     public enum ConfigOption : ushort
     {
-        Option0 = 0,
-        Option1 = 1,
-        Option10 = 10,
-        Option11 = 11,
-        Option12 = 12,
-        Option13 = 13,
-        Option14 = 14,
-        Option15 = 15,
-        Option16 = 16,
-        Option17 = 17,
-        Option18 = 18,
-        Option20 = 20,
+        ReturnQueryData = 0,
+        RestartCommunications = 1,
+        ClearCounters = 10,
+        ReturnBusMessageCount = 11,
+        ReturnBusCommunicationErrorCount = 12,
+        ReturnBusExceptionErrorCount = 13,
+        ReturnServerMessageCount = 14,
+        ReturnServerNoResponseCount = 15,
+        ReturnServerNakCount = 16,
+        ReturnServerBusyCount = 17,
+        ReturnBusCharacterOverrunCount = 18,
+        ClearOverrunCounter = 20,
     }
 }

@@ -5,8 +5,8 @@ namespace Transport
     /// </summary>
     public enum ConnectionMode : byte
     {
-        Mode1 = 1,
-        Mode2 = 2,
-        Mode3 = 3,
+        Basic = 1,
+        Regular = 2,
+        Extended = 3,
     }
 }

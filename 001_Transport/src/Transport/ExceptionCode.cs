@@ -1,11 +1,11 @@
 namespace Transport
 {
     /// <summary>
-    /// None (0) means no exception. Codes 7 to 9 have no member here.
+    /// Success (0) means no exception. Codes 7 to 9 have no member here.
     /// </summary>
     public enum ExceptionCode : byte
     {
-        None = 0,
+        Success = 0,
         IllegalFunction = 1,
         IllegalDataAddress = 2,
         IllegalDataValue = 3,
