@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace Tests.Modbus
+{
+    /// <summary>
+    /// A socat process joining two addresses, run with -d -d so that its log names what it opened
+    /// (the ptys it made, the ports it listens on). Disposing ends this process only.
+    /// </summary>
+    internal sealed class SocatLink : IDisposable
+    {
+        private readonly Process process;
+        private readonly List<string> lines = new List<string>();
+
+        public SocatLink(string first, string second)
+        {
+            var start = new ProcessStartInfo("socat", "-d -d " + first + " " + second)
+            {
+                UseShellExecute = false,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+            };
+            process = new Process { StartInfo = start };
+            process.ErrorDataReceived += (sender, e) =>
+            {
+                if (e.Data == null) return;
+                lock (lines) { lines.Add(e.Data); Monitor.PulseAll(lines); }
+            };
+            process.Start();
+            process.BeginErrorReadLine();
+        }
+
+        /// <summary>
+        /// Waits for the given number of log lines matching pattern and returns their first groups.
+        /// </summary>
+        public string[] WaitFor(string pattern, int count, int timeoutMs = 5000)
+        {
+            var regex = new Regex(pattern);
+            var deadline = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            lock (lines)
+            {
+                while (true)
+                {
+                    var found = new List<string>();
+                    foreach (string line in lines)
+                    {
+                        Match m = regex.Match(line);
+                        if (m.Success) found.Add(m.Groups[1].Value);
+                    }
+                    if (found.Count >= count) return found.ToArray();
+                    int left = (int)(deadline - DateTime.UtcNow).TotalMilliseconds;
+                    if (left <= 0) throw new TimeoutException("socat did not log " + pattern + ": " + string.Join(" | ", lines));
+                    Monitor.Wait(lines, left);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The two ends of a pty pair made by socat.
+        /// </summary>
+        public static SocatLink PtyPair(out string first, out string second)
+        {
+            var link = new SocatLink("pty,raw,echo=0", "pty,raw,echo=0");
+            string[] ptys = link.WaitFor(@"PTY is (\S+)", 2);
+            link.WaitFor(@"(starting data transfer loop)", 1);
+            first = ptys[0];
+            second = ptys[1];
+            return link;
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                if (!process.HasExited) process.Kill();
+                process.WaitForExit(2000);
+            }
+            catch (InvalidOperationException)
+            {
+            }
+            process.Dispose();
+        }
+    }
+}
