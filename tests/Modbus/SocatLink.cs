@@ -8,12 +8,20 @@ namespace Tests.Modbus
 {
     /// <summary>
     /// A socat process joining two addresses, run with -d -d so that its log names what it opened
-    /// (the ptys it made, the ports it listens on). Disposing ends this process only.
+    /// (the ptys it made, the ports it listens on). Disposing ends this process only, then closes
+    /// what the test handed to Own.
     /// </summary>
+    /// <remarks>
+    /// Mono's SerialPort reads with poll() then read() on the descriptor number. A read thread
+    /// still blocked in poll() when its port is closed wakes at the pty's hangup and reads from
+    /// whatever file got that number meanwhile (another test's socket). Ending socat first hangs
+    /// the ptys up while the ports are open, so those threads read end-of-file and stop.
+    /// </remarks>
     internal sealed class SocatLink : IDisposable
     {
         private readonly Process process;
         private readonly List<string> lines = new List<string>();
+        private readonly List<Action> closers = new List<Action>();
 
         public SocatLink(string first, string second)
         {
@@ -71,6 +79,20 @@ namespace Tests.Modbus
             return link;
         }
 
+        /// <summary>
+        /// Closes item (a port or what holds one) after socat has ended.
+        /// </summary>
+        public T Own<T>(T item) where T : IDisposable
+        {
+            closers.Add(item.Dispose);
+            return item;
+        }
+
+        public void Own(Action close)
+        {
+            closers.Add(close);
+        }
+
         public void Dispose()
         {
             try
@@ -82,6 +104,11 @@ namespace Tests.Modbus
             {
             }
             process.Dispose();
+            if (closers.Count > 0)
+            {
+                Thread.Sleep(200);
+                for (int i = closers.Count - 1; i >= 0; i--) closers[i]();
+            }
         }
     }
 }
