@@ -8,7 +8,7 @@
  * on a pty, answers it from a per-descriptor line state instead. A real serial port is never
  * touched, since the kernel answers its ioctls itself.
  *
- * Build: gcc -shared -fPIC -O2 -o stubs/bin/libptymodem.so stubs/ptymodem.c -ldl
+ * Build: gcc -shared -fPIC -O2 -o stubs/libptymodem.so stubs/ptymodem.c -ldl
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
