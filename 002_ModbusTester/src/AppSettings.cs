@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Ports;
-using IniStore;
+using Toolkit;
 using ModbusTester.Views;
 using LORRIMEX;
 
@@ -123,11 +123,11 @@ public sealed class AppSettings
 		// partly read file yields a mixed result instead of failing.
 		try
 		{
-			IniFile ini = new IniFile();
+			IniConfig ini = new IniConfig();
 			// Nothing is written back while reading, so loading never modifies the file.
-			ini.MSaveOnEveryWrite = false;
+			ini.CanAddKeys = false;
 			// A file that fails to load yields pure defaults, with nothing partially applied.
-			if (!ini.LoadFromFile(FilePath))
+			if (!ini.Load(FilePath))
 				return s;
 
 			IniReader r = new IniReader(ini);
@@ -146,7 +146,7 @@ public sealed class AppSettings
 			// The default "0" splits into a single entry, so a missing key fails the length check
 			// and Bounds stays null. Four integers such as "10, 20, 800, 600" are needed, and
 			// spaces are trimmed.
-			string[] b4 = r.GetString("Common", "Bounds", "0").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+			string[] b4 = r.GetString("Common", "Bounds", "0").Split(',', StringSplitOptions.RemoveEmptyEntries);
 			if (b4.Length == 4 && Array.TrueForAll(b4, v => int.TryParse(v, out _)))
 				s.Bounds = Array.ConvertAll(b4, int.Parse);
 			// A link section built from per-key defaults replaces the whole object, so a missing
@@ -209,51 +209,51 @@ public sealed class AppSettings
 		try
 		{
 			Directory.CreateDirectory(Folder);
-			IniFile ini = new IniFile();
+			IniConfig ini = new IniConfig();
 			// Saving on every write is turned on here, while the final MSaveToFile still writes
 			// the complete file.
-			ini.MSaveOnEveryWrite = true;
+			ini.CanAddKeys = true;
 			// The header comments and blank line go first so they sit above every section.
-			ini.MAddComment("ModbusTester settings");
-			ini.MAddComment("Written automatically by the program");
-			ini.MAddEmptyLine();
-			ini.MWriteString("Common", "Language", Language);
+			ini.AddComment("ModbusTester settings");
+			ini.AddComment("Written automatically by the program");
+			ini.AddBlankLine();
+			ini.SetValueInSection("Common", "Language", Language);
 			// Enums are stored by name, which GetEnum parses back case-insensitively. Renaming a
 			// member turns the old stored name back into the default.
-			ini.MWriteString("Common", "Theme", Theme.ToString());
-			ini.MWriteString("Common", "DebugHex", DebugHex);
-			ini.MWriteString("Common", "Page", Page);
-			ini.MWriteString("Common", "LogMaxLines", LogMaxLines);
-			ini.MWriteString("Common", "LogToFile", RLogToFile);
+			ini.SetValueInSection("Common", "Theme", Theme.ToString());
+			ini.SetBoolInSection("Common", "DebugHex", DebugHex);
+			ini.SetValueInSection("Common", "Page", Page);
+			ini.SetIntInSection("Common", "LogMaxLines", LogMaxLines);
+			ini.SetBoolInSection("Common", "LogToFile", RLogToFile);
 			// Bounds is skipped unless it holds exactly four values, which matches the four-value
 			// check in Load. When it is skipped, the next Load leaves Bounds null.
 			if (Bounds is { Length: 4 })
-				ini.MWriteString("Common", "Bounds", string.Join(",", Bounds));
+				ini.SetValueInSection("Common", "Bounds", string.Join(",", Bounds));
 			WriteLink(ini, "Master", MasterLink);
-			ini.MWriteString("Master", "Timeout", MasterTimeout);
-			ini.MWriteString("Master", "Retries", MasterRetries);
-			ini.MWriteString("Master", "Echo", MasterEcho);
-			ini.MWriteString("Master", "Unit", MasterUnit);
-			ini.MWriteString("Master", "Function", MasterFunction);
-			ini.MWriteString("Master", "Address", MasterAddress);
-			ini.MWriteString("Master", "Count", MasterCount);
-			ini.MWriteString("Master", "PollMs", MasterPollMs);
-			ini.MWriteString("Master", "WriteFunction", MasterWriteFunction);
-			ini.MWriteString("Master", "WriteAddress", MasterWriteAddress);
-			ini.MWriteString("Master", "WriteValues", MasterWriteValues);
-			ini.MWriteString("Master", "Format", MasterFormat.ToString());
-			ini.MWriteString("Master", "Order", MasterOrder.ToString());
+			ini.SetIntInSection("Master", "Timeout", MasterTimeout);
+			ini.SetIntInSection("Master", "Retries", MasterRetries);
+			ini.SetBoolInSection("Master", "Echo", MasterEcho);
+			ini.SetIntInSection("Master", "Unit", MasterUnit);
+			ini.SetIntInSection("Master", "Function", MasterFunction);
+			ini.SetIntInSection("Master", "Address", MasterAddress);
+			ini.SetIntInSection("Master", "Count", MasterCount);
+			ini.SetIntInSection("Master", "PollMs", MasterPollMs);
+			ini.SetIntInSection("Master", "WriteFunction", MasterWriteFunction);
+			ini.SetIntInSection("Master", "WriteAddress", MasterWriteAddress);
+			ini.SetValueInSection("Master", "WriteValues", MasterWriteValues);
+			ini.SetValueInSection("Master", "Format", MasterFormat.ToString());
+			ini.SetValueInSection("Master", "Order", MasterOrder.ToString());
 			WriteLink(ini, "Slave", SlaveLink);
-			ini.MWriteString("Slave", "Unit", SlaveUnit);
-			ini.MWriteString("Slave", "AnyUnit", SlaveAnyUnit);
-			ini.MWriteString("Slave", "ResponseDelay", SlaveResponseDelay);
-			ini.MWriteString("Slave", "Area", SlaveArea.ToString());
-			ini.MWriteString("Slave", "Address", SlaveAddress);
-			ini.MWriteString("Slave", "Rows", SlaveRows);
-			ini.MWriteString("Slave", "Format", SlaveFormat.ToString());
-			ini.MWriteString("Slave", "Order", SlaveOrder.ToString());
-			ini.MWriteString("Slave", "Simulate", SlaveSimulate);
-			ini.MSaveToFile(FilePath);
+			ini.SetIntInSection("Slave", "Unit", SlaveUnit);
+			ini.SetBoolInSection("Slave", "AnyUnit", SlaveAnyUnit);
+			ini.SetIntInSection("Slave", "ResponseDelay", SlaveResponseDelay);
+			ini.SetValueInSection("Slave", "Area", SlaveArea.ToString());
+			ini.SetIntInSection("Slave", "Address", SlaveAddress);
+			ini.SetIntInSection("Slave", "Rows", SlaveRows);
+			ini.SetValueInSection("Slave", "Format", SlaveFormat.ToString());
+			ini.SetValueInSection("Slave", "Order", SlaveOrder.ToString());
+			ini.SetBoolInSection("Slave", "Simulate", SlaveSimulate);
+			ini.SaveAs(FilePath);
 		}
 		catch (Exception ex)
 		{
@@ -261,38 +261,38 @@ public sealed class AppSettings
 		}
 	}
 
-	private static void WriteLink(IniFile ini, string block, LinkSettings l)
+	private static void WriteLink(IniConfig ini, string block, LinkSettings l)
 	{
-		ini.MWriteString(block, "Kind", l.Kind.ToString());
-		ini.MWriteString(block, "Host", l.Host);
-		ini.MWriteString(block, "Port", l.Port);
-		ini.MWriteString(block, "Com", l.Com);
-		ini.MWriteString(block, "Baud", l.Baud);
-		ini.MWriteString(block, "Parity", l.Parity.ToString());
-		ini.MWriteString(block, "DataBits", l.DataBits);
-		ini.MWriteString(block, "StopBits", l.StopBits.ToString());
+		ini.SetValueInSection(block, "Kind", l.Kind.ToString());
+		ini.SetValueInSection(block, "Host", l.Host);
+		ini.SetIntInSection(block, "Port", l.Port);
+		ini.SetValueInSection(block, "Com", l.Com);
+		ini.SetIntInSection(block, "Baud", l.Baud);
+		ini.SetValueInSection(block, "Parity", l.Parity.ToString());
+		ini.SetIntInSection(block, "DataBits", l.DataBits);
+		ini.SetValueInSection(block, "StopBits", l.StopBits.ToString());
 	}
 
 	/// <summary>Typed reads from an INI file, falling back to the given default on missing or invalid values.</summary>
 	private sealed class IniReader
 	{
-		private readonly IniFile _ini;
+		private readonly IniConfig _ini;
 
-		public IniReader(IniFile ini)
+		public IniReader(IniConfig ini)
 		{
 			_ini = ini;
 		}
 
-		public string GetString(string block, string key, string fallback) => _ini.MReadString(block, key, fallback);
+		public string GetString(string block, string key, string fallback) => _ini.GetOrAddInSection(block, key, fallback);
 
 		public int GetInt(string block, string key, int fallback) =>
-			int.TryParse(_ini.MReadString(block, key, fallback.ToString()), out int v) ? v : fallback;
+			int.TryParse(_ini.GetOrAddInSection(block, key, fallback.ToString()), out int v) ? v : fallback;
 
 		public bool GetBool(string block, string key, bool fallback)
 		{
 			// The fallback is passed as "True"/"False", so it still maps correctly after
 			// lowercasing.
-			string v = _ini.MReadString(block, key, fallback.ToString()).Trim().ToLowerInvariant();
+			string v = _ini.GetOrAddInSection(block, key, fallback.ToString()).Trim().ToLowerInvariant();
 			// Recognised true words win, recognised false words give false, and any other text
 			// keeps the fallback. For example "On" gives true, "no" gives false, and "maybe" gives
 			// whatever fallback was passed in.
@@ -300,6 +300,6 @@ public sealed class AppSettings
 		}
 
 		public T GetEnum<T>(string block, string key, T fallback) where T : struct, Enum =>
-			Enum.TryParse(_ini.MReadString(block, key, fallback.ToString()), true, out T v) && Enum.IsDefined(v) ? v : fallback;
+			Enum.TryParse(_ini.GetOrAddInSection(block, key, fallback.ToString()), true, out T v) && Enum.IsDefined(v) ? v : fallback;
 	}
 }

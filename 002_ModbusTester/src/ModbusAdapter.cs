@@ -1,19 +1,12 @@
 using System.IO.Ports;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using IniStore;
 using ModbusTester.Views;
 using LORRIMEX;
-using LORRIMEX.Device;
+using Clients;
+using Toolkit;
 
 namespace ModbusTester;
-
-/// <summary>Modbus TCPかRTUシリアルか。</summary>
-public enum LinkKind
-{
-    Tcp,
-    RtuSerial
-}
 
 /// <summary>接続1回ぶんの設定。</summary>
 public sealed class LinkSettings
@@ -39,9 +32,9 @@ public sealed class LinkSettings
     };
 
     /// <summary>このリンクを通じて操作する子機へのアダプタを作る。</summary>
-    public RModbusDevice CreateClient(int unitId) => Kind switch
+    public IConnection CreateClient(int timeoutMs) => Kind switch
     {
-        LinkKind.RtuSerial => new RModbusRTU(Com, Baud, Parity, DataBits, StopBits),
-        _ => new RModbusTCP(Host, Port, unitId)
+        LinkKind.RtuSerial => new SerialPortStream(Com, Baud, Parity, DataBits, StopBits),
+        _ => new TcpStream(Host, Port, timeoutMs)
     };
 }

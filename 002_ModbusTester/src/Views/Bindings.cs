@@ -97,14 +97,14 @@ public sealed class LinkEditor {
 	/// <summary>
 	/// Only the fields for the selected kind are shown. Serial shows the COM row and line settings.
 	/// The other kinds show the port, and they show the host unless this is client mode with
-	/// TcpClient selected. In that case the port label is replaced.
+	/// Tcp selected (the TCP server listens). In that case the port label is replaced.
 	/// </summary>
 	public void ApplyEnablement() {
 		LinkKind kind = SelectedKind;
 		bool serial = kind == LinkKind.RtuSerial;
-		section.SetVisible(hostTextBox, !serial && !(clientMode && kind == LinkKind.TcpClient));
+		section.SetVisible(hostTextBox, !serial && !(clientMode && kind == LinkKind.Tcp));
 		section.SetVisible(portUpDown, !serial);
-		section.SetLabelText(portUpDown, clientMode && kind == LinkKind.TcpClient ? LanguageSettings.Localize(StringCache.CachedText548(), StringCache.CachedText549()) : LanguageSettings.Localize(StringCache.CachedText536(), StringCache.CachedText537()));
+		section.SetLabelText(portUpDown, clientMode && kind == LinkKind.Tcp ? LanguageSettings.Localize(StringCache.CachedText548(), StringCache.CachedText549()) : LanguageSettings.Localize(StringCache.CachedText536(), StringCache.CachedText537()));
 		section.SetVisible(portRow, serial);
 		section.SetVisible(baudCombo, serial);
 		section.SetVisible(parityCombo, serial);

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using ModbusTester.Transport;
+using Toolkit;
 
 namespace ModbusTester.Views
 {
@@ -10,42 +10,42 @@ namespace ModbusTester.Views
     /// Non aggiunge né toglie byte allo stream: segnala a parte, ad ogni gap
     /// di linea superiore alla soglia, i byte effettivamente già letti.
     /// </summary>
-    public sealed class BufferedTransport : IModbusTransport, IDisposable
+    public sealed class BufferedTransport : IConnection, IDisposable
     {
-        private readonly IModbusTransport inner;
+        private readonly IConnection inner;
         private readonly System.Action<bool, byte[]> onTraffic;
         private readonly object sync = new object();
         private readonly List<byte> pending = new List<byte>();
-        private readonly Timer timer;
+        private readonly System.Threading.Timer timer;
         private readonly int gapThresholdMs;
         private long lastRxTick;
 
-        public IModbusTransport Inner
+        public IConnection Inner
         {
             get { return inner; }
         }
 
-        public int Available
+        public int BytesAvailable
         {
-            get { return inner.Available; }
+            get { return inner.BytesAvailable; }
         }
 
-        public BufferedTransport(IModbusTransport transport, System.Action<bool, byte[]> trafficHandler)
+        public BufferedTransport(IConnection transport, System.Action<bool, byte[]> trafficHandler)
         {
             inner = transport;
             onTraffic = trafficHandler;
             // Soglia derivata dal tempo di trasmissione di ~4 caratteri,
             // con un minimo di 15 ms. Così a baud medio-bassi
             // non si producono falsi positivi durante risposte scritte a pezzi.
-            gapThresholdMs = System.Math.Max(15, (int)System.Math.Ceiling(ModbusTiming.CharTimeMs(transport.Available) * 4.0));
+            gapThresholdMs = System.Math.Max(15, (int)System.Math.Ceiling(Framing.GetCharacterDelay(transport.BytesAvailable) * 4.0));
             // The timer checks for silence every 20 ms, so a flush can come up to about 20 ms
             // after the threshold is reached.
-            timer = new Timer(OnTimer, null, 20, 20);
+            timer = new System.Threading.Timer(OnTimer, null, 20, 20);
         }
 
-        public int ReadAndCapture(byte[] buffer, int offset, int count, int timeout)
+        public int Read(byte[] buffer, int offset, int count, int timeout)
         {
-            int read = inner.ReadAndCapture(buffer, offset, count, timeout);
+            int read = inner.Read(buffer, offset, count, timeout);
             // A read of zero or fewer bytes adds nothing and does not refresh the timestamp.
             if (read > 0)
             {
@@ -63,7 +63,7 @@ namespace ModbusTester.Views
             return read;
         }
 
-        public void WriteAndForward(byte[] buffer, int offset, int count)
+        public void Write(byte[] buffer, int offset, int count)
         {
             // Prima di inviare, svuota sempre il pending: anche se la decodifica
             // arriva in ritardo rispetto ai byte TX, la stampa TX->RX resta coerente.
@@ -72,12 +72,12 @@ namespace ModbusTester.Views
             byte[] sent = new byte[count];
             System.Buffer.BlockCopy(buffer, offset, sent, 0, count);
             onTraffic(true, sent);
-            inner.WriteAndForward(buffer, offset, count);
+            inner.Write(buffer, offset, count);
         }
 
-        public void Flush()
+        public void ClearInput()
         {
-            inner.Flush();
+            inner.ClearInput();
         }
 
         public void FlushPending()

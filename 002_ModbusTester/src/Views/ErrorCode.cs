@@ -6,15 +6,15 @@ namespace ModbusTester.Views
     }
 
     /// <summary>
-    /// Ok is first, so a default ErrorCode value means Ok.
+    /// The kind of a log line. Info is first, so a default ErrorCode value means Info.
     /// </summary>
     public enum ErrorCode
     {
-        Ok,
-        Timeout,
-        CrcError,
-        Exception,
-        Disconnected,
-        Busy
+        Info,
+        Request,
+        Response,
+        Success,
+        Warning,
+        Error
     }
 }

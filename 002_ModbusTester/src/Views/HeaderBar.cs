@@ -78,13 +78,13 @@ namespace ModbusTester.Views
             // A shell launch failure is logged rather than thrown so a click can never crash the
             // UI.
             try { Process.Start(new ProcessStartInfo(StringCache.CachedText337()) { UseShellExecute = true }); }
-            catch (Exception ex) { IniStore.Logger.Log(StringCache.CachedText338() + ex.Message); }
+            catch (Exception ex) { Toolkit.Logger.Log(StringCache.CachedText338() + ex.Message); }
         }
         private readonly ToolTip toolTip = new ToolTip();
         private static Image LoadLogo()
         {
             using (System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(StringCache.CachedText339()))
-                return stream == null ? null : Image.FromStream(stream);
+                return stream == null ? null : new Bitmap(Image.FromStream(stream));
         }
         protected override void OnPaint(PaintEventArgs e)
         {

@@ -346,4 +346,6 @@ public sealed class LogListPanel : Panel, IPacketSink
         _list.Invalidate();
         Invalidate();
     }
+
+    void IPacketSink.Handle(ThemePalette palette) => ApplyTheme(palette);
 }

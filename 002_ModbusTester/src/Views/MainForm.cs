@@ -115,37 +115,36 @@ public sealed class MainForm : Form
                                         _portColor = c;
                                         UpdateFooter();
                                     });
-        _logPage.AddStatusReported((t, c) =>
+        _logPage.StatusReported += (t, c) =>
                                    {
                                        _slaveText = t;
                                        _slaveColor = c;
                                        UpdateFooter();
-                                   });
+                                   };
         ThemeManager.AddThemeChanged(ApplyTheme);
-        // These overloads are told apart only by delegate type: string for language, ThemeMode for
-        // theme, bool for hex debug, int for the log line limit, and no arguments for opening the
-        // log.
-        _settingsCtrl.SubscribeDebugHexChanged(new Action<string>(SetLanguage));
-        _settingsCtrl.SubscribeDebugHexChanged(new Action<ThemeMode>(SetTheme));
-        _settingsCtrl.SubscribeDebugHexChanged(new Action<bool>(SetDebugHex));
+        // Each settings request reaches its own handler: language, theme, hex debug, the log line
+        // limit, log to file; the log button opens the log.
+        _settingsCtrl.LanguageRequested += new Action<string>(SetLanguage);
+        _settingsCtrl.ThemeRequested += new Action<ThemeMode>(SetTheme);
+        _settingsCtrl.RLogRequested += new Action<bool>(SetDebugHex);
         // A new line limit is applied to both log panels before it is saved.
-        _settingsCtrl.SubscribeDebugHexChanged((int max) =>
+        _settingsCtrl.LogMaxRequested += (int max) =>
                                                {
                                                    _settings.LogMaxLines = max;
                                                    ApplyDebugSettings();
                                                    PersistAll();
-                                               });
-        _settingsCtrl.SubscribeLogToFileChanged((bool on) =>
+                                               };
+        _settingsCtrl.RLogToFileRequested += (bool on) =>
                                                 {
                                                     _settings.RLogToFile = on;
                                                     Program.ApplyLogToFile(on);
                                                     PersistAll();
-                                                });
+                                                };
         _settingsCtrl.SubscribeDebugHexChanged(new Action(OpenLog));
         _settingsCtrl.SubscribeLogToFileChanged(() =>
                                                 {
                                                     PersistAll();
-                                                    _pollCtrl.LogPanel().Log.AppendMessage(LanguageSettings.Localize(StringCache.CachedText739(), StringCache.CachedText740()));
+                                                    _pollCtrl.LogPanel().ValueBox.LogInfo(LanguageSettings.Localize(StringCache.CachedText739(), StringCache.CachedText740()));
                                                 });
         _settingsCtrl.SubscribeThirdButton(new Action(ResetSettings));
         _pollCtrl.ApplySettings(settings);
@@ -157,7 +156,7 @@ public sealed class MainForm : Form
         SetDebugHex(settings.DebugHex, false);
         SetPage(settings.Page);
         ApplyTheme();
-        _pollCtrl.LogPanel().Log.AppendLine(StringCache.CachedText361());
+        _pollCtrl.LogPanel().ValueBox.LogInfo(StringCache.CachedText361());
     }
 
     private static bool IsVisibleOnAnyScreen(Rectangle bounds) => Screen.AllScreens.Any(screen => screen.WorkingArea.IntersectsWith(bounds));
@@ -216,8 +215,8 @@ public sealed class MainForm : Form
 
     private void ApplyDebugSettings()
     {
-        _pollCtrl.LogPanel().Log.SetMaxLines(_settings.LogMaxLines);
-        _logPage.LogPanel().Log.SetMaxLines(_settings.LogMaxLines);
+        _pollCtrl.LogPanel().ValueBox.MaxEntries = _settings.LogMaxLines;
+        _logPage.LogPanel().ValueBox.MaxEntries = _settings.LogMaxLines;
     }
 
     private void UpdateFooter()
@@ -238,8 +237,8 @@ public sealed class MainForm : Form
         // The button is resized to fit the translated label plus 26 pixels of padding, because the
         // text changes with language and mode.
         _themeBtn.Width = TextRenderer.MeasureText(_themeBtn.Text, _themeBtn.Font).Width + 26;
-        BackColor = ThemeManager.GetActivePalette().Background;
-        _homepage.BackColor = ThemeManager.GetActivePalette().Background;
+        BackColor = ThemeManager.GetActivePalette().WindowBackground;
+        _homepage.BackColor = ThemeManager.GetActivePalette().WindowBackground;
         ThemeManager.ApplyTheme(this);
         ThemeManager.ApplyTitleBarTheme(this);
         UpdateFooter();
@@ -268,7 +267,7 @@ public sealed class MainForm : Form
         _settings.Language = lang;
         PersistAll();
         // Choosing the system language saves and returns without offering a restart.
-        if(lang == LanguageSettings.SystemCode())
+        if(lang == LanguageSettings.DetectLanguage())
             return;
         // The prompt adds an extra sentence when either panel has an active link, because a
         // restart would drop it.
@@ -295,7 +294,7 @@ public sealed class MainForm : Form
         }
         catch(Exception ex)
         {
-            IniStore.Logger.WriteLine(StringCache.CachedText374() + ex.Message);
+            Toolkit.Logger.WriteLine(StringCache.CachedText374() + ex.Message);
         }
         _resetAppSettingsFile = true;
         RestartApp();
@@ -319,7 +318,7 @@ public sealed class MainForm : Form
         {
             LogFormShown = true;
             log.label = StringCache.CachedText375();
-            IniStore.Logger.AddLineWritten((sender, _) =>
+            Toolkit.Logger.AddLineWritten((sender, _) =>
                                            {
                                                // Log lines may arrive on any thread, so BeginInvoke
                                                // moves them to the UI thread. The IsDisposed check
@@ -327,7 +326,7 @@ public sealed class MainForm : Form
                                                if(sender is string text && !IsDisposed)
                                                    BeginInvoke(new Action(() => log.add(text)));
                                            });
-            IniStore.Logger.WriteLine(LanguageSettings.Localize(StringCache.CachedText376(), StringCache.CachedText377()));
+            Toolkit.Logger.WriteLine(LanguageSettings.Localize(StringCache.CachedText376(), StringCache.CachedText377()));
         }
 
         log.Show();

@@ -37,7 +37,7 @@ public sealed class ModbusTesterPanel : UserControl
   /// Coils, discrete inputs, holding and input registers each hold RegisterCount entries, addresses
   /// 0–9999.
   /// </summary>
-  private readonly RegisterBlock dataStore = new(RegisterCount, RegisterCount, RegisterCount, RegisterCount);
+  private readonly Clients.DataStore dataStore = new(RegisterCount, RegisterCount, RegisterCount, RegisterCount);
   /// <summary>
   /// Holds the last change time per (area, address) in Environment.TickCount64 milliseconds. A
   /// concurrent dictionary is used because the store's change event can be raised while the refresh
@@ -46,8 +46,8 @@ public sealed class ModbusTesterPanel : UserControl
   private readonly ConcurrentDictionary<(LORRIMEX.RModbusArea Area, int Address), long> lastChanged = new();
   private readonly System.Windows.Forms.Timer refreshTimer;
   private readonly System.Windows.Forms.Timer simulationTimer;
-  private ModbusTcpSlave? tcpServer;
-  private ModbusRtuSlave? rtuServer;
+  private Toolkit.PacketRelay? tcpServer;
+  private Toolkit.ServerSession? rtuServer;
   private LinkSettings? currentLink;
   private int simulationTick;
 
@@ -55,7 +55,7 @@ public sealed class ModbusTesterPanel : UserControl
   public event Action<string, Color>? StatusReported;
 
   /// <summary>서버가 가동 중인지 여부.</summary>
-  public bool HasActiveLink => this.tcpServer is not null || this.rtuServer is not null;
+  public bool HasActiveLink() => this.tcpServer is not null || this.rtuServer is not null;
 
   /// <summary>초기화한다.</summary>
   public ModbusTesterPanel()
@@ -153,7 +153,7 @@ public sealed class ModbusTesterPanel : UserControl
       ControlFactory.CreateLabel(
         LanguageSettings.Localize(StringCache.CachedText579(), StringCache.CachedText580()),
         318));
-    this.linkEditor.AddChangedHandler(this.OnLinkKindChanged);
+    this.linkEditor.Changed += this.OnLinkKindChanged;
     this.simulationSection.AddField(this.statusLabel);
     this.simulationSection.AddField(this.simulateBox).Margin = new Padding(
       0,
@@ -249,8 +249,8 @@ public sealed class ModbusTesterPanel : UserControl
     this.grid.CanEdit = () => true;
     this.grid.ValueEdited += this.OnWriteValue;
     this.grid.RowActivated += this.OnToggleBit;
-    this.grid.LastChangedLookup = this.OnReadLastUpdated;
-    this.dataStore.ValueChanged += this.OnRegisterChanged;
+    this.grid.WriteTicks = this.OnReadLastUpdated;
+    this.dataStore.AreaWritten += this.OnRegisterChanged;
     this.refreshTimer.Tick += this.OnRefreshTick;
     this.refreshTimer.Start();
     // Applies the initial visibility for the default link kind before any settings are loaded.
@@ -273,7 +273,7 @@ public sealed class ModbusTesterPanel : UserControl
   /// </summary>
   private void OnLinkKindChanged()
   {
-    bool isTcp = this.linkEditor.SelectedKind() == LinkKind.Tcp;
+    bool isTcp = this.linkEditor.SelectedKind == LinkKind.Tcp;
     this.linkSection.SetVisible(
       this.anyUnitBox,
       isTcp);
@@ -352,7 +352,7 @@ public sealed class ModbusTesterPanel : UserControl
   /// <summary>가동 중이면 서버를 멈추고, 아니면 현재 설정으로 서버를 시작한다.</summary>
   private async Task ToggleServerAsync()
   {
-    if (this.HasActiveLink)
+    if (this.HasActiveLink())
     {
       await this.DisconnectAsync();
       return;
@@ -431,38 +431,38 @@ public sealed class ModbusTesterPanel : UserControl
   {
     if (link.Kind == LinkKind.Tcp)
     {
-      ModbusTcpSlave tcp = new ModbusTcpSlave(
+      Toolkit.PacketRelay tcp = new Toolkit.PacketRelay(
         this.dataStore,
         link.Port);
-      tcp.UnitId = unitId;
-      tcp.AcceptAnyUnitId = anyUnit;
-      ModbusTcpSlave server = tcp;
-      server.PacketTraced += this.OnTcpPacket;
-      server.ClientConnected += this.OnClientConnected;
-      server.ClientDisconnected += this.OnClientDisconnected;
+      tcp.Mode = unitId;
+      tcp.Enabled = anyUnit;
+      Toolkit.PacketRelay server = tcp;
+      server.FrameCaptured += this.OnTcpPacket;
+      server.Connected += this.OnClientConnected;
+      server.Disconnected += this.OnClientDisconnected;
       server.Start();
       this.tcpServer = server;
       return;
     }
 
     // The serial client is created with 3000, and frames pass through OnSerialFrame to be logged.
-    ModbusRtuSlave rtu = new ModbusRtuSlave(
+    Toolkit.ServerSession rtu = new Toolkit.ServerSession(
       new BufferedTransport(
         link.CreateClient(3000),
         this.OnSerialFrame),
       this.dataStore,
       unitId,
       true);
-    rtu.ResponseDelayMs = responseDelayMs;
-    rtu.Open();
+    rtu.ResponseDelay = responseDelayMs;
+    rtu.Start();
     this.rtuServer = rtu;
   }
 
   /// <summary>가동 중인 서버를 멈추고 자원을 백그라운드에서 해제한다.</summary>
   public async Task DisconnectAsync()
   {
-    ModbusTcpSlave? tcp = this.tcpServer;
-    ModbusRtuSlave? rtu = this.rtuServer;
+    Toolkit.PacketRelay? tcp = this.tcpServer;
+    Toolkit.ServerSession? rtu = this.rtuServer;
     // The fields are cleared before the slow dispose so HasActiveLink turns false at once. A
     // second click then cannot dispose the same server again.
     this.tcpServer = null;
@@ -503,7 +503,7 @@ public sealed class ModbusTesterPanel : UserControl
     this.startButton.Text = running
       ? LanguageSettings.Localize(StringCache.CachedText593(), StringCache.CachedText594())
       : LanguageSettings.Localize(StringCache.CachedText569(), StringCache.CachedText570());
-    this.startButton.SetTone(
+    this.startButton.Variant = (
       running
         ? StopBits2.Danger
         : StopBits2.Accent);
@@ -521,57 +521,57 @@ public sealed class ModbusTesterPanel : UserControl
     Color color;
     if (this.tcpServer is not null)
     {
-      var stats = this.tcpServer.Service.GetStatistics();
+      var stats = this.tcpServer.Session.Counters;
       text = string.Concat(new string[]
       {
         LanguageSettings.Localize(StringCache.CachedText595(), StringCache.CachedText596()),
-        this.tcpServer.Port.ToString(),
+        this.tcpServer.LocalPort.ToString(),
         StringCache.CachedText597(),
-        this.tcpServer.ClientCount.ToString(),
+        this.tcpServer.GetPendingCount.ToString(),
         LanguageSettings.Localize(StringCache.CachedText598(), StringCache.CachedText599()),
-        stats.RequestCount.ToString(),
+        stats.ServerMessageCount.ToString(),
         LanguageSettings.Localize(StringCache.CachedText600(), StringCache.CachedText601()),
-        stats.ErrorCount.ToString(),
+        stats.BusExceptionErrorCount.ToString(),
         LanguageSettings.Localize(StringCache.CachedText602(), StringCache.CachedText603())
       });
-      color = ThemeManager.GetActivePalette().Success;
+      color = ThemeManager.GetActivePalette().SuccessColor;
       this.StatusReported?.Invoke(
         string.Concat(new string[]
         {
           LanguageSettings.Localize(StringCache.CachedText604(), StringCache.CachedText605()),
-          this.tcpServer.Port.ToString(),
+          this.tcpServer.LocalPort.ToString(),
           StringCache.CachedText235(),
-          this.tcpServer.ClientCount.ToString(),
+          this.tcpServer.GetPendingCount.ToString(),
           StringCache.CachedText606(),
-          stats.RequestCount.ToString(),
+          stats.ServerMessageCount.ToString(),
           LanguageSettings.Localize(StringCache.CachedText35(), StringCache.CachedText36())
         }),
         color);
     }
     else if (this.rtuServer is not null && this.currentLink is not null)
     {
-      var stats = this.rtuServer.Service.GetStatistics();
+      var stats = this.rtuServer.State.Counters;
       text = string.Concat(new string[]
       {
         this.currentLink.BuildConnectionString(),
         LanguageSettings.Localize(StringCache.CachedText607(), StringCache.CachedText608()),
-        this.rtuServer.ReceivedFrameCount.ToString(),
+        stats.BusMessageCount.ToString(),
         StringCache.CachedText597(),
-        this.rtuServer.RequestCount.ToString(),
+        stats.ServerMessageCount.ToString(),
         LanguageSettings.Localize(StringCache.CachedText600(), StringCache.CachedText601()),
-        this.rtuServer.ResponseCount.ToString(),
+        (stats.ServerMessageCount - stats.ServerNoResponseCount).ToString(),
         LanguageSettings.Localize(StringCache.CachedText609(), StringCache.CachedText610()),
-        stats.ExceptionCount.ToString(),
+        stats.BusExceptionErrorCount.ToString(),
         LanguageSettings.Localize(StringCache.CachedText611(), StringCache.CachedText612())
       });
-      color = ThemeManager.GetActivePalette().Success;
+      color = ThemeManager.GetActivePalette().SuccessColor;
       this.StatusReported?.Invoke(
         string.Concat(new string[]
         {
           LanguageSettings.Localize(StringCache.CachedText613(), StringCache.CachedText614()),
           this.currentLink.BuildConnectionString(),
           StringCache.CachedText235(),
-          this.rtuServer.RequestCount.ToString(),
+          stats.ServerMessageCount.ToString(),
           LanguageSettings.Localize(StringCache.CachedText35(), StringCache.CachedText36())
         }),
         color);
@@ -579,7 +579,7 @@ public sealed class ModbusTesterPanel : UserControl
     else
     {
       text = LanguageSettings.Localize(StringCache.CachedText615(), StringCache.CachedText616());
-      color = ThemeManager.GetActivePalette().MutedText;
+      color = ThemeManager.GetActivePalette().TextMuted;
       this.StatusReported?.Invoke(
         LanguageSettings.Localize(StringCache.CachedText357(), StringCache.CachedText358()),
         color);
@@ -608,8 +608,8 @@ public sealed class ModbusTesterPanel : UserControl
       for (int i = 0; i < count; i++)
       {
         values[i] = area == LORRIMEX.RModbusArea.Coils
-          ? this.dataStore.GetCoil(start + i)
-          : this.dataStore.GetDiscrete(start + i);
+          ? this.dataStore.ReadCoil(start + i)
+          : this.dataStore.ReadDiscreteInput(start + i);
       }
 
       // A reload happens when there is no table yet, the area or start moved, the values differ,
@@ -628,10 +628,10 @@ public sealed class ModbusTesterPanel : UserControl
     else
     {
       ushort[] array = area == LORRIMEX.RModbusArea.HoldingRegister
-        ? this.dataStore.GetHolding(
+        ? this.dataStore.ReadHoldingRegisters(
           start,
           count)
-        : this.dataStore.GetInput(
+        : this.dataStore.ReadInputRegisters(
           start,
           count);
       if (this.grid.Words() == null || this.grid.Area != area || this.grid.BaseAddress != start || !this.grid.Words().AsSpan()
@@ -723,13 +723,13 @@ public sealed class ModbusTesterPanel : UserControl
 
         if (this.grid.Area == LORRIMEX.RModbusArea.HoldingRegister)
         {
-          this.dataStore.SetHolding(
+          this.dataStore.WriteHoldingRegisters(
             num,
             values);
         }
         else
         {
-          this.dataStore.SetInput(
+          this.dataStore.WriteInputRegisters(
             num,
             values);
         }
@@ -771,13 +771,13 @@ public sealed class ModbusTesterPanel : UserControl
   {
     if (area == LORRIMEX.RModbusArea.Coils)
     {
-      this.dataStore.SetCoil(
+      this.dataStore.WriteCoil(
         address,
         value);
       return;
     }
 
-    this.dataStore.SetDiscrete(
+    this.dataStore.WriteDiscreteInput(
       address,
       value);
   }
@@ -788,19 +788,19 @@ public sealed class ModbusTesterPanel : UserControl
     // Bits are cleared one address at a time, 10000 coils and 10000 discrete inputs.
     for (int i = 0; i < RegisterCount; i++)
     {
-      this.dataStore.SetCoil(
+      this.dataStore.WriteCoil(
         i,
         false);
-      this.dataStore.SetDiscrete(
+      this.dataStore.WriteDiscreteInput(
         i,
         false);
     }
 
     // A zeroed array the size of the whole area clears every register in one call.
-    this.dataStore.SetHolding(
+    this.dataStore.WriteHoldingRegisters(
       0,
       new ushort[RegisterCount]);
-    this.dataStore.SetInput(
+    this.dataStore.WriteInputRegisters(
       0,
       new ushort[RegisterCount]);
     this.RefreshTable();
@@ -815,12 +815,12 @@ public sealed class ModbusTesterPanel : UserControl
     // The timer ticks every 500 ms, so num is seconds since simulation started. Sin(num/4) then
     // repeats about every 25 seconds (8π).
     double num = this.simulationTick * 0.5;
-    this.dataStore.SetInput(
+    this.dataStore.WriteInputRegister(
       0,
       (ushort)this.simulationTick);
     // Input 1 ramps 0, 25, …, 1000 and then wraps. Tick 40 gives 1000 and tick 41 gives 1025 %
     // 1001 = 24. Input 0 is the tick count cast to ushort, so it wraps after 65535.
-    this.dataStore.SetInput(
+    this.dataStore.WriteInputRegister(
       1,
       (ushort)(this.simulationTick * 25 % 1001));
     // Encodes with the word order currently chosen for the table so the simulated floats read
@@ -830,14 +830,14 @@ public sealed class ModbusTesterPanel : UserControl
       this.wordOrderBox.SelectedIndex);
     // Float32 takes two words, inputs 2–3. The Float64 below takes four words, inputs 4–7, so the
     // two never overlap.
-    this.dataStore.SetInput(
+    this.dataStore.WriteInputRegisters(
       2,
       ValueConverter.ParseValue(
         Math.Sin(num / 4.0)
           .ToString(CultureInfo.InvariantCulture),
         ValueFormat.Float32,
         wordOrder));
-    this.dataStore.SetInput(
+    this.dataStore.WriteInputRegisters(
       4,
       ValueConverter.ParseValue(
         Math.Cos(num / 4.0)
@@ -847,14 +847,14 @@ public sealed class ModbusTesterPanel : UserControl
     // Exactly one of discrete inputs 0–7 is on per tick, and it moves one step each 0.5 seconds.
     for (int i = 0; i < 8; i++)
     {
-      this.dataStore.SetDiscrete(
+      this.dataStore.WriteDiscreteInput(
         i,
         i == this.simulationTick % 8);
     }
   }
 
   /// <summary>로그와 패킷을 보여 주는 패널.</summary>
-  public RegisterPanel LogPanel => this.registerPanel;
+  public RegisterPanel LogPanel() => this.registerPanel;
 
   /// <summary>자원 해제.</summary>
   protected override void Dispose(bool disposing)

@@ -1,13 +1,18 @@
 namespace ModbusTester.Views
 {
     /// <summary>
-    /// The members keep this order because each value is their position.
+    /// Severity of a diagnostics entry. The order matters: entries only rise in severity and the
+    /// worst one is the greatest value. Success shows the healthy state (Ok) and Error the critical
+    /// one (Critical).
     /// </summary>
     public enum Parity2
     {
-        None,
-        Odd,
-        Even,
-        Mark
+        Ok,
+        Info,
+        Idle,
+        Warning,
+        Critical,
+        Error = Critical,
+        Success = Ok
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using App;
-using IniStore;
+using Toolkit;
 
 namespace ModbusTester.Views;
 
@@ -20,7 +20,7 @@ internal static class Program
         // accepts null.
         AppDomain.CurrentDomain.UnhandledException += static (sender, e) => HandleException(e.ExceptionObject as Exception);
 
-        IniFile.AppName = StringCache.ate();
+        IniConfig.AppName = StringCache.ate();
         Logger.Active = true;
         Logger.Start();
 

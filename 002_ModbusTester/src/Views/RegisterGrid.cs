@@ -27,8 +27,8 @@ public sealed class RegisterGrid : DataGridView, IPacketSink
     /// loaded, and is 0 when neither is.
     /// </summary>
     public int ItemCount => words?.Length ?? bits?.Length ?? 0;
-    public ushort[]? Words => words;
-    public bool[]? Bits => bits;
+    public ushort[]? Words() => words;
+    public bool[]? Bits() => bits;
 
     private ushort[]? words;
     private bool[]? bits;
@@ -150,7 +150,7 @@ public sealed class RegisterGrid : DataGridView, IPacketSink
     {
         if (bits != null)
         {
-            return bits[row] ? "bit01" : "bit0";
+            return bits[row] ? "1" : "0";
         }
         if (words == null)
         {

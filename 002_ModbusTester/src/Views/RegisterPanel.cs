@@ -25,7 +25,7 @@ public sealed class RegisterPanel : Panel
     public RegisterPanel(string prefix)
     {
         Dock = DockStyle.Fill;
-        ValueBox.SetPrefix(prefix);
+        ValueBox.Prefix = prefix;
         listPanel = new LogListPanel(LogBuffer){ Dock = DockStyle.Fill, Visible = false };
 
         var panel = new RoundedPanel { Dock = DockStyle.Fill };
@@ -60,8 +60,8 @@ public sealed class RegisterPanel : Panel
         // is.
         listPanel.Visible = showList;
         ValueBox.Visible = !showList;
-        listViewButton.SetStyle(showList ? StopBits2.Primary : StopBits2.Secondary);
-        textViewButton.SetStyle(showList ? StopBits2.Secondary : StopBits2.Primary);
+        listViewButton.Variant = showList ? StopBits2.Primary : StopBits2.Secondary;
+        textViewButton.Variant = showList ? StopBits2.Secondary : StopBits2.Primary;
         // Pause and copy act on the text box only, so they are hidden while the list is shown.
         pauseButton.Visible = !showList;
         copyButton.Visible = !showList;
@@ -80,9 +80,9 @@ public sealed class RegisterPanel : Panel
 
     private void OnPauseClick(object? sender, EventArgs e)
     {
-        ValueBox.SetPaused(!ValueBox.IsPaused());
-        pauseButton.Text = ValueBox.IsPaused() ? LanguageSettings.Localize("", "") : LanguageSettings.Localize("", "");
-        pauseButton.SetStyle(ValueBox.IsPaused() ? StopBits2.Warning : StopBits2.Secondary);
+        ValueBox.Paused = !ValueBox.Paused;
+        pauseButton.Text = ValueBox.Paused ? LanguageSettings.Localize("", "") : LanguageSettings.Localize("", "");
+        pauseButton.Variant = ValueBox.Paused ? StopBits2.Warning : StopBits2.Secondary;
     }
 
     private void OnClearClick(object? sender, EventArgs e)

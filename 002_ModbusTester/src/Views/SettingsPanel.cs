@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Windows.Forms;
 using App;
-using IniStore;
+using Toolkit;
 
 namespace ModbusTester.Views;
 

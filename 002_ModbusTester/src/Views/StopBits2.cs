@@ -1,13 +1,17 @@
 namespace ModbusTester.Views
 {
     /// <summary>
-    /// The members keep this order because each value is their position.
+    /// The look of a PrimaryButton (its Variant). The members keep this order because each value
+    /// is their position.
     /// </summary>
     public enum StopBits2
     {
-        None,
-        One,
-        OnePointFive,
-        Two
+        Primary,
+        Secondary,
+        Accent,
+        Quiet,
+        Danger,
+        Success,
+        Warning
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using App;
-using ModbusLink;
+using Transport;
 
 namespace ModbusTester.Views
 {
@@ -187,7 +187,7 @@ namespace ModbusTester.Views
 
                 switch (error)
                 {
-                    case ModbusTimeoutException:
+                    case ValidationException:
                     {
                         _timeouts++;
                         _consecutiveTimeouts++;
@@ -222,12 +222,12 @@ namespace ModbusTester.Views
                                 : LanguageSettings.Localize(StringCache.CachedText41(), StringCache.CachedText42()));
                         return;
                     }
-                    case ModbusSlaveException slaveException:
+                    case DeviceException slaveException:
                         _slaveExceptions++;
                         _consecutiveTimeouts = 0;
                         ReportException((byte)slaveException.ExceptionCode, (byte)slaveException.FunctionCode, true);
                         return;
-                    case ModbusProtocolException protocolException:
+                    case MismatchException protocolException:
                         _protocolErrors++;
                         _consecutiveTimeouts = 0;
                         Record(string.Concat(StringCache.CachedText45(), protocolException.Message), Parity2.Critical,

@@ -98,7 +98,7 @@ namespace App.Logging
                 ErrorCode.Error => ThemePalette.Dark.ErrorColor,
                 _ => Color.Gainsboro
             };
-            IniStore.Logger.Handle(line, color.R, color.G, color.B);
+            Toolkit.Logger.Handle(line, color.R, color.G, color.B);
         }
         /// <summary>Returns the selected lines, or all lines when nothing is selected or only-selected is off.</summary>
         public string GetText(bool onlySelected)
