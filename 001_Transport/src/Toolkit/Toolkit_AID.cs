@@ -99,7 +99,7 @@ namespace Toolkit
             for (int x = 0; x < 1024; x++)
             {
 
-                Transport.ConnectionSession v = Host.Engine.zh(x);
+                Transport.ConnectionSession v = Host.Engine.GetClient(x);
                 if (v != null)
                 {
 
@@ -269,7 +269,7 @@ namespace Toolkit
                             ReceiveMessageCnt = 0;
                             if (State.MessageCount == 0)
                             {
-                                Owner.Host.Engine.zh(Peer.retryCount, "FORCLOSE");
+                                Owner.Host.Engine.DisconnectClientSafely(Peer.retryCount, "FORCLOSE");
                             }
                             State.MessageCount = 0;
                         }
@@ -384,6 +384,13 @@ namespace Toolkit
                     {
                         hs.CurrentFile = tk[1];
                         hs.Active = true;
+                        // LOGIN1|account|salt|token: the profile and its rights go with a token
+                        // made from the profile's secret (ProfileStore.Generate on the client).
+                        ProfileStore profile = ProfileStore.Instance();
+                        if (tk.Length > 3 && tk[1] == profile.Account && ProfileStore.HashCredentials(tk[2], profile.Secret) == tk[3])
+                        {
+                            hs.Profile = profile;
+                        }
                         this.SendStringTo(hsid, this.Values.Serialize());
                         session.isSending = true;
 
@@ -397,7 +404,7 @@ namespace Toolkit
                 }
                 else if (line == "BYESOCKET" || line == "BYE1")
                 {
-                    this.Host.Engine.zh(hsid, "FORCLOSE");
+                    this.Host.Engine.DisconnectClientSafely(hsid, "FORCLOSE");
                 }
 
 

@@ -10,11 +10,11 @@ namespace Toolkit
     /// </summary>
     public class FieldStore
     {
-        SessionController session;
+        RemoteSession session;
         public SortedList<int, ChannelMonitor> Entries = new SortedList<int, ChannelMonitor>();
         public string SourceKey = StringTable.LookupString2();
 
-        public FieldStore(SessionController controller)
+        public FieldStore(RemoteSession controller)
         {
             // Replaces the field initializer value, so SourceKey always comes from the
             // configuration once construction is done.
@@ -235,7 +235,7 @@ namespace Toolkit
                 {
                     Entries.Values[i].Active = false;
                 }
-                foreach (Record current in session.records.een())
+                foreach (Record current in session.Values.GetRecords())
                 {
                     string source = current.GetAttribute(StringTable.GetCachedString954());
                     if (source.Length > 0 && source == SourceKey)
@@ -264,7 +264,7 @@ namespace Toolkit
                             int index = status.Index;
                             // The entry's Index is what gets formatted as the raw value.
                             string value = FormatField(fieldType, index, scale, offset);
-                            session.SetStringValue(current.Id, value);
+                            session.SetText(current.Id, value);
                         }
                     }
                 }
