@@ -9,5 +9,10 @@ namespace LORRIMEX
         DiscreteInputs = 1,
         HoldingRegisters = 2,
         InputRegisters = 3,
+        // The names the program (002) uses, same values.
+        Discrete = DiscreteInputs,
+        Holding = HoldingRegisters,
+        HoldingRegister = HoldingRegisters,
+        Input = InputRegisters,
     }
 }

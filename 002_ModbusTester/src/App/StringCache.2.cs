@@ -461,322 +461,322 @@ namespace App
 
 		public static string asn()
 {
-	return DecodedTexts[835] ?? DecodeText(835, 16425, 1);
+	return DecodedTexts[835] ?? DecodeText(835, 16427, 1);
 }
 
 		public static string atb()
 {
-	return DecodedTexts[836] ?? DecodeText(836, 16426, 10);
+	return DecodedTexts[836] ?? DecodeText(836, 16428, 10);
 }
 
 		public static string ate()
 {
-	return DecodedTexts[837] ?? DecodeText(837, 16436, 14);
+	return DecodedTexts[837] ?? DecodeText(837, 16438, 14);
 }
 
 		public static string atf()
 {
-	return DecodedTexts[838] ?? DecodeText(838, 16450, 23);
+	return DecodedTexts[838] ?? DecodeText(838, 16452, 23);
 }
 
 		public static string atg()
 {
-	return DecodedTexts[839] ?? DecodeText(839, 16473, 2);
+	return DecodedTexts[839] ?? DecodeText(839, 16475, 2);
 }
 
 		public static string ath()
 {
-	return DecodedTexts[840] ?? DecodeText(840, 16475, 9);
+	return DecodedTexts[840] ?? DecodeText(840, 16477, 9);
 }
 
 		public static string ati()
 {
-	return DecodedTexts[841] ?? DecodeText(841, 16484, 19);
+	return DecodedTexts[841] ?? DecodeText(841, 16486, 19);
 }
 
 		public static string atj()
 {
-	return DecodedTexts[842] ?? DecodeText(842, 16503, 13);
+	return DecodedTexts[842] ?? DecodeText(842, 16505, 13);
 }
 
 		public static string bad()
 {
-	return DecodedTexts[843] ?? DecodeText(843, 16516, 78);
+	return DecodedTexts[843] ?? DecodeText(843, 16518, 78);
 }
 
 		public static string bae()
 {
-	return DecodedTexts[844] ?? DecodeText(844, 16594, 17);
+	return DecodedTexts[844] ?? DecodeText(844, 16596, 17);
 }
 
 		public static string baf()
 {
-	return DecodedTexts[845] ?? DecodeText(845, 16611, 6);
+	return DecodedTexts[845] ?? DecodeText(845, 16613, 6);
 }
 
 		public static string bag()
 {
-	return DecodedTexts[846] ?? DecodeText(846, 16617, 11);
+	return DecodedTexts[846] ?? DecodeText(846, 16619, 11);
 }
 
 		public static string bah()
 {
-	return DecodedTexts[847] ?? DecodeText(847, 16628, 16);
+	return DecodedTexts[847] ?? DecodeText(847, 16630, 16);
 }
 
 		public static string bai()
 {
-	return DecodedTexts[848] ?? DecodeText(848, 16644, 3);
+	return DecodedTexts[848] ?? DecodeText(848, 16646, 3);
 }
 
 		public static string baj()
 {
-	return DecodedTexts[849] ?? DecodeText(849, 16647, 26);
+	return DecodedTexts[849] ?? DecodeText(849, 16649, 26);
 }
 
 		public static string bak()
 {
-	return DecodedTexts[850] ?? DecodeText(850, 16673, 24);
+	return DecodedTexts[850] ?? DecodeText(850, 16675, 24);
 }
 
 		public static string bal()
 {
-	return DecodedTexts[851] ?? DecodeText(851, 16697, 5);
+	return DecodedTexts[851] ?? DecodeText(851, 16699, 5);
 }
 
 		public static string bam()
 {
-	return DecodedTexts[852] ?? DecodeText(852, 16702, 14);
+	return DecodedTexts[852] ?? DecodeText(852, 16704, 14);
 }
 
 		public static string ban()
 {
-	return DecodedTexts[853] ?? DecodeText(853, 16716, 11);
+	return DecodedTexts[853] ?? DecodeText(853, 16718, 11);
 }
 
 		public static string bao()
 {
-	return DecodedTexts[854] ?? DecodeText(854, 16727, 4);
+	return DecodedTexts[854] ?? DecodeText(854, 16729, 4);
 }
 
 		public static string bap()
 {
-	return DecodedTexts[855] ?? DecodeText(855, 16731, 9);
+	return DecodedTexts[855] ?? DecodeText(855, 16733, 9);
 }
 
 		public static string baq()
 {
-	return DecodedTexts[856] ?? DecodeText(856, 16740, 6);
+	return DecodedTexts[856] ?? DecodeText(856, 16742, 6);
 }
 
 		public static string bar()
 {
-	return DecodedTexts[857] ?? DecodeText(857, 16746, 10);
+	return DecodedTexts[857] ?? DecodeText(857, 16748, 10);
 }
 
 		public static string bas()
 {
-	return DecodedTexts[858] ?? DecodeText(858, 16756, 20);
+	return DecodedTexts[858] ?? DecodeText(858, 16758, 20);
 }
 
 		public static string bat()
 {
-	return DecodedTexts[859] ?? DecodeText(859, 16776, 22);
+	return DecodedTexts[859] ?? DecodeText(859, 16778, 22);
 }
 
 		public static string bau()
 {
-	return DecodedTexts[860] ?? DecodeText(860, 16798, 20);
+	return DecodedTexts[860] ?? DecodeText(860, 16800, 20);
 }
 
 		public static string bav()
 {
-	return DecodedTexts[861] ?? DecodeText(861, 16818, 17);
+	return DecodedTexts[861] ?? DecodeText(861, 16820, 17);
 }
 
 		public static string baw()
 {
-	return DecodedTexts[862] ?? DecodeText(862, 16835, 21);
+	return DecodedTexts[862] ?? DecodeText(862, 16837, 21);
 }
 
 		public static string bax()
 {
-	return DecodedTexts[863] ?? DecodeText(863, 16856, 11);
+	return DecodedTexts[863] ?? DecodeText(863, 16858, 11);
 }
 
 		public static string bay()
 {
-	return DecodedTexts[864] ?? DecodeText(864, 16867, 22);
+	return DecodedTexts[864] ?? DecodeText(864, 16869, 22);
 }
 
 		public static string baz()
 {
-	return DecodedTexts[865] ?? DecodeText(865, 16889, 20);
+	return DecodedTexts[865] ?? DecodeText(865, 16891, 20);
 }
 
 		public static string bba()
 {
-	return DecodedTexts[866] ?? DecodeText(866, 16909, 24);
+	return DecodedTexts[866] ?? DecodeText(866, 16911, 24);
 }
 
 		public static string bbb()
 {
-	return DecodedTexts[867] ?? DecodeText(867, 16933, 19);
+	return DecodedTexts[867] ?? DecodeText(867, 16935, 19);
 }
 
 		public static string bbc()
 {
-	return DecodedTexts[868] ?? DecodeText(868, 16952, 29);
+	return DecodedTexts[868] ?? DecodeText(868, 16954, 29);
 }
 
 		public static string bbd()
 {
-	return DecodedTexts[869] ?? DecodeText(869, 16981, 32);
+	return DecodedTexts[869] ?? DecodeText(869, 16983, 32);
 }
 
 		public static string bbe()
 {
-	return DecodedTexts[870] ?? DecodeText(870, 17013, 9);
+	return DecodedTexts[870] ?? DecodeText(870, 17015, 9);
 }
 
 		public static string bbf()
 {
-	return DecodedTexts[871] ?? DecodeText(871, 17022, 9);
+	return DecodedTexts[871] ?? DecodeText(871, 17024, 9);
 }
 
 		public static string bbg()
 {
-	return DecodedTexts[872] ?? DecodeText(872, 17031, 16);
+	return DecodedTexts[872] ?? DecodeText(872, 17033, 16);
 }
 
 		public static string bbh()
 {
-	return DecodedTexts[873] ?? DecodeText(873, 17047, 20);
+	return DecodedTexts[873] ?? DecodeText(873, 17049, 20);
 }
 
 		public static string bbi()
 {
-	return DecodedTexts[874] ?? DecodeText(874, 17067, 18);
+	return DecodedTexts[874] ?? DecodeText(874, 17069, 18);
 }
 
 		public static string bbj()
 {
-	return DecodedTexts[875] ?? DecodeText(875, 17085, 21);
+	return DecodedTexts[875] ?? DecodeText(875, 17087, 21);
 }
 
 		public static string bbk()
 {
-	return DecodedTexts[876] ?? DecodeText(876, 17106, 11);
+	return DecodedTexts[876] ?? DecodeText(876, 17108, 11);
 }
 
 		public static string bbl()
 {
-	return DecodedTexts[877] ?? DecodeText(877, 17117, 18);
+	return DecodedTexts[877] ?? DecodeText(877, 17119, 18);
 }
 
 		public static string bbm()
 {
-	return DecodedTexts[878] ?? DecodeText(878, 17135, 24);
+	return DecodedTexts[878] ?? DecodeText(878, 17137, 24);
 }
 
 		public static string bbn()
 {
-	return DecodedTexts[879] ?? DecodeText(879, 17159, 39);
+	return DecodedTexts[879] ?? DecodeText(879, 17161, 39);
 }
 
 		public static string bbo()
 {
-	return DecodedTexts[880] ?? DecodeText(880, 17198, 10);
+	return DecodedTexts[880] ?? DecodeText(880, 17200, 10);
 }
 
 		public static string bbp()
 {
-	return DecodedTexts[881] ?? DecodeText(881, 17208, 10);
+	return DecodedTexts[881] ?? DecodeText(881, 17210, 10);
 }
 
 		public static string bbq()
 {
-	return DecodedTexts[882] ?? DecodeText(882, 17218, 9);
+	return DecodedTexts[882] ?? DecodeText(882, 17220, 9);
 }
 
 		public static string bbr()
 {
-	return DecodedTexts[883] ?? DecodeText(883, 17227, 9);
+	return DecodedTexts[883] ?? DecodeText(883, 17229, 9);
 }
 
 		public static string bbs()
 {
-	return DecodedTexts[884] ?? DecodeText(884, 17236, 5);
+	return DecodedTexts[884] ?? DecodeText(884, 17238, 5);
 }
 
 		public static string bbt()
 {
-	return DecodedTexts[885] ?? DecodeText(885, 17241, 11);
+	return DecodedTexts[885] ?? DecodeText(885, 17243, 11);
 }
 
 		public static string bbu()
 {
-	return DecodedTexts[886] ?? DecodeText(886, 17252, 11);
+	return DecodedTexts[886] ?? DecodeText(886, 17254, 11);
 }
 
 		public static string bbv()
 {
-	return DecodedTexts[887] ?? DecodeText(887, 17263, 13);
+	return DecodedTexts[887] ?? DecodeText(887, 17265, 13);
 }
 
 		public static string bbw()
 {
-	return DecodedTexts[888] ?? DecodeText(888, 17276, 11);
+	return DecodedTexts[888] ?? DecodeText(888, 17278, 11);
 }
 
 		public static string bbx()
 {
-	return DecodedTexts[889] ?? DecodeText(889, 17287, 14);
+	return DecodedTexts[889] ?? DecodeText(889, 17289, 14);
 }
 
 		public static string bby()
 {
-	return DecodedTexts[890] ?? DecodeText(890, 17301, 12);
+	return DecodedTexts[890] ?? DecodeText(890, 17303, 12);
 }
 
 		public static string bbz()
 {
-	return DecodedTexts[891] ?? DecodeText(891, 17313, 4);
+	return DecodedTexts[891] ?? DecodeText(891, 17315, 4);
 }
 
 		public static string bca()
 {
-	return DecodedTexts[892] ?? DecodeText(892, 17317, 9);
+	return DecodedTexts[892] ?? DecodeText(892, 17319, 9);
 }
 
 		public static string bcb()
 {
-	return DecodedTexts[893] ?? DecodeText(893, 17326, 8);
+	return DecodedTexts[893] ?? DecodeText(893, 17328, 8);
 }
 
 		public static string bcc()
 {
-	return DecodedTexts[894] ?? DecodeText(894, 17334, 2);
+	return DecodedTexts[894] ?? DecodeText(894, 17336, 2);
 }
 
 		public static string bcd()
 {
-	return DecodedTexts[895] ?? DecodeText(895, 17336, 3);
+	return DecodedTexts[895] ?? DecodeText(895, 17338, 3);
 }
 
 		public static string bce()
 {
-	return DecodedTexts[896] ?? DecodeText(896, 17339, 2);
+	return DecodedTexts[896] ?? DecodeText(896, 17341, 2);
 }
 
 		public static string bcf()
 {
-	return DecodedTexts[897] ?? DecodeText(897, 17341, 11);
+	return DecodedTexts[897] ?? DecodeText(897, 17343, 11);
 }
 
 		public static string bcg()
 {
-	return DecodedTexts[898] ?? DecodeText(898, 17352, 10);
+	return DecodedTexts[898] ?? DecodeText(898, 17354, 10);
 }
 	}
 }

@@ -12,7 +12,6 @@ namespace ModbusTester.Views
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.SetHighDpiMode(HighDpiMode.PerMonitorV2);
         }
     }
 }

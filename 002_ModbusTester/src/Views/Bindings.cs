@@ -39,10 +39,10 @@ public sealed class LinkEditor {
 			? new object[] { StringCache.CachedText515(), LanguageSettings.Localize(StringCache.CachedText511(), StringCache.CachedText512()), LanguageSettings.Localize(StringCache.CachedText513(), StringCache.CachedText514()) }
 			: new object[] { StringCache.CachedText510(), LanguageSettings.Localize(StringCache.CachedText511(), StringCache.CachedText512()), LanguageSettings.Localize(StringCache.CachedText513(), StringCache.CachedText514()) });
 
-		baudCombo.Items.AddRange(StringCache.CachedText516(), StringCache.CachedText517(), StringCache.CachedText518(), StringCache.CachedText519(), StringCache.CachedText520(), StringCache.CachedText521(), StringCache.CachedText522(), StringCache.CachedText523());
-		parityCombo.Items.AddRange(LanguageSettings.Localize(StringCache.CachedText524(), StringCache.CachedText525()), LanguageSettings.Localize(StringCache.CachedText526(), StringCache.CachedText527()), LanguageSettings.Localize(StringCache.CachedText528(), StringCache.CachedText529()));
-		dataBitsCombo.Items.AddRange(StringCache.CachedText530(), StringCache.CachedText531());
-		stopBitsCombo.Items.AddRange(StringCache.CachedText460(), StringCache.CachedText461());
+		baudCombo.Items.AddRange(new object[] { StringCache.CachedText516(), StringCache.CachedText517(), StringCache.CachedText518(), StringCache.CachedText519(), StringCache.CachedText520(), StringCache.CachedText521(), StringCache.CachedText522(), StringCache.CachedText523() });
+		parityCombo.Items.AddRange(new object[] { LanguageSettings.Localize(StringCache.CachedText524(), StringCache.CachedText525()), LanguageSettings.Localize(StringCache.CachedText526(), StringCache.CachedText527()), LanguageSettings.Localize(StringCache.CachedText528(), StringCache.CachedText529()) });
+		dataBitsCombo.Items.AddRange(new object[] { StringCache.CachedText530(), StringCache.CachedText531() });
+		stopBitsCombo.Items.AddRange(new object[] { StringCache.CachedText460(), StringCache.CachedText461() });
 
 		RefreshPorts();
 		host.AddLabeledField(LanguageSettings.Localize(StringCache.CachedText532(), StringCache.CachedText533()), kindCombo);

@@ -57,7 +57,7 @@ namespace ModbusTester.Views
                     }
                     // The timestamp is set under the same lock as the append, so CheckIdle sees
                     // bytes and time together.
-                    lastRxTick = System.Environment.TickCount64;
+                    lastRxTick = System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency;
                 }
             }
             return read;
@@ -106,8 +106,8 @@ namespace ModbusTester.Views
             bool idle;
             lock (sync)
             {
-                // TickCount64 does not wrap, so the subtraction stays valid.
-                idle = pending.Count > 0 && (System.Environment.TickCount64 - lastRxTick >= gapThresholdMs);
+                // The Stopwatch timestamp does not wrap, so the subtraction stays valid.
+                idle = pending.Count > 0 && (System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency - lastRxTick >= gapThresholdMs);
             }
             if (idle)
             {

@@ -50,7 +50,7 @@ public static class ModbusFrameFormatter
             // with a marker added.
             var crcValid = Toolkit.Framing.VerifyCrc(adu, adu.Length);
             // Drops the leading address byte and the trailing two checksum bytes.
-            array = adu[1..^2];
+            array = adu.AsSpan(1, adu.Length - 3).ToArray();
             text = StringCache.bal() + adu[0] + (crcValid ? StringCache.CachedText0() : LanguageSettings.Localize(StringCache.bam(), StringCache.ban()));
         }
         else
@@ -59,7 +59,7 @@ public static class ModbusFrameFormatter
             // giving a minimum of 8.
             if (adu.Length < 8)
                 return adu.Length.ToString() + LanguageSettings.Localize(StringCache.baj(), StringCache.bak());
-            array = adu[7..];
+            array = adu.AsSpan(7).ToArray();
             // The first two bytes form a big-endian number and byte 6 is the unit shown.
             text = StringCache.bao() + ((adu[0] << 8 | adu[1]) + StringCache.bap() + adu[6]);
         }

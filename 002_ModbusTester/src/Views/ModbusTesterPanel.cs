@@ -39,7 +39,7 @@ public sealed class ModbusTesterPanel : UserControl
   /// </summary>
   private readonly Clients.DataStore dataStore = new(RegisterCount, RegisterCount, RegisterCount, RegisterCount);
   /// <summary>
-  /// Holds the last change time per (area, address) in Environment.TickCount64 milliseconds. A
+  /// Holds the last change time per (area, address) in Stopwatch milliseconds. A
   /// concurrent dictionary is used because the store's change event can be raised while the refresh
   /// timer reads it on the UI thread.
   /// </summary>
@@ -648,7 +648,7 @@ public sealed class ModbusTesterPanel : UserControl
   /// <summary>최근 2.2초 안에 바뀐 값이 있는지 확인한다. 기록이 5000개를 넘으면 비운다.</summary>
   private bool HasRecentChanges()
   {
-    long ticks = Environment.TickCount64;
+    long ticks = System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency;
     foreach (long num2 in this.lastChanged.Values)
     {
       if (ticks - num2 < 2200L)
@@ -674,7 +674,7 @@ public sealed class ModbusTesterPanel : UserControl
     ushort addr,
     int rows)
   {
-    long ticks = Environment.TickCount64;
+    long ticks = System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency;
     for (int i = 0; i < rows; i++)
     {
       this.lastChanged[(area, addr + i)] = ticks;
@@ -962,11 +962,11 @@ public sealed class ModbusTesterPanel : UserControl
   /// <summary>TCP 서버가 주고받은 패킷을 패널에 남긴다.</summary>
   private void OnTcpPacket(
     string client,
-    bool isRequest,
+    bool sent,
     byte[] data)
   {
     this.registerPanel.UpdateValues(
-      isRequest,
+      sent,
       data,
       false,
       false,
@@ -993,11 +993,11 @@ public sealed class ModbusTesterPanel : UserControl
 
   /// <summary>시리얼로 주고받은 프레임을 패널에 남긴다.</summary>
   private void OnSerialFrame(
-    bool isRequest,
+    bool sent,
     byte[] data)
   {
     this.registerPanel.UpdateValues(
-      isRequest,
+      sent,
       data,
       true,
       false,

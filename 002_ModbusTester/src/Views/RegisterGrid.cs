@@ -226,7 +226,7 @@ public sealed class RegisterGrid : DataGridView, IPacketSink
         {
             // The highlight fades out in a straight line: 0.55 at the moment of the write, 0.275
             // after 1000 ms, and none from 2000 ms on.
-            long elapsed = Environment.TickCount64 - written.Value;
+            long elapsed = System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency - written.Value;
             if (elapsed < 2000)
             {
                 float amount = 0.55f * (1 - elapsed / 2000f);

@@ -106,17 +106,12 @@ public static class ThemeManager
     }
 
     /// <summary>
-    /// Picks the palette from the mode and also sets the framework colour mode so native parts of
-    /// controls follow.
+    /// Picks the palette from the mode.
     /// </summary>
     private static void RefreshPalette()
     {
         var dark = GetCurrentMode() == ThemeMode.Scuro || (GetCurrentMode() == ThemeMode.Sistema && IsSystemInDarkMode());
         SetActivePalette(dark ? ThemePalette.Dark : ThemePalette.Light);
-        // Failures here are swallowed so a colour mode the runtime refuses leaves only the custom
-        // palette in effect.
-        try { Application.SetColorMode(dark ? SystemColorMode.Dark : SystemColorMode.Classic); }
-        catch {  }
     }
 
     private static bool IsSystemInDarkMode()
@@ -134,8 +129,8 @@ public static class ThemeManager
     public static void ApplyTitleBarTheme(Form form)
     {
         // DWM needs a window handle; before it exists nothing is applied, so call again once the
-        // handle is created.
-        if (!form.IsHandleCreated) return;
+        // handle is created. DWM is a Windows part: elsewhere (Mono on Linux) there is none.
+        if (!form.IsHandleCreated || Environment.OSVersion.Platform != PlatformID.Win32NT) return;
         var val = GetActivePalette().IsDark ? 1 : 0;
         // Attribute 20 is tried first and 19 only when it fails, so older builds that know the
         // other number still get the dark frame.

@@ -290,7 +290,7 @@ namespace ModbusTester.Views
                 {
                     return;
                 }
-                frame = frame[request.Length..];
+                frame = frame.AsSpan(request.Length).ToArray();
             }
             if (frame.Length < 4)
             {
@@ -308,7 +308,7 @@ namespace ModbusTester.Views
                     LanguageSettings.Localize(StringCache.CachedText83(), StringCache.CachedText84()),
                     string.Concat(LanguageSettings.Localize(StringCache.CachedText85(), StringCache.CachedText86()), expected.ToString(), LanguageSettings.Localize(StringCache.CachedText87(), StringCache.CachedText88()), frame.Length.ToString(), LanguageSettings.Localize(StringCache.CachedText37(), StringCache.CachedText89())),
                     LanguageSettings.Localize(StringCache.CachedText90(), StringCache.CachedText91()));
-                frame = frame[..expected];
+                frame = frame.AsSpan(0, expected).ToArray();
             }
             else if (expected > 0 && frame.Length < expected)
             {
@@ -431,7 +431,7 @@ namespace ModbusTester.Views
             int expected = ExpectedRequestLength(frame);
             // Trailing bytes after a request whose expected-length prefix has a valid CRC are
             // dropped before checking.
-            byte[] request = expected > 0 && frame.Length > expected && Toolkit.Framing.VerifyCrc(frame, expected) ? frame[..expected] : frame;
+            byte[] request = expected > 0 && frame.Length > expected && Toolkit.Framing.VerifyCrc(frame, expected) ? frame.AsSpan(0, expected).ToArray() : frame;
             if (!Toolkit.Framing.VerifyCrc(request, request.Length))
             {
                 _crcErrors++;
@@ -450,7 +450,7 @@ namespace ModbusTester.Views
                 string units = string.Join(StringCache.CachedText38(), _foreignUnits
                     .OrderByDescending(p => p.Value)
                     .Take(5)
-                    .Select(p => p.Key.ToString() + StringCache.CachedText214() + p.Value.ToString() + StringCache.CachedText290()));
+                    .Select(p => p.Key.ToString() + StringCache.CachedText214() + p.Value.ToString() + StringCache.CachedText741()));
                 // Traffic for other units is only a warning while no request for our own unit has
                 // been seen; after that it is informational.
                 bool noneMatched = _validRequests == 0;
@@ -504,8 +504,8 @@ namespace ModbusTester.Views
             // RTU drops the unit byte and 2-byte CRC; TCP drops the 7-byte header. Frames too
             // short give an empty PDU, which is ignored.
             byte[] pdu = _isRtu
-                ? (frame.Length >= 4 ? frame[1..^2] : Array.Empty<byte>())
-                : (frame.Length >= 8 ? frame[7..] : Array.Empty<byte>());
+                ? (frame.Length >= 4 ? frame.AsSpan(1, frame.Length - 3).ToArray() : Array.Empty<byte>())
+                : (frame.Length >= 8 ? frame.AsSpan(7).ToArray() : Array.Empty<byte>());
             if (pdu.Length >= 2 && (pdu[0] & 128) != 0)
             {
                 _exceptionResponses++;
