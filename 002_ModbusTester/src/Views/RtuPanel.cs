@@ -132,7 +132,7 @@ public sealed class RtuPanel : UserControl
     this.linkSection.AddLabeledField(LanguageSettings.Localize(StringCache.GetString752(), StringCache.GetString750()), this.retriesBox);
     this.linkSection.AddField(this.echoBox).Margin = new Padding(0, 4, 0, 0);
     this.linkSection.AddField(ControlFactory.CreateButtonRow(new Control[] { this.connectButton }));
-    this.linkEditor.AddChangedHandler(this.OnLinkKindChanged);
+    this.linkEditor.Changed += this.OnLinkKindChanged;
     // Read functions 1 to 4 and write functions 5, 6, 15 and 16, named as the frame log names them.
     for (byte function = 1; function <= 4; function++)
     {
@@ -224,7 +224,7 @@ public sealed class RtuPanel : UserControl
   /// <summary>Echo cancellation concerns RTU framing only, so it is hidden for Modbus TCP.</summary>
   private void OnLinkKindChanged()
   {
-    this.linkSection.SetVisible(this.echoBox, this.linkEditor.SelectedKind() != LinkKind.Tcp);
+    this.linkSection.SetVisible(this.echoBox, this.linkEditor.SelectedKind != LinkKind.Tcp);
   }
 
   /// <summary>The function code shown as in the frame log, e.g. "FC 0x03 Read Holding Registers".</summary>
@@ -584,7 +584,7 @@ public sealed class RtuPanel : UserControl
     this.pollButton.Text = polling
       ? LanguageSettings.Localize(StringCache.CachedText903(), StringCache.CachedText904())
       : LanguageSettings.Localize(StringCache.GetString761(), StringCache.GetString780());
-    this.pollButton.SetTone(polling ? StopBits2.Danger : StopBits2.Accent);
+    this.pollButton.Variant = polling ? StopBits2.Danger : StopBits2.Accent;
     this.UpdateStatus();
   }
 
@@ -594,7 +594,7 @@ public sealed class RtuPanel : UserControl
     this.connectButton.Text = connected
       ? LanguageSettings.Localize(StringCache.GetString747(), StringCache.GetString748())
       : LanguageSettings.Localize(StringCache.CachedText900(), StringCache.CachedText901());
-    this.connectButton.SetTone(connected ? StopBits2.Danger : StopBits2.Accent);
+    this.connectButton.Variant = connected ? StopBits2.Danger : StopBits2.Accent;
     // The open master keeps the link it was made with.
     this.linkEditor.SetEnabled(!connected);
     this.UpdateStatus();
@@ -613,7 +613,7 @@ public sealed class RtuPanel : UserControl
       this.statusLabel.Text = StringCache.GetString831();
       this.StatusReported?.Invoke(
         LanguageSettings.Localize(StringCache.CachedText355(), StringCache.CachedText356()),
-        ThemeManager.GetActivePalette().MutedText);
+        ThemeManager.GetActivePalette().TextMuted);
       return;
     }
 
@@ -638,7 +638,7 @@ public sealed class RtuPanel : UserControl
         text += StringCache.CachedText235() + this.lastLatency.ToString(StringCache.CachedText6()) + StringCache.CachedText261();
       }
 
-      color = ThemeManager.GetActivePalette().Success;
+      color = ThemeManager.GetActivePalette().SuccessColor;
     }
 
     this.statusLabel.Text = text;
