@@ -53,7 +53,7 @@ namespace Transport
 			}
 			else
 			{
-				Logger.LogMessage(StringTable.GetString368() + session.RequestPath() + StringTable.GetString369() + session.ClientId());
+				Logger.LogMessage(StringTable.GetString368() + session.RequestPath + StringTable.GetString369() + session.ClientId);
 				// On false, the 401 response has already been sent, so the caller only needs to
 				// return.
 				SendError(session, 401, StringTable.GetString370());
@@ -84,7 +84,7 @@ namespace Transport
 				}
 				if (!granted)
 				{
-					Logger.LogMessage(StringTable.GetString371() + token.Subject() + StringTable.GetString372() + session.RequestPath() + StringTable.GetString373() + flags.ToString() + StringTable.GetString374() + token.Flags().ToString() + StringTable.LookupString209());
+					Logger.LogMessage(StringTable.GetString371() + token.Subject() + StringTable.GetString372() + session.RequestPath + StringTable.GetString373() + flags.ToString() + StringTable.GetString374() + token.Flags().ToString() + StringTable.LookupString209());
 					SendError(session, 403, StringTable.GetString375());
 					// Nulled so a caller cannot go on with a token that lacked the permissions.
 					token = null;

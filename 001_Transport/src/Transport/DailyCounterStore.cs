@@ -110,12 +110,12 @@ namespace Transport
             try
             {
                 // A null result becomes empty, which IsIgnored rejects.
-                string origine = w.Settings.aid(StringTable.GetString624()) ?? StringTable.LookupString2();
+                string origine = w.Settings.GetValue(StringTable.GetString624()) ?? StringTable.LookupString2();
                 if (IsIgnored(origine)) return;
                 string cp = percorso ?? StringTable.LookupString2();
                 // Without an explicit path, the unique identity is the resolved path joined with
                 // the origin value.
-                if (cp.Length == 0) cp = w.ResolvePath() + StringTable.LookupString27() + origine;
+                if (cp.Length == 0) cp = w.ResolvePath + StringTable.LookupString27() + origine;
                 lock (sync)
                 {
                     // Rolling first puts the hit in today's bucket and clears yesterday's seen set

@@ -49,7 +49,7 @@ namespace Transport
 				throw new ArgumentException(StringTable.GetString389() + MinPasswordLength.ToString() + StringTable.GetString390());
 			}
 			byte[] salt = RandomNumberGenerator.GetBytes(SaltSize);
-			byte[] key = Rfc2898DeriveBytes.Pbkdf2(Encoding.UTF8.GetBytes(password), salt, Iterations, HashAlgorithmName.SHA256, HashSize);
+			byte[] key = new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(password), salt, Iterations, HashAlgorithmName.SHA256).GetBytes(HashSize);
 			// TryParseHash expects exactly three '$'-separated parts after the prefix (iterations,
 			// salt, key), so these strings must produce that layout.
 			return StringTable.GetString391() + Iterations.ToString() + StringTable.GetString392() + Convert.ToBase64String(salt) + StringTable.GetString392() + Convert.ToBase64String(key);
@@ -78,7 +78,7 @@ namespace Transport
 				{
 					// Uses the stored iteration count and key length, so hashes made under older
 					// settings still verify.
-					byte[] actual = Rfc2898DeriveBytes.Pbkdf2(Encoding.UTF8.GetBytes(password), salt, iterations, HashAlgorithmName.SHA256, expected.Length);
+					byte[] actual = new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(password), salt, iterations, HashAlgorithmName.SHA256).GetBytes(expected.Length);
 					// The comparison time does not depend on where the bytes differ. Both arrays
 					// have the same length by construction.
 					result = CryptographicOperations.FixedTimeEquals(actual, expected);
@@ -111,7 +111,7 @@ namespace Transport
 			{
 				password = string.Empty;
 			}
-			Rfc2898DeriveBytes.Pbkdf2(Encoding.UTF8.GetBytes(password), salt, Iterations, HashAlgorithmName.SHA256, HashSize);
+			new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(password), salt, Iterations, HashAlgorithmName.SHA256).GetBytes(HashSize);
 		}
 
 		private static bool TryParseHash(string? storedHash, out int iterations, out byte[] salt, out byte[] key)

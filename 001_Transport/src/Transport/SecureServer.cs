@@ -73,7 +73,7 @@ public sealed class SecureServer : IAsyncDisposable
         _allowedClients = [];
         _blockedClients = [];
         _settings = new HandlerRegistry();
-        _certificate = X509CertificateLoader.LoadPkcs12FromFile(certificatePath, password,
+        _certificate = new X509Certificate2(certificatePath, password,
             X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.PersistKeySet);
         if (autoStart)
         {
@@ -175,7 +175,7 @@ public sealed class SecureServer : IAsyncDisposable
                 TcpClient client;
                 try
                 {
-                    client = await listener.AcceptTcpClientAsync(_token);
+                    client = await listener.AcceptTcpClientAsync().WaitAsync(_token);
                 }
                 catch (OperationCanceledException)
                 {
@@ -229,18 +229,11 @@ public sealed class SecureServer : IAsyncDisposable
                 sslStream = new SslStream(_client.GetStream(), leaveInnerStreamOpen: false);
 
                 // Only TLS 1.2 and 1.3 are negotiated, and no client certificate is requested.
-                var sslOptions = new SslServerAuthenticationOptions
-                {
-                    ServerCertificate = _owner._certificate,
-                    ClientCertificateRequired = false,
-                    EnabledSslProtocols = System.Security.Authentication.SslProtocols.Tls12 | System.Security.Authentication.SslProtocols.Tls13,
-                    CertificateRevocationCheckMode = X509RevocationMode.NoCheck
-                };
-
                 // The handshake is capped at 10 seconds, and a stalled client ends in the catch
                 // below. The read timeout applies only afterwards, inside the session.
-                using var handshakeCts = new CancellationTokenSource(TimeSpan.FromSeconds(10));
-                await sslStream.AuthenticateAsServerAsync(sslOptions, handshakeCts.Token);
+                await sslStream.AuthenticateAsServerAsync(_owner._certificate, false,
+                    System.Security.Authentication.SslProtocols.Tls12 | System.Security.Authentication.SslProtocols.Tls13, false)
+                    .WaitAsync(TimeSpan.FromSeconds(10));
 
                 if (_owner.IsVerbose())
                 {
@@ -250,23 +243,23 @@ public sealed class SecureServer : IAsyncDisposable
                 // Value settings are read once per connection, so later changes affect only new
                 // connections. Router and the two callbacks are passed as references.
                 var workSession = new ClientSession(_client, sslStream);
-                workSession.IsLogging(_owner.IsVerbose());
+                workSession.IsLogging = _owner.IsVerbose();
                 workSession.Router = _owner.GetSettings();
                 workSession.Callback = _owner.Authenticator;
                 workSession.Listener = _owner.Callback;
-                workSession.Enabled(_owner.IsEnabled());
-                workSession.TimeoutMs(_owner.GetReadTimeout());
+                workSession.Enabled = _owner.IsEnabled();
+                workSession.TimeoutMs = _owner.GetReadTimeout();
                 // The buffer size setting becomes the session's header-line limit, 100 by default.
-                workSession.MaxHeaderLines(_owner.GetBufferSize());
+                workSession.MaxHeaderLines = _owner.GetBufferSize();
                 for (var i = 0; i < _owner.GetAllowedClients().Count; i++)
                 {
                     // Entries are copied into the session's list one by one at connect time.
-                    workSession.AllowList().Add(_owner.GetAllowedClients()[i]);
+                    workSession.AllowList.Add(_owner.GetAllowedClients()[i]);
                 }
 
                 for (var i = 0; i < _owner.GetBlockedClients().Count; i++)
                 {
-                    workSession.DenyList().Add(_owner.GetBlockedClients()[i]);
+                    workSession.DenyList.Add(_owner.GetBlockedClients()[i]);
                 }
                 await workSession.RunReceiveLoopAsync();
             }

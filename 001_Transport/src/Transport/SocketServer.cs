@@ -110,7 +110,7 @@ namespace Transport {
                 while (!_token.IsCancellationRequested) {
                     TcpClient client;
                     try {
-                        client = await listener.AcceptTcpClientAsync(_token);
+                        client = await listener.AcceptTcpClientAsync().WaitAsync(_token);
                     }
                     catch (OperationCanceledException) { break; }
                     catch (Exception ex) {

@@ -203,7 +203,7 @@ namespace Transport
 		/// </summary>
 		public static string ReadTokenFromRequest(ClientSession session)
 		{
-			string header = session.Settings().aid(StringTable.GetString396());
+			string header = session.Settings.GetValue(StringTable.GetString396());
 			string value;
 			if (header.Length == 0)
 			{

@@ -1,4 +1,3 @@
-using FluentFTP;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -289,7 +288,7 @@ public class SyncHttp
         byte[] bytes = System.Text.Encoding.ASCII.GetBytes(bodytext);
         // PATCH goes through the same path as POST, including the ASCII replacement and the
         // fallback string on failure.
-        return SendBody(HttpMethod.Patch, url, headers, contentType, bytes, timeout, StringTable.GetString405());
+        return SendBody(new HttpMethod("PATCH"), url, headers, contentType, bytes, timeout, StringTable.GetString405());
     }
 
     public static string PatchTextWithType(string url, string contentType, string bodytext)
