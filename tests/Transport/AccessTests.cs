@@ -10,7 +10,7 @@ namespace Tests.Transport
         [Fact]
         public async Task AccessGuardAnswers401Then403ThenLetsAValidTokenPass()
         {
-            int port = Peer.FreePort();
+            int port = LocalPeer.FreePort();
             var store = new TokenStore();
             AuthToken reader = store.Issue("alice", 0b01, "api", null);
             AuthToken writer = store.Issue("bob", 0b11, "api", null);
@@ -23,12 +23,12 @@ namespace Tests.Transport
             });
             try
             {
-                string none = Peer.Http(port, "GET /write");
+                string none = LocalPeer.Http(port, "GET /write");
                 Assert.StartsWith("HTTP/1.1 401 ", none);
                 Assert.Contains("Content-Type: application/json\r\n", none);
-                Assert.StartsWith("HTTP/1.1 403 ", Peer.Http(port, "GET /write", "Authorization: Bearer " + reader.Value() + "\r\n"));
-                Assert.EndsWith("hello bob", Peer.Http(port, "GET /write", "Authorization: Bearer " + writer.Value() + "\r\n"));
-                Assert.EndsWith("hello bob", Peer.Http(port, "GET /write", "Cookie: x=1; " + AccessGuard.CookieName + "=" + writer.Value() + "\r\n"));
+                Assert.StartsWith("HTTP/1.1 403 ", LocalPeer.Http(port, "GET /write", "Authorization: Bearer " + reader.Value() + "\r\n"));
+                Assert.EndsWith("hello bob", LocalPeer.Http(port, "GET /write", "Authorization: Bearer " + writer.Value() + "\r\n"));
+                Assert.EndsWith("hello bob", LocalPeer.Http(port, "GET /write", "Cookie: x=1; " + AccessGuard.CookieName + "=" + writer.Value() + "\r\n"));
             }
             finally { await server.DisposeAsync(); }
         }

@@ -10,17 +10,17 @@ namespace Tests.Transport
         [Fact]
         public async Task CountsHitsPerDayAndReloadsWhatItSaved()
         {
-            string file = Path.Combine(Peer.TempDir(), "counts.json");
+            string file = Path.Combine(LocalPeer.TempDir(), "counts.json");
             var store = new DailyCounterStore(file);
             store.MapPathsToKey("home", "/count");
-            int port = Peer.FreePort();
+            int port = LocalPeer.FreePort();
             var server = new SocketServer(port) { Logger = store };
             try
             {
-                Peer.Http(port, "GET /count");
-                Peer.Http(port, "GET /count");
-                Peer.Http(port, "GET /count", "User-Agent: Googlebot\r\n");
-                Peer.Http(port, "GET /other");
+                LocalPeer.Http(port, "GET /count");
+                LocalPeer.Http(port, "GET /count");
+                LocalPeer.Http(port, "GET /count", "User-Agent: Googlebot\r\n");
+                LocalPeer.Http(port, "GET /other");
             }
             finally { await server.DisposeAsync(); }
             store.Shutdown();

@@ -9,7 +9,7 @@ namespace Tests.Transport
         [Fact]
         public async Task SyncAndAsyncGetAndPostAgainstTheLocalServerAndNullOnARefusedPort()
         {
-            int port = Peer.FreePort();
+            int port = LocalPeer.FreePort();
             var server = new SocketServer(port);
             server.GetLimits().Register("/echo", s =>
             {
@@ -26,7 +26,7 @@ namespace Tests.Transport
             }
             finally { await server.DisposeAsync(); }
 
-            string refused = "http://127.0.0.1:" + Peer.FreePort() + "/";
+            string refused = "http://127.0.0.1:" + LocalPeer.FreePort() + "/";
             Assert.Null(SyncHttp.GetText(refused));
             Assert.Null(await AsyncHttp.GetAsync(refused));
         }

@@ -13,8 +13,8 @@ namespace Tests.Transport
     {
         static (SocketServer server, int port, string root) StartServer()
         {
-            int port = Peer.FreePort();
-            string root = Path.Combine(Peer.TempDir(), "www");
+            int port = LocalPeer.FreePort();
+            string root = Path.Combine(LocalPeer.TempDir(), "www");
             Directory.CreateDirectory(root);
             File.WriteAllText(Path.Combine(root, "a.txt"), "0123456789");
             File.WriteAllText(Path.Combine(root, "..", "secret.txt"), "secret");
@@ -28,18 +28,18 @@ namespace Tests.Transport
             var (server, port, _) = StartServer();
             try
             {
-                string full = Peer.Http(port, "GET /a.txt");
+                string full = LocalPeer.Http(port, "GET /a.txt");
                 Assert.StartsWith("HTTP/1.1 200 OK\r\n", full);
                 Assert.Contains("Content-Type: text/plain\r\n", full);
                 Assert.EndsWith("\r\n\r\n0123456789", full);
 
-                string part = Peer.Http(port, "GET /a.txt", "Range: bytes=2-4\r\n");
+                string part = LocalPeer.Http(port, "GET /a.txt", "Range: bytes=2-4\r\n");
                 Assert.StartsWith("HTTP/1.1 206 ", part);
                 Assert.Contains("Content-Range: bytes 2-4/10\r\n", part);
                 Assert.EndsWith("\r\n\r\n234", part);
 
-                Assert.StartsWith("HTTP/1.1 416 ", Peer.Http(port, "GET /a.txt", "Range: bytes=10-\r\n"));
-                string escape = Peer.Http(port, "GET /../secret.txt");
+                Assert.StartsWith("HTTP/1.1 416 ", LocalPeer.Http(port, "GET /a.txt", "Range: bytes=10-\r\n"));
+                string escape = LocalPeer.Http(port, "GET /../secret.txt");
                 Assert.StartsWith("HTTP/1.1 404 ", escape);
                 Assert.DoesNotContain("secret", escape);
             }
@@ -60,18 +60,18 @@ namespace Tests.Transport
             ClientSession.PerTypeLimits["/form/small"] = 8;
             try
             {
-                string get = Peer.Http(port, "GET /form?q=x%20y");
+                string get = LocalPeer.Http(port, "GET /form?q=x%20y");
                 Assert.EndsWith("q=x y a= files=", get);
 
-                string post = Peer.Http(port, "POST /form", "Content-Type: application/x-www-form-urlencoded\r\n", Encoding.ASCII.GetBytes("a=1&q=2"));
+                string post = LocalPeer.Http(port, "POST /form", "Content-Type: application/x-www-form-urlencoded\r\n", Encoding.ASCII.GetBytes("a=1&q=2"));
                 Assert.EndsWith("q=2 a=1 files=", post);
 
                 string multipart = "--XyZ\r\nContent-Disposition: form-data; name=\"a\"\r\n\r\nfield\r\n"
                     + "--XyZ\r\nContent-Disposition: form-data; name=\"up\"; filename=\"f.bin\"\r\nContent-Type: application/octet-stream\r\n\r\nfile body\r\n--XyZ--\r\n";
-                string mp = Peer.Http(port, "POST /form", "Content-Type: multipart/form-data; boundary=XyZ\r\n", Encoding.ASCII.GetBytes(multipart));
+                string mp = LocalPeer.Http(port, "POST /form", "Content-Type: multipart/form-data; boundary=XyZ\r\n", Encoding.ASCII.GetBytes(multipart));
                 Assert.EndsWith("q= a=field files=up:f.bin:file body;", mp);
 
-                string big = Peer.Http(port, "POST /form/small", "Content-Type: text/plain\r\n", new byte[9]);
+                string big = LocalPeer.Http(port, "POST /form/small", "Content-Type: text/plain\r\n", new byte[9]);
                 Assert.StartsWith("HTTP/1.1 413 ", big);
             }
             finally { await server.DisposeAsync(); }
@@ -80,8 +80,8 @@ namespace Tests.Transport
         [Fact]
         public async Task SecureServerServesTheSameGetOverTls()
         {
-            int port = Peer.FreePort();
-            string dir = Peer.TempDir();
+            int port = LocalPeer.FreePort();
+            string dir = LocalPeer.TempDir();
             string root = Path.Combine(dir, "www");
             Directory.CreateDirectory(root);
             File.WriteAllText(Path.Combine(root, "a.txt"), "over tls");
@@ -96,7 +96,7 @@ namespace Tests.Transport
                 using var client = new TcpClient("127.0.0.1", port);
                 using var tls = new SslStream(client.GetStream(), false, (a, b, c, d) => true);
                 tls.AuthenticateAsClient("localhost");
-                string reply = Peer.Exchange(tls, port, "GET /a.txt");
+                string reply = LocalPeer.Exchange(tls, port, "GET /a.txt");
                 Assert.StartsWith("HTTP/1.1 200 OK\r\n", reply);
                 Assert.EndsWith("\r\n\r\nover tls", reply);
             }

@@ -23,7 +23,7 @@ asyncore.loop(timeout=0.2, count=300)
         [Fact]
         public void SmtpMailerAndMailQueueDeliverToTheLocalServer()
         {
-            Process peer = Peer.Python(SmtpPeer, out string portLine);
+            Process peer = LocalPeer.Python(SmtpPeer, out string portLine);
             try
             {
                 int port = int.Parse(portLine);

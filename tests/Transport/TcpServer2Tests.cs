@@ -10,7 +10,7 @@ namespace Tests.Transport
         [Fact]
         public void ServesOneClientLinesBothWaysAndReportsItsDisconnect()
         {
-            int port = Peer.FreePort();
+            int port = LocalPeer.FreePort();
             var server = new TcpServer2();
             var line = new TaskCompletionSource<string>();
             var gone = new TaskCompletionSource<bool>();

@@ -7,7 +7,7 @@ using System.Text;
 namespace Tests.Transport
 {
     /// <summary>Free ports, raw HTTP requests and local peer processes for the Transport tests.</summary>
-    static class Peer
+    static class LocalPeer
     {
         public static int FreePort()
         {
