@@ -45,6 +45,9 @@ namespace Tests.ModbusTesterApp
                     master.WriteSingleRegister(1, 5, 0x0BCD);
                     host.Wait(() => host.Grid.Words()[5] == 0x0BCD, "the write in the grid");
                     host.Wait(() => host.Page.LogPanel().ValueBox.GetText(false).Contains(ModbusFrameFormatter.GetFunctionName(6)), "the write in the frame log");
+                    // The relay's flag means "sent": the request it received is logged as RX and read as a request.
+                    string received = host.Page.LogPanel().ValueBox.GetText(false).Split('\n').First(l => l.Contains(StringCache.CachedText823()) && l.Contains(ModbusFrameFormatter.GetFunctionName(3)));
+                    Assert.Contains(LanguageSettings.Localize(StringCache.bbx(), StringCache.bby()) + "0" + StringCache.bbz() + "3", received);
 
                     // The status line: one client, two requests.
                     string counts = StringCache.CachedText235() + "1" + StringCache.CachedText606() + "2";
