@@ -39,6 +39,10 @@ namespace Toolkit
   public string FilePath = StringTable.LookupString2();
   public static string BasePath = StringTable.LookupString2();
   public static string FileName = StringTable.GetCachedString1037();
+  /// <summary>
+  /// The name of the program the settings belong to, as the program sets it at start.
+  /// </summary>
+  public static string AppName;
   public IniConfig()
   {
   }

@@ -508,20 +508,20 @@ namespace App.Text
             109, 32, 116, 104, 101, 32, 114, 101, 113, 117, 101, 115, 116, 114, 101, 112, 108, 121, 82, 101, 112, 108, 121, 32,
             116, 111, 32, 102, 117, 110, 99, 116, 105, 111, 110, 32, 32, 104, 97, 115, 32, 110, 111, 32, 107, 110, 111, 119,
             110, 32, 108, 101, 110, 103, 116, 104, 67, 82, 67, 67, 82, 67, 32, 101, 114, 114, 111, 114, 32, 105, 110, 32,
-            114, 101, 112, 108, 121, 32, 102, 114, 111, 109, 32, 82, 101, 112, 108, 121, 32, 102, 114, 111, 109, 32, 97, 100,
-            100, 114, 101, 115, 115, 32, 32, 105, 110, 115, 116, 101, 97, 100, 32, 111, 102, 32, 84, 105, 109, 101, 111, 117,
-            116, 32, 114, 101, 97, 100, 105, 110, 103, 32, 32, 109, 115, 41, 84, 67, 80, 32, 84, 99, 112, 77, 97, 115,
-            116, 101, 114, 32, 76, 105, 110, 107, 32, 83, 101, 110, 100, 32, 98, 114, 111, 107, 101, 32, 116, 104, 101, 32,
-            108, 105, 110, 107, 32, 116, 111, 32, 98, 97, 100, 32, 77, 66, 65, 80, 32, 104, 101, 97, 100, 101, 114, 66,
-            97, 100, 32, 77, 66, 65, 80, 32, 104, 101, 97, 100, 101, 114, 32, 40, 112, 114, 111, 116, 111, 99, 111, 108,
-            32, 32, 115, 107, 105, 112, 112, 101, 100, 32, 114, 101, 112, 108, 121, 32, 119, 105, 116, 104, 32, 116, 114, 97,
-            110, 115, 97, 99, 116, 105, 111, 110, 32, 105, 100, 32, 82, 101, 112, 108, 121, 32, 102, 114, 111, 109, 32, 117,
-            110, 105, 116, 32, 76, 105, 110, 107, 32, 116, 111, 32, 32, 99, 108, 111, 115, 101, 100, 32, 119, 104, 105, 108,
-            101, 32, 119, 97, 105, 116, 105, 110, 103, 32, 102, 111, 114, 32, 116, 104, 101, 32, 114, 101, 112, 108, 121, 114,
-            101, 112, 108, 121, 32, 116, 105, 109, 101, 111, 117, 116, 78, 111, 32, 114, 101, 112, 108, 121, 32, 102, 114, 111,
-            109, 32, 32, 119, 105, 116, 104, 105, 110, 32, 32, 109, 115, 84, 105, 109, 101, 114, 32, 116, 104, 114, 101, 97,
-            100, 32, 115, 116, 111, 112, 112, 101, 100, 84, 76, 83, 32, 32, 119, 105, 116, 104, 32, 84, 76, 83, 32, 115,
-            101, 115, 115, 105, 111, 110, 32, 102, 97, 105, 108, 101, 100, 58, 32,
+            114, 101, 112, 108, 121, 32, 102, 114, 111, 109, 32, 82, 101, 112, 108, 121, 32, 102, 114, 111, 109, 32, 115, 108,
+            97, 118, 101, 32, 32, 105, 110, 115, 116, 101, 97, 100, 32, 111, 102, 32, 84, 105, 109, 101, 111, 117, 116, 32,
+            114, 101, 97, 100, 105, 110, 103, 32, 32, 109, 115, 41, 84, 67, 80, 32, 84, 99, 112, 77, 97, 115, 116, 101,
+            114, 32, 76, 105, 110, 107, 32, 83, 101, 110, 100, 32, 98, 114, 111, 107, 101, 32, 116, 104, 101, 32, 108, 105,
+            110, 107, 32, 116, 111, 32, 98, 97, 100, 32, 77, 66, 65, 80, 32, 104, 101, 97, 100, 101, 114, 66, 97, 100,
+            32, 77, 66, 65, 80, 32, 104, 101, 97, 100, 101, 114, 32, 40, 112, 114, 111, 116, 111, 99, 111, 108, 32, 32,
+            115, 107, 105, 112, 112, 101, 100, 32, 114, 101, 112, 108, 121, 32, 119, 105, 116, 104, 32, 116, 114, 97, 110, 115,
+            97, 99, 116, 105, 111, 110, 32, 105, 100, 32, 82, 101, 112, 108, 121, 32, 102, 114, 111, 109, 32, 117, 110, 105,
+            116, 32, 76, 105, 110, 107, 32, 116, 111, 32, 32, 99, 108, 111, 115, 101, 100, 32, 119, 104, 105, 108, 101, 32,
+            119, 97, 105, 116, 105, 110, 103, 32, 102, 111, 114, 32, 116, 104, 101, 32, 114, 101, 112, 108, 121, 114, 101, 112,
+            108, 121, 32, 116, 105, 109, 101, 111, 117, 116, 78, 111, 32, 114, 101, 112, 108, 121, 32, 102, 114, 111, 109, 32,
+            32, 119, 105, 116, 104, 105, 110, 32, 32, 109, 115, 84, 105, 109, 101, 114, 32, 116, 104, 114, 101, 97, 100, 32,
+            115, 116, 111, 112, 112, 101, 100, 84, 76, 83, 32, 32, 119, 105, 116, 104, 32, 84, 76, 83, 32, 115, 101, 115,
+            115, 105, 111, 110, 32, 102, 97, 105, 108, 101, 100, 58, 32,
         };
 
         /// <summary>
@@ -6163,112 +6163,112 @@ namespace App.Text
 
         public static string CachedText1622()
         {
-            return DecodedTexts[1622] ?? DecodeText(1622, 11939, 19);
+            return DecodedTexts[1622] ?? DecodeText(1622, 11939, 17);
         }
 
         public static string CachedText1623()
         {
-            return DecodedTexts[1623] ?? DecodeText(1623, 11958, 12);
+            return DecodedTexts[1623] ?? DecodeText(1623, 11956, 12);
         }
 
         public static string CachedText1624()
         {
-            return DecodedTexts[1624] ?? DecodeText(1624, 11970, 16);
+            return DecodedTexts[1624] ?? DecodeText(1624, 11968, 16);
         }
 
         public static string CachedText1625()
         {
-            return DecodedTexts[1625] ?? DecodeText(1625, 11986, 4);
+            return DecodedTexts[1625] ?? DecodeText(1625, 11984, 4);
         }
 
         public static string CachedText1628()
         {
-            return DecodedTexts[1628] ?? DecodeText(1628, 11990, 4);
+            return DecodedTexts[1628] ?? DecodeText(1628, 11988, 4);
         }
 
         public static string CachedText1629()
         {
-            return DecodedTexts[1629] ?? DecodeText(1629, 11994, 10);
+            return DecodedTexts[1629] ?? DecodeText(1629, 11992, 10);
         }
 
         public static string CachedText1630()
         {
-            return DecodedTexts[1630] ?? DecodeText(1630, 12004, 5);
+            return DecodedTexts[1630] ?? DecodeText(1630, 12002, 5);
         }
 
         public static string CachedText1631()
         {
-            return DecodedTexts[1631] ?? DecodeText(1631, 12009, 23);
+            return DecodedTexts[1631] ?? DecodeText(1631, 12007, 23);
         }
 
         public static string CachedText1632()
         {
-            return DecodedTexts[1632] ?? DecodeText(1632, 12032, 15);
+            return DecodedTexts[1632] ?? DecodeText(1632, 12030, 15);
         }
 
         public static string CachedText1633()
         {
-            return DecodedTexts[1633] ?? DecodeText(1633, 12047, 26);
+            return DecodedTexts[1633] ?? DecodeText(1633, 12045, 26);
         }
 
         public static string CachedText1634()
         {
-            return DecodedTexts[1634] ?? DecodeText(1634, 12073, 35);
+            return DecodedTexts[1634] ?? DecodeText(1634, 12071, 35);
         }
 
         public static string CachedText1635()
         {
-            return DecodedTexts[1635] ?? DecodeText(1635, 12108, 16);
+            return DecodedTexts[1635] ?? DecodeText(1635, 12106, 16);
         }
 
         public static string CachedText1636()
         {
-            return DecodedTexts[1636] ?? DecodeText(1636, 12124, 8);
+            return DecodedTexts[1636] ?? DecodeText(1636, 12122, 8);
         }
 
         public static string CachedText1637()
         {
-            return DecodedTexts[1637] ?? DecodeText(1637, 12132, 35);
+            return DecodedTexts[1637] ?? DecodeText(1637, 12130, 35);
         }
 
         public static string CachedText1638()
         {
-            return DecodedTexts[1638] ?? DecodeText(1638, 12167, 13);
+            return DecodedTexts[1638] ?? DecodeText(1638, 12165, 13);
         }
 
         public static string CachedText1639()
         {
-            return DecodedTexts[1639] ?? DecodeText(1639, 12180, 14);
+            return DecodedTexts[1639] ?? DecodeText(1639, 12178, 14);
         }
 
         public static string CachedText1640()
         {
-            return DecodedTexts[1640] ?? DecodeText(1640, 12194, 8);
+            return DecodedTexts[1640] ?? DecodeText(1640, 12192, 8);
         }
 
         public static string CachedText1641()
         {
-            return DecodedTexts[1641] ?? DecodeText(1641, 12202, 3);
+            return DecodedTexts[1641] ?? DecodeText(1641, 12200, 3);
         }
 
         public static string CachedText1642()
         {
-            return DecodedTexts[1642] ?? DecodeText(1642, 12205, 20);
+            return DecodedTexts[1642] ?? DecodeText(1642, 12203, 20);
         }
 
         public static string CachedText1658()
         {
-            return DecodedTexts[1658] ?? DecodeText(1658, 12225, 4);
+            return DecodedTexts[1658] ?? DecodeText(1658, 12223, 4);
         }
 
         public static string CachedText1659()
         {
-            return DecodedTexts[1659] ?? DecodeText(1659, 12229, 6);
+            return DecodedTexts[1659] ?? DecodeText(1659, 12227, 6);
         }
 
         public static string CachedText1660()
         {
-            return DecodedTexts[1660] ?? DecodeText(1660, 12235, 20);
+            return DecodedTexts[1660] ?? DecodeText(1660, 12233, 20);
         }
     }
 }
