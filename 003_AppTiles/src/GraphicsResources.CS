@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using LORRIMEX;
 using LORRIMEX.Properties;
+using Toolkit;
 #pragma warning disable
 namespace App.Tiles
 {

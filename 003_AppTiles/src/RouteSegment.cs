@@ -47,7 +47,7 @@ namespace App.Tiles
 
             StartPoint = origin;
             // azimuth is in radians, and length uses the same units as the point coordinates.
-            EndPoint = StartPoint.MoveByPolar(azimuth, length);
+            EndPoint = StartPoint.MoveByPolar(azimuth * 180d / Math.PI, length);
             Thickness = thickness;
 
         }
@@ -61,14 +61,14 @@ namespace App.Tiles
         public void Draw(Graphics graphics, Brush brush, bool drawPoints)
         {
 
-            double angle = StartPoint.AngleTo(EndPoint);
+            double angle = StartPoint.AngleToDegrees(EndPoint);
             Point2D[] corners = new Point2D[4];
 
             // calcular os dois pontos paralelo das extremidades
-            corners[0] = EndPoint.MoveByPolar(angle + (Math.PI / 2d), (Thickness / 2d));
-            corners[1] = StartPoint.MoveByPolar(angle + (Math.PI / 2d), (Thickness / 2d));
-            corners[2] = StartPoint.MoveByPolar(angle - (Math.PI / 2d), (Thickness / 2d));
-            corners[3] = EndPoint.MoveByPolar(angle - (Math.PI / 2d), (Thickness / 2d));
+            corners[0] = EndPoint.MoveByPolar(angle + 90d, (Thickness / 2d));
+            corners[1] = StartPoint.MoveByPolar(angle + 90d, (Thickness / 2d));
+            corners[2] = StartPoint.MoveByPolar(angle - 90d, (Thickness / 2d));
+            corners[3] = EndPoint.MoveByPolar(angle - 90d, (Thickness / 2d));
 
             // desenha o quadrilatero
             Plotter.FillPolygon(graphics, corners, brush, false);

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using Resources;
-using __n52971bcba71a75792dbd36ac;
+using Toolkit;
 namespace App.Tiles
 {
    /// <summary>
@@ -24,7 +24,7 @@ namespace App.Tiles
          // new image replaces it.
          if (imageCache[key] != null) imageCache.Remove(key);
          imageCache.Add(key, image);
-         ErrorLog.WriteInfo(Strings.GetString48() + key + Strings.GetString49() + image.PixelFormat + Strings.GetString50() + image.Size);
+         Logger.Write(Strings.GetString48() + key + Strings.GetString49() + image.PixelFormat + Strings.GetString50() + image.Size);
       }
 
       public static void SaveAsPng(Image image, String path)
@@ -80,7 +80,7 @@ namespace App.Tiles
             }
             else
             {
-               ErrorLog.WriteError(Strings.GetString51() + path);
+               Logger.Write(Strings.GetString51() + path);
             }
 
             if (result != null)
@@ -94,7 +94,7 @@ namespace App.Tiles
                }
 
                imageCache.Add(path, result);
-               ErrorLog.WriteInfo(Strings.GetString48() + path + Strings.GetString49() + result.PixelFormat + Strings.GetString50() + result.Size);
+               Logger.Write(Strings.GetString48() + path + Strings.GetString49() + result.PixelFormat + Strings.GetString50() + result.Size);
             }
          }
 
@@ -107,7 +107,7 @@ namespace App.Tiles
       /// </summary>
       public static unsafe Byte[] GetPixelBytes(Bitmap bitmap, int x, int y)
       {
-         BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+         BitmapData bitmapData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
          byte* scan0 = (byte*)bitmapData.Scan0.ToPointer();
          int stride = bitmapData.Stride;
          // Rows are reached through Stride rather than width * 3, because each 24bpp row is padded
@@ -131,7 +131,7 @@ namespace App.Tiles
       /// </summary>
       public static BitmapData LockBitmap(Bitmap bitmap)
       {
-         BitmapData result = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+         BitmapData result = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
          return result;
       }
 

@@ -4,7 +4,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Net.Http;
 using Resources;
-using __n52971bcba71a75792dbd36ac;
+using Toolkit;
 namespace App.Tiles
 {
    /// <summary>
@@ -14,6 +14,11 @@ namespace App.Tiles
    public class TileMap
    {
       private static readonly HttpClient httpClient = new HttpClient();
+      /// <summary>
+      /// When set (scheme://host:port, e.g. a tile server on this machine), every tile request
+      /// goes there instead, with its path and query kept. Read from TILE_SERVER at start.
+      /// </summary>
+      public static String TileServer = Environment.GetEnvironmentVariable("TILE_SERVER");
       public Image mapImage;
       public Image mapImageCopy;
       public double minLatitude;
@@ -40,6 +45,11 @@ namespace App.Tiles
 
       internal static Bitmap FetchBitmap(String _url, String _ref)
       {
+         if (!String.IsNullOrEmpty(TileServer))
+         {
+            Uri _server = new Uri(TileServer);
+            _url = new UriBuilder(_url) { Scheme = _server.Scheme, Host = _server.Host, Port = _server.Port }.Uri.AbsoluteUri;
+         }
          using (HttpRequestMessage _requestMessage = new HttpRequestMessage(HttpMethod.Get, _url))
          {
             if (_ref != null && _ref.Length > 0)
@@ -47,7 +57,7 @@ namespace App.Tiles
                _requestMessage.Headers.TryAddWithoutValidation(Strings.GetString52(), _ref);
             }
 
-            using (HttpResponseMessage _responseMessage = httpClient.Send(_requestMessage))
+            using (HttpResponseMessage _responseMessage = httpClient.SendAsync(_requestMessage).GetAwaiter().GetResult())
             {
                _responseMessage.EnsureSuccessStatusCode();
                byte[] _memoryBuffer = _responseMessage.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();

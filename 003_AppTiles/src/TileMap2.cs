@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using Resources;
+using Toolkit;
 
 namespace App.Tiles
 {
@@ -244,6 +245,7 @@ namespace App.Tiles
                     Picture = new Bitmap(Image.FromStream(stream));
                     stream.Close();
                     Picture = (Image)Picture.Clone();
+                    Canvas = Graphics.FromImage(Picture);
 
                     return true;
 
@@ -274,7 +276,8 @@ namespace App.Tiles
             }
 
             // Caminho de onde será gravado o arquivo que veio do GoogleMaps |\MeusDocumentos\GoogleMaps\16_40153_26436.jpg
-            string filePath = Strings.GetString67() + Path.DirectorySeparatorChar + zoom + Path.DirectorySeparatorChar + tileX + Strings.GetString83() + tileY + Strings.GetString55();
+            // The map type is part of the name, so each source keeps its own tiles.
+            string filePath = Strings.GetString67() + Path.DirectorySeparatorChar + zoom + Path.DirectorySeparatorChar + tileX + Strings.GetString83() + tileY + Strings.GetString83() + mapType + Strings.GetString55();
 
             // Se o arquivo já existir no disco não fazer download novamente
             if (File.Exists(filePath))
@@ -339,7 +342,7 @@ namespace App.Tiles
                     return tile;
 
                 }
-                catch (Exception ex) { ErrorLog.Write(Strings.GetString91(), ex); }
+                catch (Exception ex) { Logger.Error(Strings.GetString91(), ex); }
 
             }
 
@@ -560,7 +563,7 @@ namespace App.Tiles
             LatitudePerPixel = (firstCorner.Y - firstNextCorner.Y) / 256D;
             LongitudePerPixel = (firstNextCorner.X - firstCorner.X) / 256D;
 
-            // Only Compose sets Canvas, and Render draws through it.
+            // Compose and Load set Canvas, and Render draws through it.
             Canvas = Graphics.FromImage(Picture);
         }
 
@@ -576,7 +579,7 @@ namespace App.Tiles
         public bool Render(int mapType)
         {
 
-            // Needs Canvas from Compose. Tiles are fetched one by one and synchronously, from the
+            // Needs Canvas from Compose or Load. Tiles are fetched one by one and synchronously, from the
             // cache or by download, and a failed fetch draws a blank tile.
             Canvas.Clear(System.Drawing.Color.Blue);
             Canvas.DrawLine(Pens.Black, 100, 100, 200, 200);
