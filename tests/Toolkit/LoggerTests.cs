@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Tests.Toolkit
 {
+    [Collection("Logger")]
     public class LoggerTests
     {
         [Fact]
