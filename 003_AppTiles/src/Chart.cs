@@ -7,6 +7,7 @@ using System.Drawing.Imaging;
 using System.Text;
 using System.Drawing.Drawing2D;
 using Resources;
+using Toolkit;
 
 namespace App.Tiles
 {
@@ -187,7 +188,7 @@ namespace App.Tiles
                 }
                 catch (Exception ex)
                 {
-                    ErrorLog.WriteException(Strings.GetString108(), ex);
+                    Logger.Error(Strings.GetString108(), ex);
                     return false;
                 }
             }
@@ -308,10 +309,10 @@ namespace App.Tiles
                 return -1;
             }
 
-            public void SaveSeries(SettingsStore rac, string baseName)
+            public void SaveSeries(IniConfig rac, string baseName)
             {
-                rac.SetString(baseName + Strings.GetString17(), title);
-                rac.SetString(baseName + Strings.GetString109(), color.Name);
+                rac.SetValue(baseName + Strings.GetString17(), title);
+                rac.SetValue(baseName + Strings.GetString109(), color.Name);
                 string sr = Strings.GetString0();
                 for (int i = 0; i < points.Count; i++)
                 {
@@ -320,20 +321,20 @@ namespace App.Tiles
                     sr += xyz.Ticks.ToString() + Strings.GetString110();
                     sr += InvariantConverter.FormatExact(xyz.Value) + Strings.GetString111();
                 }
-                rac.SetString(baseName + Strings.GetString112(), sr);
+                rac.SetValue(baseName + Strings.GetString112(), sr);
             }
 
-            public void LoadSeries(SettingsStore rac, string baseName)
+            public void LoadSeries(IniConfig rac, string baseName)
             {
-                title = rac.GetString(baseName + Strings.GetString17(), Strings.GetString0());
-                string colStr = rac.GetString(baseName + Strings.GetString109(), Strings.GetString0());
+                title = rac.GetOrAdd(baseName + Strings.GetString17(), Strings.GetString0());
+                string colStr = rac.GetOrAdd(baseName + Strings.GetString109(), Strings.GetString0());
                 color = Color.FromName(colStr);
 
                 points.Clear();
                 // Points are split on '#' and fields on '|'. A record that does not give exactly
                 // three fields is skipped, so an empty string loads no points, and labels
                 // containing either character break their record.
-                string[] lines = rac.GetString(baseName + Strings.GetString112(), Strings.GetString0()).Split('#');
+                string[] lines = rac.GetOrAdd(baseName + Strings.GetString112(), Strings.GetString0()).Split('#');
                 points = new SortedList<long, DataPoint>(lines.Length);
 
                 for (int i = 0; i < lines.Length; i++)
@@ -618,11 +619,11 @@ namespace App.Tiles
             }
         }
 
-        public void SaveSettings(SettingsStore rac, string baseName)
+        public void SaveSettings(IniConfig rac, string baseName)
         {
-            rac.SetString(baseName + Strings.GetString17(), xLabel);
-            rac.SetString(baseName + Strings.GetString18(), y1Label);
-            rac.SetString(baseName + Strings.GetString19(), y2Label);
+            rac.SetValue(baseName + Strings.GetString17(), xLabel);
+            rac.SetValue(baseName + Strings.GetString18(), y1Label);
+            rac.SetValue(baseName + Strings.GetString19(), y2Label);
             // The count is stored so LoadSettings knows how many indexed series keys to read back.
             rac.SetInt(baseName + Strings.GetString20(), seriesList.Count);
             for (int i = 0; i < seriesList.Count; i++)
@@ -631,12 +632,12 @@ namespace App.Tiles
             }
         }
 
-        public void LoadSettings(SettingsStore rac, string baseName)
+        public void LoadSettings(IniConfig rac, string baseName)
         {
-            xLabel = rac.GetString(baseName + Strings.GetString17(), Strings.GetString0());
-            y1Label = rac.GetString(baseName + Strings.GetString18(), Strings.GetString0());
-            y2Label = rac.GetString(baseName + Strings.GetString19(), Strings.GetString0());
-            int count = rac.GetInt(baseName + Strings.GetString20(), 0);
+            xLabel = rac.GetOrAdd(baseName + Strings.GetString17(), Strings.GetString0());
+            y1Label = rac.GetOrAdd(baseName + Strings.GetString18(), Strings.GetString0());
+            y2Label = rac.GetOrAdd(baseName + Strings.GetString19(), Strings.GetString0());
+            int count = rac.GetOrAddInt(baseName + Strings.GetString20(), 0);
 
             seriesList.Clear();
             // Replaces all series. The caller must run RecalculateBounds before drawing.
@@ -651,22 +652,22 @@ namespace App.Tiles
 
         public void SaveSession()
         {
-            SettingsStore processINI = new SettingsStore();
+            IniConfig processINI = new IniConfig();
             SaveToDialog(processINI);
         }
 
-        public void SaveToDialog(SettingsStore rac)
+        public void SaveToDialog(IniConfig rac)
         {
             SaveFileDialog saveFileDiag = new SaveFileDialog();
             saveFileDiag.FileName = Strings.GetString0();
             saveFileDiag.Filter = Strings.GetString23();
             if (saveFileDiag.ShowDialog() == DialogResult.OK)
             {
-                SettingsStore newINI = new SettingsStore();
+                IniConfig newINI = new IniConfig();
                 // Uses the same fixed base name that LoadFromDialog reads, so the two must stay
                 // matched.
                 SaveSettings(newINI, Strings.GetString24());
-                newINI.SaveFile(saveFileDiag.FileName);
+                newINI.SaveAs(saveFileDiag.FileName);
             }
         }
 
@@ -677,8 +678,8 @@ namespace App.Tiles
             openFileDiag.Filter = Strings.GetString23();
             if (openFileDiag.ShowDialog() == DialogResult.OK)
             {
-                SettingsStore openINI = new SettingsStore();
-                openINI.LoadFile(openFileDiag.FileName);
+                IniConfig openINI = new IniConfig();
+                openINI.Load(openFileDiag.FileName);
                 LoadSettings(openINI, Strings.GetString24());
                 RecalculateBounds();
                 Redraw();
@@ -740,13 +741,13 @@ namespace App.Tiles
                 if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                 {
                     Directory.CreateDirectory(dir);
-                    ErrorLog.Write(Strings.GetString34() + dir);
+                    Logger.Write(Strings.GetString34() + dir);
                 }
                 bitmap.Save(fileName, ImageFormat.Png);
             }
             catch (Exception ex)
             {
-                ErrorLog.WriteException(Strings.GetString35() + fileName, ex);
+                Logger.Error(Strings.GetString35() + fileName, ex);
             }
         }
 
@@ -761,13 +762,13 @@ namespace App.Tiles
                 if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                 {
                     Directory.CreateDirectory(dir);
-                    ErrorLog.Write(Strings.GetString34() + dir);
+                    Logger.Write(Strings.GetString34() + dir);
                 }
                 bitmap.Save(fileName, ImageFormat.Png);
             }
             catch (Exception ex)
             {
-                ErrorLog.WriteException(Strings.GetString35() + fileName, ex);
+                Logger.Error(Strings.GetString35() + fileName, ex);
             }
         }
 
@@ -1059,7 +1060,7 @@ namespace App.Tiles
             }
             catch (Exception ex)
             {
-                ErrorLog.WriteException(Strings.GetString36(), ex);
+                Logger.Error(Strings.GetString36(), ex);
             }
         }
 
@@ -1096,10 +1097,10 @@ namespace App.Tiles
 
                 // Order matters. The whole chart area is cleared first, then the clip is narrowed
                 // to the plot so that bands, grid and series cannot spill into the margins.
-                canvas.Clip = new Region(new Rectangle(originX, originY, chartWidth, chartHeight));
+                canvas.Clip = new Region(new System.Drawing.Rectangle(originX, originY, chartWidth, chartHeight));
                 canvas.Clear(backColor);
                 canvas.FillRectangle(new SolidBrush(chartColor), plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop);
-                canvas.Clip = new Region(new Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
+                canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
 
                 #region draw Alarm region
                 // Bands are filled before the grid and the series so they stay behind them.
@@ -1145,7 +1146,7 @@ namespace App.Tiles
                 }
                 // Time labels sit below plotBottom, so the clip is widened to the whole chart
                 // here. It is narrowed back once the time labels are done.
-                canvas.Clip = new Region(new Rectangle(originX, originY, chartWidth, chartHeight));
+                canvas.Clip = new Region(new System.Drawing.Rectangle(originX, originY, chartWidth, chartHeight));
 
                 // The labelled grid step follows the visible span: under 30 s it is 1 s, under 6
                 // min it is 10 s, under 20 min it is 1 min, under 4 h it is 10 min, and otherwise
@@ -1245,7 +1246,7 @@ namespace App.Tiles
                         canvas.DrawString((tim / 3600).ToString() + Strings.GetString38(), smallFont, blackBrush, (float)halt, (float)plotBottom, verticalFormat);
                     }
                 }
-                canvas.Clip = new Region(new Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
+                canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                 #endregion
 
                 #region draw grid for Value
@@ -1288,12 +1289,12 @@ namespace App.Tiles
                         // Tenth-step labels are clipped to the plot's vertical band, so labels for
                         // lines just above or below the plot are dropped. The other value grids
                         // widen to the whole chart.
-                        canvas.Clip = new Region(new Rectangle(originX, plotTop, chartWidth, plotBottom - plotTop));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(originX, plotTop, chartWidth, plotBottom - plotTop));
                         // The label is rebuilt from the tenth index. With istart 1 and i 13 it
                         // reads 2.3.
                         string ist = InvariantConverter.FormatValue((int)(10.0 * istart + i) / 10.0);
                         canvas.DrawString(ist, smallFont, blackBrush, plotLeft - 40, (int)halt - 10);
-                        canvas.Clip = new Region(new Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                     }
                 }
                 if (flag3)
@@ -1311,9 +1312,9 @@ namespace App.Tiles
                     {
                         double halt = yStartG + i * spaceG;
                         canvas.DrawLine(bandTwoPen, plotLeft, (int)halt, plotRight, (int)halt);
-                        canvas.Clip = new Region(new Rectangle(originX, originY, chartWidth, chartHeight));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(originX, originY, chartWidth, chartHeight));
                         canvas.DrawString((istart + i).ToString(), smallFont, blackBrush, plotLeft - 40, (int)halt - 10);
-                        canvas.Clip = new Region(new Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                     }
                 }
                 if (flag2)
@@ -1329,9 +1330,9 @@ namespace App.Tiles
                     {
                         double halt = yStartG + i * spaceG;
                         canvas.DrawLine(lightGrayPen, plotLeft, (int)halt, plotRight, (int)halt);
-                        canvas.Clip = new Region(new Rectangle(originX, originY, chartWidth, chartHeight));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(originX, originY, chartWidth, chartHeight));
                         canvas.DrawString((istart + i * 10).ToString(), smallFont, blackBrush, plotLeft - 40, (int)halt - 10);
-                        canvas.Clip = new Region(new Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                     }
                 }
                 if (flag1)
@@ -1347,9 +1348,9 @@ namespace App.Tiles
                     {
                         double halt = yStartG + i * spaceG;
                         canvas.DrawLine(grayPen, plotLeft, (int)halt, plotRight, (int)halt);
-                        canvas.Clip = new Region(new Rectangle(originX, originY, chartWidth, chartHeight));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(originX, originY, chartWidth, chartHeight));
                         canvas.DrawString((istart + i * 50).ToString(), smallFont, blackBrush, plotLeft - 40, (int)halt - 10);
-                        canvas.Clip = new Region(new Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                     }
                 }
                 #endregion
@@ -1357,7 +1358,7 @@ namespace App.Tiles
                 #region draw 0 point
                 if (showCursorLines)
                 {
-                    canvas.Clip = new Region(new Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
+                    canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                     // The vertical line marks timeMinBound, which is time zero of the axis labels.
                     // The horizontal line marks value 0. Both vanish through clipping when they
                     // fall outside the view.
@@ -1366,12 +1367,12 @@ namespace App.Tiles
 
                     canvas.DrawLine(purplePen, plotLeft, mIy, plotRight, mIy);
                     canvas.DrawLine(purplePen, mIx, plotTop, mIx, plotBottom);
-                    canvas.Clip = new Region(new Rectangle(originX, originY, chartWidth, chartHeight));
+                    canvas.Clip = new Region(new System.Drawing.Rectangle(originX, originY, chartWidth, chartHeight));
                 }
                 #endregion
 
                 //이부분만 클리핑 영역 지정하기...
-                canvas.Clip = new Region(new Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
+                canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                 canvas.SmoothingMode = SmoothingMode.AntiAlias;
                 for (int l = 0; l < seriesList.Count; l++)
                 {
@@ -1422,7 +1423,7 @@ namespace App.Tiles
                             mSx = mIx;
                             mSy = mIy;
                         }
-                        canvas.Clip = new Region(new Rectangle(originX, originY, chartWidth, chartHeight));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(originX, originY, chartWidth, chartHeight));
                         string nam = gs.title;
                         // The title is cut at the first of three markers, but only when the marker
                         // is not at position 0. A title that begins with a marker is kept whole.
@@ -1436,10 +1437,10 @@ namespace App.Tiles
                         // Legend rows are placed by series index, so hidden series leave gaps.
                         // Series 2 lands at y 140.
                         canvas.DrawString(nam, smallFont, rulSB1, plotRight + 20, 100 + l * 20);
-                        canvas.Clip = new Region(new Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
+                        canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                     }
                 }
-                canvas.Clip = new Region(new Rectangle(originX, originY, chartWidth, chartHeight));
+                canvas.Clip = new Region(new System.Drawing.Rectangle(originX, originY, chartWidth, chartHeight));
 
                 //마우스 위치에 십자선 그리기
                 if (showCrosshair)
@@ -1468,7 +1469,7 @@ namespace App.Tiles
             }
             catch (Exception ex)
             {
-                ErrorLog.WriteException(Strings.GetString46(), ex);
+                Logger.Error(Strings.GetString46(), ex);
             }
         }
 
