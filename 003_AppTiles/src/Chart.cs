@@ -344,7 +344,7 @@ namespace App.Tiles
                     {
                         DataPoint xyz = new DataPoint();
                         xyz.Label = subLines[0];
-                        xyz.Ticks = InvariantConverter.ToInt64(subLines[1]);
+                        xyz.Ticks = ValueConverter.ParseLong(subLines[1]);
                         xyz.Value = InvariantConverter.ToDouble(subLines[2]);
                         // Goes through AddPoint so the extents and duplicate rejection apply the
                         // same way as for live data.

@@ -30,16 +30,6 @@ namespace App.Tiles
         {
             return Convert.ToDouble(text, CultureInfo.InvariantCulture);
         }
-
-        public static int ToInt32(string text)
-        {
-            return Convert.ToInt32(text, CultureInfo.InvariantCulture);
-        }
-
-        public static long ToInt64(string text)
-        {
-            return Convert.ToInt64(text, CultureInfo.InvariantCulture);
-        }
     }
 
     /// <summary>The number text of TileMap2's data file (Save2 writes it, Load reads it).</summary>

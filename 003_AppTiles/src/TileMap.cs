@@ -350,12 +350,12 @@ namespace App.Tiles
                maxLatitude = InvariantConverter.ToDouble(textLine1);
                minLongitude = InvariantConverter.ToDouble(textLine2);
                maxLongitude = InvariantConverter.ToDouble(textLine3);
-               tileColumns = InvariantConverter.ToInt32(textLine4);
-               tileRows = InvariantConverter.ToInt32(textLine5);
-               zoomLevel = InvariantConverter.ToInt32(textLine6);
+               tileColumns = ValueConverter.ParseInt(textLine4);
+               tileRows = ValueConverter.ParseInt(textLine5);
+               zoomLevel = ValueConverter.ParseInt(textLine6);
                resolution = InvariantConverter.ToDouble(textLine7);
-               imageWidth = InvariantConverter.ToInt32(textLine8);
-               imageHeight = InvariantConverter.ToInt32(textLine9);
+               imageWidth = ValueConverter.ParseInt(textLine8);
+               imageHeight = ValueConverter.ParseInt(textLine9);
                FileStream _file = new FileStream(_fileName, FileMode.Open, FileAccess.Read);
                // Copying into a new Bitmap detaches the image from the stream, so the file can be
                // closed and later overwritten.

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using LORRIMEX;
@@ -15,6 +16,16 @@ namespace Tests.AppTiles
     {
         [Fact]
         public void LinesWrittenThroughTheLoggerArriveInTheShownLogWindow()
+        {
+            // As on the program's UI thread, this thread gets its message queue before the window
+            // (and its refresh timer) is made: under Mono a timer started on a thread without one
+            // never ticks.
+            Application.DoEvents();
+            ShowAndFeed();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void ShowAndFeed()
         {
             var log = LogForm.Istanza;
             log.label = "log";
