@@ -39,10 +39,10 @@ public sealed class LinkEditor {
 			? new object[] { StringCache.CachedText515(), LanguageSettings.Localize(StringCache.CachedText511(), StringCache.CachedText512()), LanguageSettings.Localize(StringCache.CachedText513(), StringCache.CachedText514()) }
 			: new object[] { StringCache.CachedText510(), LanguageSettings.Localize(StringCache.CachedText511(), StringCache.CachedText512()), LanguageSettings.Localize(StringCache.CachedText513(), StringCache.CachedText514()) });
 
-		baudCombo.Items.AddRange(StringCache.CachedText516(), StringCache.CachedText517(), StringCache.CachedText518(), StringCache.CachedText519(), StringCache.CachedText520(), StringCache.CachedText521(), StringCache.CachedText522(), StringCache.CachedText523());
-		parityCombo.Items.AddRange(LanguageSettings.Localize(StringCache.CachedText524(), StringCache.CachedText525()), LanguageSettings.Localize(StringCache.CachedText526(), StringCache.CachedText527()), LanguageSettings.Localize(StringCache.CachedText528(), StringCache.CachedText529()));
-		dataBitsCombo.Items.AddRange(StringCache.CachedText530(), StringCache.CachedText531());
-		stopBitsCombo.Items.AddRange(StringCache.CachedText460(), StringCache.CachedText461());
+		baudCombo.Items.AddRange(new object[] { StringCache.CachedText516(), StringCache.CachedText517(), StringCache.CachedText518(), StringCache.CachedText519(), StringCache.CachedText520(), StringCache.CachedText521(), StringCache.CachedText522(), StringCache.CachedText523() });
+		parityCombo.Items.AddRange(new object[] { LanguageSettings.Localize(StringCache.CachedText524(), StringCache.CachedText525()), LanguageSettings.Localize(StringCache.CachedText526(), StringCache.CachedText527()), LanguageSettings.Localize(StringCache.CachedText528(), StringCache.CachedText529()) });
+		dataBitsCombo.Items.AddRange(new object[] { StringCache.CachedText530(), StringCache.CachedText531() });
+		stopBitsCombo.Items.AddRange(new object[] { StringCache.CachedText460(), StringCache.CachedText461() });
 
 		RefreshPorts();
 		host.AddLabeledField(LanguageSettings.Localize(StringCache.CachedText532(), StringCache.CachedText533()), kindCombo);
@@ -97,14 +97,14 @@ public sealed class LinkEditor {
 	/// <summary>
 	/// Only the fields for the selected kind are shown. Serial shows the COM row and line settings.
 	/// The other kinds show the port, and they show the host unless this is client mode with
-	/// TcpClient selected. In that case the port label is replaced.
+	/// Tcp selected (the TCP server listens). In that case the port label is replaced.
 	/// </summary>
 	public void ApplyEnablement() {
 		LinkKind kind = SelectedKind;
 		bool serial = kind == LinkKind.RtuSerial;
-		section.SetVisible(hostTextBox, !serial && !(clientMode && kind == LinkKind.TcpClient));
+		section.SetVisible(hostTextBox, !serial && !(clientMode && kind == LinkKind.Tcp));
 		section.SetVisible(portUpDown, !serial);
-		section.SetLabelText(portUpDown, clientMode && kind == LinkKind.TcpClient ? LanguageSettings.Localize(StringCache.CachedText548(), StringCache.CachedText549()) : LanguageSettings.Localize(StringCache.CachedText536(), StringCache.CachedText537()));
+		section.SetLabelText(portUpDown, clientMode && kind == LinkKind.Tcp ? LanguageSettings.Localize(StringCache.CachedText548(), StringCache.CachedText549()) : LanguageSettings.Localize(StringCache.CachedText536(), StringCache.CachedText537()));
 		section.SetVisible(portRow, serial);
 		section.SetVisible(baudCombo, serial);
 		section.SetVisible(parityCombo, serial);

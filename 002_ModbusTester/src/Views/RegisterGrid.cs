@@ -27,8 +27,8 @@ public sealed class RegisterGrid : DataGridView, IPacketSink
     /// loaded, and is 0 when neither is.
     /// </summary>
     public int ItemCount => words?.Length ?? bits?.Length ?? 0;
-    public ushort[]? Words => words;
-    public bool[]? Bits => bits;
+    public ushort[]? Words() => words;
+    public bool[]? Bits() => bits;
 
     private ushort[]? words;
     private bool[]? bits;
@@ -150,7 +150,7 @@ public sealed class RegisterGrid : DataGridView, IPacketSink
     {
         if (bits != null)
         {
-            return bits[row] ? "bit01" : "bit0";
+            return bits[row] ? "1" : "0";
         }
         if (words == null)
         {
@@ -226,7 +226,7 @@ public sealed class RegisterGrid : DataGridView, IPacketSink
         {
             // The highlight fades out in a straight line: 0.55 at the moment of the write, 0.275
             // after 1000 ms, and none from 2000 ms on.
-            long elapsed = Environment.TickCount64 - written.Value;
+            long elapsed = System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency - written.Value;
             if (elapsed < 2000)
             {
                 float amount = 0.55f * (1 - elapsed / 2000f);
