@@ -241,7 +241,8 @@ namespace LORRIMEX
         }
         protected override void Dispose(bool disposing)
         {
-            Hide();
+            if (disposing)
+                Hide();
         }
 
 
