@@ -18,7 +18,7 @@ namespace Tests.AppTiles
         }
 
         [Fact]
-        public void DemoDataIsDrawnAndSavedAsPng()
+        public void DemoDataIsDrawnAndSavedAsPng() => UiThread.Run(() =>
         {
             var chart = new Chart(new Bitmap(900, 500));
             chart.LoadDemoData();
@@ -39,10 +39,10 @@ namespace Tests.AppTiles
                 Assert.True(blue, "the blue demo series is drawn");
             }
             Directory.Delete(Path.GetDirectoryName(path), true);
-        }
+        });
 
         [Fact]
-        public void SeriesStatisticsCoverThePointsSinceTheFilterReset()
+        public void SeriesStatisticsCoverThePointsSinceTheFilterReset() => UiThread.Run(() =>
         {
             var series = new Chart.Series(Color.Red);
             series.AddPoint(new Chart.DataPoint(1000L, 100));
@@ -53,10 +53,10 @@ namespace Tests.AppTiles
             Assert.Equal(2, series.CountInFilter());
             Assert.Equal(3, series.AverageInFilter(), 9);
             Assert.Equal(1, series.StdDevInFilter(), 9);
-        }
+        });
 
         [Fact]
-        public void SavedSettingsLoadIntoANewChart()
+        public void SavedSettingsLoadIntoANewChart() => UiThread.Run(() =>
         {
             var chart = new Chart(new Bitmap(300, 200));
             chart.LoadDemoData();
@@ -81,6 +81,6 @@ namespace Tests.AppTiles
                     Assert.Equal(a.points.Values[i].Value, b.points.Values[i].Value);
             }
             Directory.Delete(Path.GetDirectoryName(path), true);
-        }
+        });
     }
 }

@@ -15,14 +15,14 @@ namespace Tests.AppTiles
     public class LogFormTests
     {
         [Fact]
-        public void LinesWrittenThroughTheLoggerArriveInTheShownLogWindow()
+        public void LinesWrittenThroughTheLoggerArriveInTheShownLogWindow() => UiThread.Run(() =>
         {
             // As on the program's UI thread, this thread gets its message queue before the window
             // (and its refresh timer) is made: under Mono a timer started on a thread without one
             // never ticks.
             Application.DoEvents();
             ShowAndFeed();
-        }
+        });
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void ShowAndFeed()

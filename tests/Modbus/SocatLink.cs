@@ -100,7 +100,7 @@ namespace Tests.Modbus
                 if (!process.HasExited) process.Kill();
                 process.WaitForExit(2000);
             }
-            catch (InvalidOperationException)
+            catch (Exception ex) when (ex is InvalidOperationException || ex is System.ComponentModel.Win32Exception)
             {
             }
             process.Dispose();

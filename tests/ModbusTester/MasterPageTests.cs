@@ -77,7 +77,7 @@ namespace Tests.ModbusTesterApp
     public class MasterPageTests
     {
         [Fact]
-        public void PollingFollowsTheRegistersOfATcpSlave()
+        public void PollingFollowsTheRegistersOfATcpSlave() => UiThread.Run(() =>
         {
             var store = new DataStore(100, 100, 100, 100);
             store.WriteHoldingRegisters(4, new ushort[] { 11, 22, 33 });
@@ -99,10 +99,10 @@ namespace Tests.ModbusTesterApp
                     Assert.Contains(LanguageSettings.Localize(StringCache.GetString766(), StringCache.GetString767()), host.Status);
                 }
             }
-        }
+        });
 
         [Fact]
-        public void WritesOfRegistersAndCoilsReachTheSlave()
+        public void WritesOfRegistersAndCoilsReachTheSlave() => UiThread.Run(() =>
         {
             var store = new DataStore(100, 100, 100, 100);
             using (var relay = new PacketRelay(store, 0))
@@ -126,10 +126,10 @@ namespace Tests.ModbusTesterApp
                     host.Wait(() => store.ReadCoil(3), "the coil written");
                 }
             }
-        }
+        });
 
         [Fact]
-        public void AnRtuSlaveWithAnotherUnitIdTimesOutInStatusAndDiagnostics()
+        public void AnRtuSlaveWithAnotherUnitIdTimesOutInStatusAndDiagnostics() => UiThread.Run(() =>
         {
             using (var link = new SocatLink("TCP-LISTEN:0,bind=127.0.0.1", "TCP-LISTEN:0,bind=127.0.0.1"))
             {
@@ -147,6 +147,6 @@ namespace Tests.ModbusTesterApp
                 Assert.Contains(host.Page.LogPanel().LogBuffer.Snapshot(), e => e.Key == StringCache.CachedText28());
                 Assert.Null(host.Grid.Words());
             }
-        }
+        });
     }
 }

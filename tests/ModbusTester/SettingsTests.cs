@@ -14,7 +14,7 @@ namespace Tests.ModbusTesterApp
     public class SettingsTests
     {
         [Fact]
-        public void SettingsFileKeepsEachSectionAcrossSaveAndLoad()
+        public void SettingsFileKeepsEachSectionAcrossSaveAndLoad() => UiThread.Run(() =>
         {
             string config = Path.Combine(Path.GetTempPath(), "h5-settings-" + Guid.NewGuid().ToString("N"));
             string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
@@ -62,10 +62,10 @@ namespace Tests.ModbusTesterApp
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
                 if (Directory.Exists(config)) Directory.Delete(config, true);
             }
-        }
+        });
 
         [Fact]
-        public void ThemeReachesEveryPartOfThePage()
+        public void ThemeReachesEveryPartOfThePage() => UiThread.Run(() =>
         {
             var page = new ModbusTesterPanel();
             try
@@ -84,7 +84,7 @@ namespace Tests.ModbusTesterApp
                 ThemeManager.ApplyAndNotify(ThemeMode.Sistema);
                 page.Dispose();
             }
-        }
+        });
 
         private static T FindFirst<T>(Control parent) where T : Control
         {

@@ -30,7 +30,7 @@ namespace Tests.ModbusTesterApp
         };
 
         [Fact]
-        public void TcpServerServesTheGridAndShowsTheMastersWrites()
+        public void TcpServerServesTheGridAndShowsTheMastersWrites() => UiThread.Run(() =>
         {
             int port = SlavePageHost.FreePort();
             using (var host = new SlavePageHost(Tcp(port)))
@@ -54,10 +54,10 @@ namespace Tests.ModbusTesterApp
                     host.Wait(() => host.Status.Contains(counts), "the counts in the status: " + host.Status);
                 }
             }
-        }
+        });
 
         [Fact]
-        public void RtuSlaveOnAPtyAnswersTheMaster()
+        public void RtuSlaveOnAPtyAnswersTheMaster() => UiThread.Run(() =>
         {
             using (SocatLink link = SocatLink.PtyPair(out string masterSide, out string slaveSide))
             {
@@ -69,10 +69,10 @@ namespace Tests.ModbusTesterApp
                 master.WriteSingleRegister(7, 4, 99);
                 host.Wait(() => host.Grid.Words()[4] == 99, "the write in the grid");
             }
-        }
+        });
 
         [Fact]
-        public void RtuOverTcpSlaveAnswersTheMaster()
+        public void RtuOverTcpSlaveAnswersTheMaster() => UiThread.Run(() =>
         {
             using (var link = new SocatLink("TCP-LISTEN:0,bind=127.0.0.1", "TCP-LISTEN:0,bind=127.0.0.1"))
             {
@@ -88,10 +88,10 @@ namespace Tests.ModbusTesterApp
                 host.Wait(() => host.Grid.Words()[7] == 0xFFFF, "the write in the grid");
                 Assert.Equal(new ushort[] { 0x0102, 0xFFFF }, master.ReadHoldingRegisters(3, 6, 2));
             }
-        }
+        });
 
         [Fact]
-        public void SimulationChangesTheInputs()
+        public void SimulationChangesTheInputs() => UiThread.Run(() =>
         {
             AppSettings settings = Tcp(502, RModbusArea.Input);
             settings.SlaveSimulate = true;
@@ -99,10 +99,10 @@ namespace Tests.ModbusTesterApp
             {
                 host.Wait(() => host.Grid.Words()[0] >= 2 && host.Grid.Words()[1] > 0, "two simulation steps in the inputs");
             }
-        }
+        });
 
         [Fact]
-        public void ResetZeroesWhatTheMasterWrote()
+        public void ResetZeroesWhatTheMasterWrote() => UiThread.Run(() =>
         {
             int port = SlavePageHost.FreePort();
             using (var host = new SlavePageHost(Tcp(port)))
@@ -118,10 +118,10 @@ namespace Tests.ModbusTesterApp
                     Assert.False(master.ReadCoils(1, 3, 1)[0]);
                 }
             }
-        }
+        });
 
         [Fact]
-        public void EditingAValueInEachFormatWritesItsWords()
+        public void EditingAValueInEachFormatWritesItsWords() => UiThread.Run(() =>
         {
             ushort[] sample = { 0x4049, 0x0FDB, 0x1234, 0x5678 };
             using (var host = new SlavePageHost(Tcp(502)))
@@ -136,10 +136,10 @@ namespace Tests.ModbusTesterApp
                     host.Edit(0, "0");
                 }
             }
-        }
+        });
 
         [Fact]
-        public void DiagnosticsListShowsADamagedFrame()
+        public void DiagnosticsListShowsADamagedFrame() => UiThread.Run(() =>
         {
             using (SocatLink link = SocatLink.PtyPair(out string masterSide, out string slaveSide))
             {
@@ -155,6 +155,6 @@ namespace Tests.ModbusTesterApp
                 ListBox list = host.Find<LogListPanel>(p => true).Controls.OfType<ListBox>().First();
                 host.Wait(() => list.Items.Cast<LogEntry>().Any(e => e.Key == StringCache.CachedText96() && e.Level == Parity2.Critical), "the CRC entry in the diagnostics list");
             }
-        }
+        });
     }
 }
