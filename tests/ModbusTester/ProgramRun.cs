@@ -36,7 +36,7 @@ namespace Tests.ModbusTesterApp
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             });
-            display = ":" + xvfb.StandardOutput.ReadLine();
+            display = ":" + (xvfb.StandardOutput.ReadLine() ?? throw new InvalidOperationException("Xvfb did not start"));
         }
 
         private string Config => Path.Combine(Home, ".config");
@@ -96,8 +96,20 @@ namespace Tests.ModbusTesterApp
             public bool TopLevel;
         }
 
-        /// <summary>The mapped windows of the display, with their names and screen positions.</summary>
+        /// <summary>
+        /// The mapped windows of the display, with their names and screen positions. A window that
+        /// goes while the tools walk the tree makes them fail: then they walk it again.
+        /// </summary>
         private List<Window> Windows()
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                try { return WindowsNow(); }
+                catch (InvalidOperationException) when (attempt < 20) { Thread.Sleep(100); }
+            }
+        }
+
+        private List<Window> WindowsNow()
         {
             var visible = new HashSet<long>(Run("xdotool", "search --onlyvisible --name ''").Split('\n')
                                               .Where(l => l.Length > 0).Select(long.Parse));
@@ -189,16 +201,16 @@ namespace Tests.ModbusTesterApp
             info.EnvironmentVariables["DISPLAY"] = display;
             using (Process process = Process.Start(info))
             {
-                string error = null;
-                var errors = new Thread(() => error = process.StandardError.ReadToEnd());
-                errors.Start();
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                errors.Join();
-                // xdotool search exits with 1 when nothing matches
-                if (process.ExitCode != 0 && !(tool == "xdotool" && arguments.StartsWith("search")))
-                    throw new InvalidOperationException(tool + " " + arguments + ": " + error + output);
-                return output;
+                var output = process.StandardOutput.ReadToEndAsync();
+                var error = process.StandardError.ReadToEndAsync();
+                if (!process.WaitForExit(30000))
+                {
+                    process.Kill();
+                    throw new TimeoutException(tool + " " + arguments);
+                }
+                if (process.ExitCode != 0)
+                    throw new InvalidOperationException(tool + " " + arguments + ": " + error.Result + output.Result);
+                return output.Result;
             }
         }
 
