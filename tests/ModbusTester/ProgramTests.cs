@@ -18,8 +18,8 @@ namespace Tests.ModbusTesterApp
     [Collection("ModbusTester UI")]
     public class ProgramTests
     {
-        private const string Italian = "it";
-        private const string English = "en";
+        /// <summary>The language codes: the primary language's and the alternate one's (LanguageSettings).</summary>
+        private static readonly string Italian = StringCache.CachedText332(), English = StringCache.CachedText331();
 
         [Fact]
         public void SettingsAreReadAtStartAndWrittenOnClose()
