@@ -41,29 +41,13 @@ namespace Tests.ModbusTesterApp
             MasterTimeout = 300
         };
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (Control inner in All(child)) yield return inner;
-            }
-        }
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent) => MainFormHost.All(parent);
 
         public void Click(string primary, string alternate) =>
             All(form).OfType<PrimaryButton>().First(b => b.Text == LanguageSettings.Localize(primary, alternate)).PerformClick();
 
         /// <summary>Pumps the form's messages until done holds.</summary>
-        public void Wait(Func<bool> done, string what, int timeoutMs = 5000)
-        {
-            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            while (!done())
-            {
-                if (DateTime.UtcNow > end) throw new TimeoutException("waited for " + what);
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-        }
+        public void Wait(Func<bool> done, string what, int timeoutMs = 5000) => MainFormHost.Wait(done, what, timeoutMs);
 
         public void Dispose()
         {

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using App;
@@ -32,25 +30,9 @@ namespace Tests.ModbusTesterApp
 
         public RegisterGrid Grid => Find<RegisterGrid>(g => true);
 
-        public static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         public T Find<T>(Func<T, bool> match) where T : Control => All(Form).OfType<T>().First(match);
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (Control inner in All(child)) yield return inner;
-            }
-        }
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent) => MainFormHost.All(parent);
 
         public void Click(string primary, string alternate) => Find<PrimaryButton>(b => b.Text == LanguageSettings.Localize(primary, alternate)).PerformClick();
 
@@ -61,16 +43,7 @@ namespace Tests.ModbusTesterApp
         }
 
         /// <summary>Pumps the form's messages until done holds.</summary>
-        public void Wait(Func<bool> done, string what, int timeoutMs = 5000)
-        {
-            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            while (!done())
-            {
-                if (DateTime.UtcNow > end) throw new TimeoutException("waited for " + what);
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-        }
+        public void Wait(Func<bool> done, string what, int timeoutMs = 5000) => MainFormHost.Wait(done, what, timeoutMs);
 
         /// <summary>Types text into the value cell of a row, as a user does.</summary>
         public void Edit(int row, string text)

@@ -32,7 +32,7 @@ namespace Tests.ModbusTesterApp
         [Fact]
         public void TcpServerServesTheGridAndShowsTheMastersWrites() => UiThread.Run(() =>
         {
-            int port = SlavePageHost.FreePort();
+            int port = global::Tests.Transport.LocalPeer.FreePort();
             using (var host = new SlavePageHost(Tcp(port)))
             {
                 host.StartServer();
@@ -104,7 +104,7 @@ namespace Tests.ModbusTesterApp
         [Fact]
         public void ResetZeroesWhatTheMasterWrote() => UiThread.Run(() =>
         {
-            int port = SlavePageHost.FreePort();
+            int port = global::Tests.Transport.LocalPeer.FreePort();
             using (var host = new SlavePageHost(Tcp(port)))
             {
                 host.StartServer();

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Transport;
@@ -13,15 +11,6 @@ namespace Tests.Transport
 {
     public class SecureChannelTests
     {
-        internal static int FreePort()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         internal static T Take<T>(BlockingCollection<T> queue, Func<T, bool> match)
         {
             DateTime end = DateTime.Now.AddSeconds(10);
@@ -63,7 +52,7 @@ namespace Tests.Transport
 
         static void Run(string clientPassphrase, Action<Server, Client, ConnectionSession> check)
         {
-            int port = FreePort();
+            int port = LocalPeer.FreePort();
             Server server = new Server();
             Client client = new Client();
             server.Send(port, SecureChannel.SecurityMode.Mixed, "pass-one");
