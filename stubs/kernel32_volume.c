@@ -5,7 +5,7 @@
  * It answers from this machine's file system: the serial is the file system id (statfs f_fsid,
  * its two 32-bit halves folded into one) of the volume the asked root lies on, the longest file
  * name is f_namelen. A Windows root "X:\" names the drive before ":\", so "/:\" asks about "/".
- * Mono passes the strings as UTF-8 here. Built by .ci/run:
+ * Mono passes the strings as UTF-8 here. The build of 001_Transport compiles it when missing:
  *   gcc -shared -fPIC -O2 -o stubs/libkernel32_volume.so stubs/kernel32_volume.c
  */
 #include <stdint.h>

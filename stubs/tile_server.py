@@ -6,10 +6,17 @@ read as a tile request: the last three whole numbers of the path are zoom, x and
 answer is a 256x256 PNG filled with a colour drawn from them (red = x mod 256, green = y mod 256,
 blue = zoom), so neighbouring tiles tell apart. Each served tile is reported as "z x y" on
 standard output. A path without three numbers gets 404.
+
+The keyed map types (TileMap.DownloadTileWithKey) ask for a position and a zoom in the query
+string: the first number there with a decimal point is the latitude, the next two numbers are
+the longitude and the zoom. Such a request gets a 256x256 PNG coloured from them (red =
+(latitude + 90) / 180 * 255, green = (longitude + 180) / 360 * 255, blue = zoom), reported as
+"zoom latitude longitude".
 """
 import re
 import struct
 import sys
+import urllib.parse
 import zlib
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
@@ -27,18 +34,27 @@ def png(red, green, blue, size=256):
 
 class TileHandler(BaseHTTPRequestHandler):
     def do_GET(self):
-        numbers = re.findall(r"\d+", self.path.split("?", 1)[0])
-        if len(numbers) < 3:
+        path, _, query = self.path.partition("?")
+        asked = re.findall(r"-?\d+(?:\.\d+)?", urllib.parse.unquote(query))
+        first = next((i for i, n in enumerate(asked) if "." in n), len(asked))
+        numbers = re.findall(r"\d+", path)
+        if len(asked) >= first + 3:
+            lat, lon, z = float(asked[first]), float(asked[first + 1]), int(float(asked[first + 2]))
+            body = png(int((lat + 90) / 180 * 255), int((lon + 180) / 360 * 255), z % 256)
+            served = (z, lat, lon)
+        elif len(numbers) >= 3:
+            z, x, y = (int(n) for n in numbers[-3:])
+            body = png(x % 256, y % 256, z % 256)
+            served = (z, x, y)
+        else:
             self.send_error(404)
             return
-        z, x, y = (int(n) for n in numbers[-3:])
-        body = png(x % 256, y % 256, z % 256)
         self.send_response(200)
         self.send_header("Content-Type", "image/png")
         self.send_header("Content-Length", str(len(body)))
         self.end_headers()
         self.wfile.write(body)
-        print(z, x, y, flush=True)
+        print(*served, flush=True)
 
     def log_message(self, *args):
         pass

@@ -210,8 +210,8 @@ public sealed class AppSettings
 		{
 			Directory.CreateDirectory(Folder);
 			IniConfig ini = new IniConfig();
-			// Saving on every write is turned on here, while the final MSaveToFile still writes
-			// the complete file.
+			// CanAddKeys lets the Set calls add new keys; with no FilePath they stay in memory, and
+			// the final SaveAs writes the complete file.
 			ini.CanAddKeys = true;
 			// The header comments and blank line go first so they sit above every section.
 			ini.AddComment("ModbusTester settings");

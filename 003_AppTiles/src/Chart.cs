@@ -312,7 +312,7 @@ namespace App.Tiles
             public void SaveSeries(IniConfig rac, string baseName)
             {
                 rac.SetValue(baseName + Strings.GetString17(), title);
-                rac.SetValue(baseName + Strings.GetString109(), color.Name);
+                rac.SetValue(baseName + Strings.GetString109(), GraphicsResources.FormatColor(color));
                 string sr = Strings.GetString0();
                 for (int i = 0; i < points.Count; i++)
                 {
@@ -328,7 +328,7 @@ namespace App.Tiles
             {
                 title = rac.GetOrAdd(baseName + Strings.GetString17(), Strings.GetString0());
                 string colStr = rac.GetOrAdd(baseName + Strings.GetString109(), Strings.GetString0());
-                color = Color.FromName(colStr);
+                color = GraphicsResources.ParseColor(colStr);
 
                 points.Clear();
                 // Points are split on '#' and fields on '|'. A record that does not give exactly

@@ -275,7 +275,7 @@ namespace App.Tiles
                 Directory.CreateDirectory(Strings.GetString67());
             }
 
-            // Caminho de onde será gravado o arquivo que veio do GoogleMaps |\MeusDocumentos\GoogleMaps\16_40153_26436.jpg
+            // Caminho de onde será gravado o arquivo que veio do GoogleMaps |\MeusDocumentos\GoogleMaps\16\40153_26436_0.jpg
             // The map type is part of the name, so each source keeps its own tiles.
             string filePath = Strings.GetString67() + Path.DirectorySeparatorChar + zoom + Path.DirectorySeparatorChar + tileX + Strings.GetString83() + tileY + Strings.GetString83() + mapType + Strings.GetString55();
 

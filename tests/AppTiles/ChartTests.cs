@@ -60,6 +60,7 @@ namespace Tests.AppTiles
         {
             var chart = new Chart(new Bitmap(300, 200));
             chart.LoadDemoData();
+            chart.SetSeriesColor(1, "0x0000ff");
             var ini = new IniConfig();
             chart.SaveSettings(ini, "chart");
             string path = TempFile("chart.ini");

@@ -27,6 +27,15 @@ namespace Tests.AppTiles
             return Color.FromArgb(((Bitmap)image).GetPixel(x, y).ToArgb() | unchecked((int)0xFF000000));
         }
 
+        // The stand-in's colour for a keyed request, from the centre that DownloadTileWithKey asks for.
+        static Color KeyedColor(TileMap map, int x, int y, int z)
+        {
+            PointF corner = map.TileToLatLon(x, y, z), opposite = map.TileToLatLon(x + 1, y + 1, z);
+            double longitude = corner.X + (opposite.X - corner.X) / 2.0;
+            double latitude = (corner.Y + ((opposite.Y - corner.Y) * 1.09765625 + corner.Y)) / 2.0;
+            return Color.FromArgb((int)((latitude + 90) / 180 * 255), (int)((longitude + 180) / 360 * 255), z);
+        }
+
         TileMap2 BuildAtTileCentre()
         {
             PointF centre = TileMap2.TileToLatLon(tileX + 0.5, tileY + 0.5, Zoom);
@@ -83,6 +92,12 @@ namespace Tests.AppTiles
             Assert.Equal(TileColor(left, top, tileMap.zoomLevel), Pixel(tileMap.mapImage, 128, 128));
             Assert.Equal(TileColor(left + tileMap.tileColumns - 1, top + tileMap.tileRows - 1, tileMap.zoomLevel),
                 Pixel(tileMap.mapImage, tileMap.imageWidth - 128, tileMap.imageHeight - 128));
+
+            var keyed = new TileMap();
+            keyed.BuildMap("box", 45.0, 9.0, 45.5, 9.5, 2, new Bitmap(2048, 2048));
+            Assert.Equal(KeyedColor(keyed, left, top, keyed.zoomLevel), Pixel(keyed.mapImage, 128, 128));
+            Assert.Equal(KeyedColor(keyed, left + keyed.tileColumns - 1, top + keyed.tileRows - 1, keyed.zoomLevel),
+                Pixel(keyed.mapImage, keyed.imageWidth - 128, keyed.imageHeight - 128));
         }
     }
 }

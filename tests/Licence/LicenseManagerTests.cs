@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Toolkit;
 using Transport;
 using Xunit;
 
@@ -24,7 +23,7 @@ namespace Tests.Licence
 
         static string NewTempDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h8-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "licence-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }
@@ -38,7 +37,7 @@ namespace Tests.Licence
             Assert.Null(LicenseManager.FindSerial(missing, 1, 2, 3));
 
             string otherMachine = Serial(NoMachine, new byte[] { 1, 2, 3, 4, 5 }, DateTime.Today.AddYears(1));
-            string pastDate = Serial(SystemInfo.GetMacAddressBytes(), new byte[] { 1, 2, 3, 4, 5 }, DateTime.Today.AddDays(-1));
+            string pastDate = Serial(NoMachine, new byte[] { 1, 2, 3, 4, 5 }, DateTime.Today.AddDays(-1));
             string path = Path.Combine(dir, "serials.txt");
             File.WriteAllLines(path, new[] { "WXYZ-0000-1111-2222-3333-4444", otherMachine, pastDate });
 
@@ -54,7 +53,9 @@ namespace Tests.Licence
             Assert.False(LicenseManager.IsValidSerial(other, 1, 2, 3, 4, 9));
 
             byte[] past = LicenseManager.ParseSerial(pastDate);
-            Assert.True(LicenseManager.MatchesDeviceId(past));
+            Assert.False(LicenseManager.MatchesDeviceId(past));
+            Assert.False(LicenseManager.IsNotExpired(past));
+            Assert.True(LicenseManager.IsNotExpired(other));
             Assert.False(LicenseManager.IsValidSerial2(past, 1, 2, 3));
             Directory.Delete(dir, true);
         }

@@ -24,7 +24,7 @@ namespace Tests.ModbusTesterApp
         private readonly string previousLanguage = LanguageSettings.Language;
         private readonly bool previousHex = ThemeState.IsEnabled;
         private readonly bool previousLogEnabled = global::Toolkit.Logger.Enabled;
-        private readonly string config = Path.Combine(Path.GetTempPath(), "h5b-main-" + Guid.NewGuid().ToString("N"));
+        private readonly string config = Path.Combine(Path.GetTempPath(), "main-form-config-" + Guid.NewGuid().ToString("N"));
         public readonly MainForm Form;
 
         /// <summary>Stores settings (the running language unless changed) and starts from them.</summary>

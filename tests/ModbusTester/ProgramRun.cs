@@ -23,7 +23,7 @@ namespace Tests.ModbusTesterApp
     internal sealed class ProgramRun : IDisposable
     {
         public static readonly string Exe = typeof(MainForm).Assembly.Location;
-        public readonly string Home = Path.Combine(Path.GetTempPath(), "h5b-program-" + Guid.NewGuid().ToString("N"));
+        public readonly string Home = Path.Combine(Path.GetTempPath(), "program-home-" + Guid.NewGuid().ToString("N"));
         private readonly Process xvfb;
         private readonly string display;
         private Process first;

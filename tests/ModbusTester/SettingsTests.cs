@@ -16,7 +16,7 @@ namespace Tests.ModbusTesterApp
         [Fact]
         public void SettingsFileKeepsEachSectionAcrossSaveAndLoad() => UiThread.Run(() =>
         {
-            string config = Path.Combine(Path.GetTempPath(), "h5-settings-" + Guid.NewGuid().ToString("N"));
+            string config = Path.Combine(Path.GetTempPath(), "settings-config-" + Guid.NewGuid().ToString("N"));
             string previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             try

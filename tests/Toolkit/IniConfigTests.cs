@@ -21,6 +21,10 @@ namespace Tests.Toolkit
         {
             string path = TempFile("; top comment\n[main]\nname=alpha ; inline note\n\n# second comment\ncount=3\n\n[other]\nratio=1,5\n");
             IniConfig ini = new IniConfig(path);
+            Assert.Empty(ini.GetSection(""));
+            var sections = ini.GetSectionsWithPrefix("");
+            Assert.Equal(new[] { "main", "other" }, sections.Keys);
+            Assert.Equal(new[] { "count", "name" }, sections["main"].Keys);
 
             Assert.Equal("alpha", ini.GetOrAddInSection("main", "name", "x"));
             Assert.Equal(3, ini.GetOrAddIntInSection("main", "count", 0));

@@ -8,7 +8,7 @@ namespace Tests.Toolkit
 {
     public class MarkupTests : IDisposable
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "h10markup_" + Guid.NewGuid().ToString("N"));
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "markup_" + Guid.NewGuid().ToString("N"));
 
         public MarkupTests()
         {
@@ -95,6 +95,7 @@ namespace Tests.Toolkit
             Assert.Equal("COM<1> & \"2\"", loaded.GetValue("config.port.name"));
             Assert.Equal("9600", loaded.FindByPath("config.port.baud").Value);
             Assert.Equal("config.port.baud", loaded.FindByPath("config.port.baud").Path);
+            Assert.Equal("COM<1> & \"2\"", TreeNode.FromText(tree.ToSerializedString()).GetValue("config.port.name"));
         }
 
         [Fact]

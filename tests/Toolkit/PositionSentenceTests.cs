@@ -19,6 +19,9 @@ namespace Tests.Toolkit
             Assert.Equal(56, parsed.Time.Second);
             Assert.Equal(250, parsed.Time.Millisecond);
 
+            Assert.Equal(4, parsed.ParseSentence(PositionSentence.BuildPositionSentence(12, 0, 0, 12.99999, 20.5, 0, 0).TrimEnd()));
+            Assert.Equal(13, parsed.Latitude, 4);
+
             string velocity = PositionSentence.BuildVelocitySentence(87.5, 12.5).TrimEnd();
             Assert.Equal(5, parsed.ParseSentence(velocity));
             Assert.Equal(12.5, parsed.SpeedKnots, 6);

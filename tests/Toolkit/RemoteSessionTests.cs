@@ -38,7 +38,7 @@ namespace Tests.Toolkit
 
         static void Run(Action<RemoteSession, Peer, string> check)
         {
-            string root = Path.Combine(Path.GetTempPath(), "h9-" + Guid.NewGuid().ToString("N"));
+            string root = Path.Combine(Path.GetTempPath(), "remote-root-" + Guid.NewGuid().ToString("N"));
             int port = LocalPeer.FreePort();
             RemoteSession service = new RemoteSession { RemoteRoot = "pass-remote", LocalRoot = root + Path.DirectorySeparatorChar };
             service.Connect(port);

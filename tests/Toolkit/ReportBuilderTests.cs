@@ -12,7 +12,7 @@ namespace Tests.Toolkit
         [Fact]
         public void SavesPathArcTextAndTableThatTagParserReads()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h10report_" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "report_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string saved = IniConfig.BasePath;
             IniConfig.BasePath = dir;

@@ -32,6 +32,7 @@ namespace Tests.Toolkit
         {
             var time = new DateTime(2021, 1, 15, 12, 0, 0);
             Assert.Equal(TimeSpan.FromHours(-9), TimeZoneHelper.ShiftToZone(time, "Asia/Tokyo") - TimeZoneHelper.ShiftToZone(time, "Europe/London"));
+            Assert.Equal(TimeSpan.FromHours(-5.5), TimeZoneHelper.ShiftToZone(time, "Asia/Kolkata") - TimeZoneHelper.ShiftToZone(time, "Europe/London"));
             Assert.Equal(5.5, TimeZoneHelper.GetZoneOffsetHours("Asia/Kolkata"));
             Assert.Equal(1610712000L, TimeZoneHelper.ToUnixTime(DateTime.SpecifyKind(time, DateTimeKind.Utc)));
             Assert.Equal(time, TimeZoneHelper.FromUnixTime(1610712000L));
@@ -57,7 +58,7 @@ namespace Tests.Toolkit
     [Collection("Logger")]
     public class VocabularyTableTests : IDisposable
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "h10vocabulary_" + Guid.NewGuid().ToString("N"));
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "vocabulary_" + Guid.NewGuid().ToString("N"));
 
         public VocabularyTableTests()
         {

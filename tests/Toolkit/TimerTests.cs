@@ -10,7 +10,7 @@ namespace Tests.Toolkit
         [Fact]
         public void NamedTimerFiresItsHandlerAndMeasuresElapsedTime()
         {
-            string name = "h10_" + Guid.NewGuid().ToString("N");
+            string name = "timer_" + Guid.NewGuid().ToString("N");
             int fired = 0;
             TimerRegistry.AddTimer(name, 200);
             TimerRegistry.SetElapsedHandler(name, () => fired++);

@@ -15,7 +15,7 @@ namespace Tests.Transport
 
         static string NewTempDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h8-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "cipher-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }

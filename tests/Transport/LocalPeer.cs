@@ -20,7 +20,7 @@ namespace Tests.Transport
 
         public static string TempDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "h7-" + Path.GetRandomFileName());
+            string dir = Path.Combine(Path.GetTempPath(), "http-peer-" + Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             return dir;
         }
@@ -34,7 +34,7 @@ namespace Tests.Transport
 
         public static string Exchange(Stream s, int port, string requestLine, string headers = "", byte[] body = null)
         {
-            string head = requestLine + " HTTP/1.1\r\nHost: 127.0.0.1:" + port + "\r\nUser-Agent: h7-test\r\nConnection: close\r\n" + headers
+            string head = requestLine + " HTTP/1.1\r\nHost: 127.0.0.1:" + port + "\r\nUser-Agent: local-peer\r\nConnection: close\r\n" + headers
                 + (body != null ? "Content-Length: " + body.Length + "\r\n" : "") + "\r\n";
             byte[] h = Encoding.ASCII.GetBytes(head);
             s.Write(h, 0, h.Length);

@@ -81,7 +81,7 @@ namespace Tests.Transport
                 Inner<SecureChannel>(server, "channel").SendEncryptedChannelLine(session.retryCount, "hello client");
                 Assert.Equal("hello client", Take(client.Lines, l => true));
 
-                string dir = Path.Combine(Path.GetTempPath(), "h9-" + Guid.NewGuid().ToString("N"));
+                string dir = Path.Combine(Path.GetTempPath(), "channel-files-" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(dir);
                 byte[] content = new byte[200000];
                 new Random(9).NextBytes(content);

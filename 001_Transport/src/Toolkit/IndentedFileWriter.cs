@@ -93,7 +93,7 @@ namespace Toolkit
 			writer.WriteLine(StringTable.GetCachedString707() + name + StringTable.StringEntry1324());
 		}
 
-		public string Escape(string text)
+		public static string Escape(string text)
 		{
 			// Null is returned unchanged. TagParser.Unescape maps the same five pairs back, so the
 			// two lists have to stay in step.

@@ -286,7 +286,7 @@ namespace Toolkit
    int i = 0;
    while (i < entries.Count)
    {
-    if (entries[i].Section == section)
+    if (entries[i].Kind == KindKey && entries[i].Section == section)
     {
      sortedList.Add(entries[i].Key, entries[i].Value);
     }
@@ -307,7 +307,7 @@ namespace Toolkit
    int i = 0;
    while (i < entries.Count)
    {
-    if (entries[i].Section.StartsWith(prefix))
+    if (entries[i].Kind == KindKey && entries[i].Section.StartsWith(prefix))
     {
      if (entries[i].Section != text)
      {

@@ -10,7 +10,7 @@ namespace Toolkit
  public class TimeZoneHelper
  {
   /// <summary>
-  /// Subtracts the zone's whole-hour base offset, ignoring daylight saving. If the id is unknown,
+  /// Subtracts the zone's base offset (half hours kept), ignoring daylight saving. If the id is unknown,
   /// zone is parsed as an hour count and added to the current local time instead.
   /// </summary>
   public static DateTime ShiftToZone(DateTime time, string zone)
@@ -19,7 +19,7 @@ namespace Toolkit
    try
    {
     TimeZoneInfo timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(zone);
-    now = time.AddHours(-timeZoneInfo.BaseUtcOffset.Hours);
+    now = time.AddHours(-timeZoneInfo.BaseUtcOffset.TotalHours);
     return now;
    }
    catch (Exception)

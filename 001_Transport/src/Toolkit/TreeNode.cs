@@ -658,8 +658,8 @@ namespace Toolkit
             }
             else
             {
-                // A null Value is replaced before writing.
-                stream.AppendAttributeLine(Name, Value ?? Texts.LookupString2());
+                // A null Value is replaced before writing; the value is escaped as SaveXmlFile does.
+                stream.AppendAttributeLine(Name, IndentedFileWriter.Escape(Value ?? Texts.LookupString2()));
             }
         }
         #endregion

@@ -63,7 +63,8 @@ namespace Toolkit
         /// <summary>
         /// Splits decimal degrees into whole degrees, whole minutes and rounded hundredths of a
         /// minute. 12.3456 gives 12, 20 and 74, since 20.736 minutes has a fraction of 0.736, and
-        /// 73.6 + 0.5 truncates to 74.
+        /// 73.6 + 0.5 truncates to 74. Hundredths that round up to 100 carry into the minutes, and
+        /// 60 minutes into the degrees.
         /// </summary>
         public static string FormatDegrees(double value)
         {
@@ -71,6 +72,16 @@ namespace Toolkit
             double minutes = (value - (double)degrees) * 60.0;
             int wholeMinutes = (int)minutes;
             int hundredths = (int)((minutes - (double)wholeMinutes) * 100.0 + 0.5);
+            if (hundredths == 100)
+            {
+                hundredths = 0;
+                wholeMinutes++;
+            }
+            if (wholeMinutes == 60)
+            {
+                wholeMinutes = 0;
+                degrees++;
+            }
             return string.Format(CultureInfo.InvariantCulture, StringTable.GetCachedString961(), degrees) + string.Format(StringTable.GetCachedString961(), wholeMinutes) + StringTable.LookupString36() + string.Format(StringTable.GetCachedString961(), hundredths);
         }
 
