@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using App;
@@ -101,6 +102,17 @@ namespace Tests.ModbusTesterApp
                     host.Click(StringCache.GetString755(), StringCache.GetString758());
                     host.Wait(() => store.ReadHoldingRegisters(10, 2).SequenceEqual(new ushort[] { 7, 8 }), "the registers written");
                     host.Wait(() => host.Status.EndsWith(StringCache.CachedText261()), "the write's outcome in the status");
+
+                    // A number typed into the address box, twice in a row, reaches the write.
+                    var addressBox = (NumericUpDown)typeof(RtuPanel).GetField("writeAddressBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Page);
+                    foreach (int typed in new[] { 30, 40 })
+                    {
+                        addressBox.Controls.OfType<TextBox>().First().Text = typed.ToString();
+                        host.Status = "";
+                        host.Click(StringCache.GetString755(), StringCache.GetString758());
+                        host.Wait(() => host.Status.EndsWith(StringCache.CachedText261()), "the write's outcome in the status");
+                        Assert.Equal(new ushort[] { 7, 8 }, store.ReadHoldingRegisters(typed, 2));
+                    }
 
                     settings.MasterWriteFunction = 5;
                     settings.MasterWriteAddress = 3;

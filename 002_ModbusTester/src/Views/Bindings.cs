@@ -176,12 +176,21 @@ public static class ControlFactory {
 	/// Value is clamped into range because an out-of-range value would throw. Minimum and Maximum
 	/// are set earlier in the initializer.
 	/// </summary>
-	public static NumericUpDown CreateNumericUpDown(decimal min, decimal max, decimal value = 0) => new() {
+	public static NumericUpDown CreateNumericUpDown(decimal min, decimal max, decimal value = 0) => new TypedNumericUpDown() {
 		Minimum = min, Maximum = max, Value = Math.Clamp(value, min, max),
 		Font = ThemeManager.CaptionFont,
 		TextAlign = HorizontalAlignment.Left,
 		BorderStyle = BorderStyle.FixedSingle
 	};
+
+	/// <summary>
+	/// Mono leaves ChangingText set when UpdateEditText writes the text the box already shows (no
+	/// TextChanged comes), so the next typed change was not taken as a user edit and never reached
+	/// Value. It is cleared once the text is written.
+	/// </summary>
+	private sealed class TypedNumericUpDown : NumericUpDown {
+		protected override void UpdateEditText() { base.UpdateEditText(); ChangingText = false; }
+	}
 
 	public static FlowLayoutPanel CreateButtonRow(params Control[] buttons) {
 		var flow = new FlowLayoutPanel {
