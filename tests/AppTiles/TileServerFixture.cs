@@ -9,7 +9,7 @@ namespace Tests.AppTiles
 {
     /// <summary>
     /// Starts stubs/tile_server.py and points TileMap.FetchBitmap at it; Served holds the
-    /// "z x y" of each tile it answered.
+    /// "z x y" of each tile it answered ("zoom latitude longitude" for a keyed request).
     /// </summary>
     public class TileServerFixture : IDisposable
     {
