@@ -334,7 +334,7 @@ namespace App.Tiles
                         File.Delete(filePath);
                     }
 
-                    // Gravando o arquivo. exemplo. |\MyDocuments\GoogleMaps\16_40153_26436.jpg
+                    // Gravando o arquivo. exemplo. |\MyDocuments\GoogleMaps\16\40153_26436_0.jpg
                     tile.Save(filePath, ImageFormat.Png);
 
 

@@ -19,11 +19,12 @@ namespace Tests.Toolkit
         [Fact]
         public void LoadReadSetSaveKeepsCommentsAndBlankLinesAndAppendsMissingKey()
         {
-            string path = TempFile("; top comment\n[main]\nname=alpha ; inline note\n\n# second comment\ncount=3\n\n[other]\nratio=1,5\n");
+            string path = TempFile("; top comment\nloose=1\n[main]\nname=alpha ; inline note\n\n# second comment\ncount=3\n\n[other]\nratio=1,5\n");
             IniConfig ini = new IniConfig(path);
-            Assert.Empty(ini.GetSection(""));
+            Assert.Equal(new[] { "loose" }, ini.GetSection("").Keys);
             var sections = ini.GetSectionsWithPrefix("");
-            Assert.Equal(new[] { "main", "other" }, sections.Keys);
+            Assert.Equal(new[] { "", "main", "other" }, sections.Keys);
+            Assert.Equal(new[] { "loose" }, sections[""].Keys);
             Assert.Equal(new[] { "count", "name" }, sections["main"].Keys);
 
             Assert.Equal("alpha", ini.GetOrAddInSection("main", "name", "x"));

@@ -32,6 +32,8 @@ namespace Tests.Transport
             public override void OnStart(ConnectionSession session) { ReadErrors.Add(session.password); }
             // a file is coming: accept it with the key both sides know
             public override void OnFailure(ConnectionSession session) { session.hostName = "file-key"; }
+            // a file is asked for: send it with that key
+            public override void OnError(ConnectionSession session) { session.userName = "file-key"; }
             public override void OnSend(ConnectionSession session) { Data.Add(session.pendingBytes.Take(session.pendingLength).ToArray()); }
         }
 
@@ -40,9 +42,11 @@ namespace Tests.Transport
             public readonly ManualResetEventSlim Connected = new ManualResetEventSlim();
             public readonly BlockingCollection<string> Lines = new BlockingCollection<string>();
             public readonly BlockingCollection<int> ReadErrors = new BlockingCollection<int>();
+            public readonly BlockingCollection<byte[]> Files = new BlockingCollection<byte[]>();
             public override void OnFinished() { Connected.Set(); }
             public override void OnText(string text) { Lines.Add(text); }
             public override void OnAborted() { ReadErrors.Add(1); }
+            public override void OnDataSent(SecureSession session) { Files.Add(File.ReadAllBytes(session.TempPath)); File.Delete(session.TempPath); }
         }
 
         static T Inner<T>(object controller, string name)
@@ -71,7 +75,7 @@ namespace Tests.Transport
         }
 
         [Fact]
-        public void LinesGoBothWaysAndAFileArrivesWhole()
+        public void LinesGoBothWaysAndFilesArriveWholeBothWays()
         {
             Run("pass-one", (server, client, session) =>
             {
@@ -88,6 +92,12 @@ namespace Tests.Transport
                 File.WriteAllBytes(Path.Combine(dir, "data.bin"), content);
                 Inner<SecureSession>(client, "session").SendFile(Path.Combine(dir, "data.bin"));
                 Assert.Equal(content, Take(server.Data, d => true));
+
+                byte[] held = new byte[150000];
+                new Random(4).NextBytes(held);
+                File.WriteAllBytes(Path.Combine(dir, "held.bin"), held);
+                Inner<SecureSession>(client, "session").RequestFile(Path.Combine(dir, "held.bin"));
+                Assert.Equal(held, Take(client.Files, f => true));
                 Directory.Delete(dir, true);
             });
         }

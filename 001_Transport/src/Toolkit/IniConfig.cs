@@ -311,7 +311,7 @@ namespace Toolkit
     {
      if (entries[i].Section != text)
      {
-      if (text.Length > 0)
+      if (sortedList2.Count > 0)
       {
        sortedList.Add(text, sortedList2);
        sortedList2 = new SortedList<string, string>();

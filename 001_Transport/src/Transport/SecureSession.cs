@@ -94,6 +94,19 @@ namespace Transport
             }
         }
 
+        /// <summary>Asks the server for a file; it arrives through OnFile.</summary>
+        public void RequestFile(string name)
+        {
+            TcpConnection current = link;
+            if (current != null)
+            {
+                lock (this)
+                {
+                    current.SendLine("~G" + name);
+                }
+            }
+        }
+
         /// <summary>Sends a file, encrypted with the file key.</summary>
         public void SendFile(string path)
         {
