@@ -15,6 +15,7 @@ namespace Tests.Toolkit
 
         [Theory]
         [InlineData("1 / (2 - 2)", LogLevel.DivisionByZero)]
+        [InlineData("(4 / 0 * 2) + 1", LogLevel.DivisionByZero)]
         [InlineData("(1 + 2", LogLevel.UnbalancedParentheses)]
         [InlineData("1 + speed", LogLevel.UnknownIdentifier)]
         [InlineData("speed(1)", LogLevel.UnknownFunction)]

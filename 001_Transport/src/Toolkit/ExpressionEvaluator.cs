@@ -1321,17 +1321,16 @@ namespace Toolkit
                     }
                     reader.Position++;
                     double divisor = ParsePower(reader);
-                    // -0.0 also counts as zero. The method returns 0 at once and leaves any
-                    // further '*' or '/' in this chain unread. At top level the recorded error is
-                    // kept, because TryEvaluate flags trailing text only when no error is set.
+                    // -0.0 also counts as zero. The value becomes 0 and any further '*' or '/' in
+                    // this chain is still read, so the reader moves past the whole chain.
                     if (divisor == 0.0)
                     {
                         if (!reader.SuppressErrors)
                         {
                             lastError = LogLevel.DivisionByZero;
                         }
-                        double result = 0.0;
-                        return result;
+                        value = 0.0;
+                        continue;
                     }
                     value /= divisor;
                 }
