@@ -746,7 +746,7 @@ namespace Toolkit
    int num = this.IndexOfKey(key);
    if (num > -1)
    {
-    entries[num].Value = Convert.ToString(value);
+    entries[num].Value = ValueConverter.DoubleToStringDot(value);
     return;
    }
    if (CanAddKeys)
@@ -768,7 +768,7 @@ namespace Toolkit
    int num = this.IndexOfSectionKey(section, key);
    if (num > -1)
    {
-    entries[num].Value = Convert.ToString(value);
+    entries[num].Value = ValueConverter.DoubleToStringDot(value);
     return;
    }
    if (CanAddKeys)
