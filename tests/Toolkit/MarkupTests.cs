@@ -65,6 +65,7 @@ namespace Tests.Toolkit
             markup.CloseElement();
             Assert.Equal(new[] { "+doc title=" + attribute, "+item", "-item:" + text, "+cell n=3", "-cell:" + text, "-doc:" },
                 Events(Save("markup.xml", markup.ToString())));
+            Assert.Contains(">" + MarkupWriter.EscapeText(text) + "</cell>", markup.ToString());
 
             string filePath = Path.Combine(dir, "file.xml");
             var file = new IndentedFileWriter(filePath);

@@ -39,6 +39,8 @@ namespace Toolkit
         /// CloseStartTagInline, falls in CloseTag, and drives indentation.
         /// </summary>
         private int depth;
+        /// <summary>Output length right after the last WriteText; -1 before any text.</summary>
+        private int textEnd = -1;
 
         #region 属性与 ToString
 
@@ -226,6 +228,7 @@ namespace Toolkit
             // line.
             CloseStartTagInline();
             Output.Append(EscapeText(text));
+            textEnd = Output.Length;
         }
 
         /// <summary>
@@ -271,9 +274,10 @@ namespace Toolkit
                 return;
             }
 
-            // Depth drops before indenting so the end tag lines up with its start tag.
+            // Depth drops before indenting so the end tag lines up with its start tag. No indent
+            // is written right after text, so the element's text value stays as written.
             depth--;
-            this.WriteIndent();
+            if (Output.Length != textEnd) this.WriteIndent();
             Output.Append(Texts.GetCachedString707()).Append(name).Append('>');
             WriteNewLine();
         }
