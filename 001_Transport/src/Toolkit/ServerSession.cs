@@ -42,7 +42,7 @@ public sealed class ServerSession : IDisposable
 
 	public long ReceivedCount => State.Counters.ServerMessageCount;
 
-	public long SentCount => State.Counters.BusCommunicationErrorCount;
+	public long SentCount => State.Counters.ServerMessageCount - State.Counters.ServerNoResponseCount;
 
 	public ServerSession(IConnection port, DataModel controller, byte slaveAddress,
 		bool disposePort = true)
