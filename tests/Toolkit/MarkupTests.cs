@@ -111,7 +111,7 @@ namespace Tests.Toolkit
             var ini = new IniConfig(registered);
             Assert.Equal("a", ini.GetOrAdd(".doc.item", null));
             Assert.Equal("b", ini.GetOrAdd(".doc_1.item", null));
-            Assert.Equal("7", ini.GetOrAdd(".doc_1.box.id", null));
+            Assert.Equal("7", ini.GetOrAdd(".doc.box.id", null));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using App.Text;
 
 namespace Toolkit
@@ -10,6 +11,7 @@ namespace Toolkit
         public int DuplicateCount;
         public IniConfig Store = new IniConfig();
         public string currentPath = StringTable.LookupString2();
+        private Stack<string> parentPaths = new Stack<string>();
 
         public void Crawl(string filePath)
         {
@@ -23,6 +25,7 @@ namespace Toolkit
         private void OnElementStarted(object sender, EventArgs e)
         {
             TagParser parser = (TagParser)sender;
+            parentPaths.Push(currentPath);
             // A repeated child path gets the running DuplicateCount inserted before the child
             // name. Only paths stored with text are found, so a repeat of an element with empty
             // text is not numbered.
@@ -43,10 +46,9 @@ namespace Toolkit
             {
                 Store.SetValue(currentPath, parser.Text);
             }
-            // Cuts back at the last '.' to return to the parent path. With no '.', Substring
-            // throws, and Parse's catch ends the crawl.
-            int lastDot = currentPath.LastIndexOf('.');
-            currentPath = currentPath.Substring(0, lastDot);
+            // Returns to the parent path saved at the start, so a count inserted for this element
+            // does not stay on the path of its later siblings.
+            currentPath = parentPaths.Pop();
         }
 
         public void Register(string fileName)
