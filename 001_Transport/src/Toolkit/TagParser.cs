@@ -165,14 +165,14 @@ namespace Toolkit
                         }
                         else if (character == '>' && Text.EndsWith(StringTable.StringEntry1322()))
                         {
-                            // Drops the last two characters before '>'. Block characters are kept
-                            // only while inElement, and they are reported with the enclosing
-                            // element's end tag.
+                            // Drops the last two characters before '>'. Block characters are always
+                            // collected so the end marker can be seen, and inside an element they
+                            // are reported with the enclosing element's end tag.
                             Text = Text.Substring(0, Text.Length - 2);
                             Text = Unescape(Text);
                             inBlock = false;
                         }
-                        else if (inElement)
+                        else
                         {
                             Text += (char)character;
                         }
