@@ -9,8 +9,8 @@ namespace Toolkit
 {
 
 	/// <summary>
-	/// Static registry of named timers, shared by callers and by the worker thread without any
-	/// locking. Times are DateTime.Now ticks, which are local time in 100 ns units.
+	/// Static registry of named timers, shared by callers and by the worker thread. Adding a
+	/// timer and the worker's snapshot of the timers are locked. Times are DateTime.UtcNow ticks, in 100 ns units.
 	/// </summary>
 	public class TimerRegistry
 	{
@@ -48,7 +48,7 @@ namespace Toolkit
 		public static void UpdateAll()
 		{
 			// [unixtime変数生成, 現在時刻のTicks(100ナノ秒単位)を格納]
-			long unixtime = DateTime.Now.Ticks;
+			long unixtime = DateTime.UtcNow.Ticks;
 			// [タイマーコレクションから1タイマー 順繰り抽出]
 			foreach (var timer in timers.Values)
 			{
@@ -74,9 +74,14 @@ namespace Toolkit
 					// a slow handler delays every other timer.
 					Thread.Sleep(10);
 					// [unixtime変数生成, 現在時刻のTicks(100ナノ秒単位)を格納]
-					long unixtime = DateTime.Now.Ticks;
+					long unixtime = DateTime.UtcNow.Ticks;
+					List<TimerEntry> snapshot;
+					lock (timers)
+					{
+						snapshot = new List<TimerEntry>(timers.Values);
+					}
 					// [タイマーコレクションから1タイマー 順繰り抽出]
-					foreach (var timer in timers.Values)
+					foreach (var timer in snapshot)
 					{
 						timer.Update(unixtime);
 					}
@@ -115,7 +120,10 @@ namespace Toolkit
 		public static void AddTimer(string name, int period_1000ms)
 		{
 			// The period is in milliseconds. Add throws if the name already exists.
-			timers.Add(name, new TimerEntry(name, period_1000ms));
+			lock (timers)
+			{
+				timers.Add(name, new TimerEntry(name, period_1000ms));
+			}
 		}
 		/// <summary>
 		/// コールバックを持たないタイマーを作る。
@@ -125,7 +133,10 @@ namespace Toolkit
 		{
 			// The interval is -1, so Update never fires a handler. Only the elapsed and lap
 			// readings apply.
-			timers.Add(name, new TimerEntry(name));
+			lock (timers)
+			{
+				timers.Add(name, new TimerEntry(name));
+			}
 		}
 		/// <summary>
 		/// 秒のタイムカウントを出力する。
@@ -188,7 +199,7 @@ namespace Toolkit
 			if (timers.ContainsKey(name))
 			{
 				// [タイマー本体:ミリ秒計測開始]
-				timers[name].Start3(DateTime.Now.Ticks);
+				timers[name].Start3(DateTime.UtcNow.Ticks);
 			}
 		}
 		/// <summary>
@@ -201,7 +212,7 @@ namespace Toolkit
 			if (timers.ContainsKey(name))
 			{
 				// [タイマー本体:ミリ秒計測停止]
-				timers[name].Stop(DateTime.Now.Ticks);
+				timers[name].Stop(DateTime.UtcNow.Ticks);
 			}
 		}
 		/// <summary>
@@ -322,7 +333,7 @@ namespace Toolkit
 			public int GetElapsedMilliseconds()
 			{
 				// ミリ秒単位に変換して出力
-				return (int)((DateTime.Now.Ticks - StartTicks) / 10000L);
+				return (int)((DateTime.UtcNow.Ticks - StartTicks) / 10000L);
 			}
 
 			/// <summary>
@@ -341,8 +352,8 @@ namespace Toolkit
 			/// <returns></returns>
 			public int TakeLap()
 			{
-				// [変数「curr_unixtime」に 0001年1月1日00:00:00 からの経過100ナノ秒数(現地時刻)を格納]
-				long curr_unixtime = DateTime.Now.Ticks;
+				// [変数「curr_unixtime」に 0001年1月1日00:00:00 からの経過100ナノ秒数(UTC)を格納]
+				long curr_unixtime = DateTime.UtcNow.Ticks;
 				// [変数「result」に[比較する2つの時間の差]を10000(1ミリ秒分のTicks)で割って格納]
 				long result = (curr_unixtime - LastCheck) / 10000L;
 				// [比較した時間値保存]
