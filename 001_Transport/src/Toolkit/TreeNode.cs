@@ -594,15 +594,17 @@ namespace Toolkit
         public void SaveXmlFile(string filepath)
         {
             // The writer is closed even when writing throws. An exception from Close is swallowed
-            // so it cannot replace the write exception.
+            // only after a failed write, so it cannot replace the write exception.
             IndentedFileWriter writer = new IndentedFileWriter(filepath);
+            bool written = false;
             try
             {
                 WriteTo(writer);
+                written = true;
             }
             finally
             {
-                try { writer.Close(); } catch { }
+                try { writer.Close(); } catch { if (written) throw; }
             }
         }
 
