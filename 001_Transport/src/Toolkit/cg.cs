@@ -192,6 +192,7 @@ namespace Toolkit
                     scaled = 32767;
                 if (scaled < -32768)
                     scaled = -32768;
+                scaled = Math.Truncate(scaled);
                 if (scaled >= 0)
                     return (int)scaled;
                 else
