@@ -25,6 +25,7 @@ namespace Tests.Toolkit
             string velocity = PositionSentence.BuildVelocitySentence(87.5, 12.5).TrimEnd();
             Assert.Equal(5, parsed.ParseSentence(velocity));
             Assert.Equal(12.5, parsed.SpeedKnots, 6);
+            Assert.Equal(12.5 * 1.852, parsed.SpeedKmh, 3);
             Assert.Equal(87.5, parsed.TrueHeading, 6);
         }
 

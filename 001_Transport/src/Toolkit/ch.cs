@@ -194,7 +194,8 @@ namespace Toolkit
         public static string BuildVelocitySentence(double course, double speed)
         {
             // Knots times 1.852 gives km/h, so 10 knots is written as 18.52.
-            string text = StringTable.GetCachedString972() + string.Format(StringTable.GetCachedString971(), course) + StringTable.GetCachedString973() + string.Format(StringTable.GetCachedString971(), course) + StringTable.GetCachedString974() + string.Format(StringTable.GetCachedString971(), speed) + StringTable.GetCachedString965() + string.Format(StringTable.GetCachedString971(), speed * 1.852) + StringTable.GetCachedString975();
+            IFormatProvider culture = CultureInfo.InvariantCulture;
+            string text = StringTable.GetCachedString972() + string.Format(culture, StringTable.GetCachedString971(), course) + StringTable.GetCachedString973() + string.Format(culture, StringTable.GetCachedString971(), course) + StringTable.GetCachedString974() + string.Format(culture, StringTable.GetCachedString971(), speed) + StringTable.GetCachedString965() + string.Format(culture, StringTable.GetCachedString971(), speed * 1.852) + StringTable.GetCachedString975();
             string checksum = ComputeChecksum(text);
             return StringTable.GetString392() + text + StringTable.LookupString75() + checksum + StringTable.LookupString37();
         }
@@ -333,13 +334,13 @@ namespace Toolkit
                     char speedUnit2 = fields[8][0];
                     if (speedUnit2 == 'N')
                     {
-                        SpeedKmh = speed2;
+                        SpeedKmh = ValueConverter.RoundDouble(speed2 * 1.852, 3);
                     }
                     else
                     {
                         if (speedUnit2 == 'K')
                         {
-                            SpeedKmh = ValueConverter.RoundDouble(speed2 / 1.852, 3);
+                            SpeedKmh = speed2;
                         }
                         else
                         {
