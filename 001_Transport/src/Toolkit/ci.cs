@@ -150,6 +150,10 @@ namespace Toolkit
 		public void Start()
 		{
 			// Starts only when not already running and the interval is above 0 µs.
+			if (IsRunning() && stopRequested)
+			{
+				this.WaitForStop(-1);
+			}
 			if (!IsRunning() && this.ReadTicks() > 0L)
 			{
 				stopRequested = false;
@@ -221,7 +225,7 @@ namespace Toolkit
 					TimerEventArgs eventArgs = new TimerEventArgs(sequence, now, lateness, sinceTarget);
 					// The handler runs on the timer thread. Time spent in it delays the following
 					// ticks.
-					Elapsed(this, eventArgs);
+					Elapsed?.Invoke(this, eventArgs);
 				}
 			}
 			stopwatch.Stop();
