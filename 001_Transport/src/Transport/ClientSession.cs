@@ -515,11 +515,11 @@ namespace Transport
             string secondValue = this.Variables.GetValue(StringTable.GetString545());
             if (firstValue.Length > 0)
             {
-                list.Add(StringTable.GetString546() + firstValue);
+                list.Add(StringTable.GetString546() + Uri.EscapeDataString(firstValue));
             }
             if (secondValue.Length > 0)
             {
-                list.Add(StringTable.GetString547() + secondValue);
+                list.Add(StringTable.GetString547() + Uri.EscapeDataString(secondValue));
             }
             for (int i = 0; i < list.Count; i++)
             {
@@ -1639,7 +1639,7 @@ namespace Transport
                                 // Length 0 through SendResponse leaves the length unknown, so this
                                 // reply, like the envelope after it, ends the connection.
                                 this.SendResponse(contentType, 0, kind, maxAge);
-                                this.writer.Write(Encoding.UTF8.GetString(bytes));
+                                this.WriteBytes(bytes, bytes.Length);
                                 this.SendEnvelope(StringTable.GetString587());
                                 this.writer.Flush();
                             }
