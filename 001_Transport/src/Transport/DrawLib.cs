@@ -432,6 +432,9 @@ namespace Transport
             if (wInputColors!=null)
                 {PutStyledText( x, y, wInputColors, true, sTitle);
                 }
+            else
+                {PutStyledText( x, y, null, false, sTitle);
+                }
 
             Flush();
 
