@@ -61,6 +61,29 @@ namespace Tests.Transport
             }
         }
 
+        [Fact]
+        public void ConnectIsTakenAgainAfterARefusedConnect()
+        {
+            int port = LocalPeer.FreePort();
+            var server = new TcpServer();
+            var client = new TcpConnection();
+            var closed = new BlockingCollection<bool>();
+            client.OnClosed = () => closed.Add(true);
+            try
+            {
+                client.Connect("127.0.0.1", port);
+                Assert.True(closed.TryTake(out _, 5000));
+                server.StartOnPort(port);
+                client.Connect("127.0.0.1", port);
+                Assert.True(client.WaitForConnection(5000));
+            }
+            finally
+            {
+                client.Shutdown();
+                server.Stop();
+            }
+        }
+
         // The byte handlers also see the bytes of the lines sent before.
         static void DrainAndSend(BlockingCollection<byte> bytes, System.Action send)
         {

@@ -317,6 +317,7 @@ namespace Transport
 				Logger.LogExceptionDetails(StringTable.LookupString240() + LogPrefix + StringTable.LookupString252(), ex);
 				// A synchronous failure is reported through the same closed callbacks as an async
 				// one.
+				StopAfterFailedConnect();
 				RaiseClosed();
 			}
 		}
@@ -392,6 +393,7 @@ namespace Transport
 				{
 					Logger.LogExceptionDetails(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString257() + socketErrorCode + StringTable.LookupString212() + ex3.NativeErrorCode, ex3);
 				}
+				obj.StopAfterFailedConnect();
 				obj.RaiseClosed();
 			}
 			catch (ObjectDisposedException)
@@ -399,6 +401,7 @@ namespace Transport
 				obj.IsConnected = false;
 				obj.IsConnecting = false;
 				Logger.LogDebugWithColor(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString258(), 200, 200, 0);
+				obj.StopAfterFailedConnect();
 				obj.RaiseClosed();
 			}
 			catch (Exception ex5)
@@ -406,8 +409,23 @@ namespace Transport
 				obj.IsConnected = false;
 				obj.IsConnecting = false;
 				Logger.LogExceptionDetails(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString259(), ex5);
+				obj.StopAfterFailedConnect();
 				obj.RaiseClosed();
 			}
+		}
+
+		private void StopAfterFailedConnect()
+		{
+			if (AutoReconnect)
+			{
+				return;
+			}
+			tickRunning = false;
+			lock (startLock)
+			{
+				started = false;
+			}
+			stopEvent.Set();
 		}
 
 		public bool WaitForConnection(int timeout)
