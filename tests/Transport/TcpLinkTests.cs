@@ -38,6 +38,12 @@ namespace Tests.Transport
                 server.SendLineToClient(session, "to client");
                 Assert.True(clientLines.TryTake(out line, 5000));
                 Assert.Equal("to client", line);
+                client.SendLine("grüße");
+                Assert.True(serverLines.TryTake(out line, 5000));
+                Assert.Equal("grüße", line);
+                server.SendLineToClient(session, "grüße");
+                Assert.True(clientLines.TryTake(out line, 5000));
+                Assert.Equal("grüße", line);
 
                 byte[] up = { 0x00, 0x7F, 0xFF };
                 DrainAndSend(serverBytes, () => client.SendBytes(ref up, 0, up.Length));

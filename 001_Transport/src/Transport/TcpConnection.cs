@@ -689,8 +689,8 @@ namespace Transport
 								continue;
 							}
 							// Control bytes other than LF are dropped, so "AB\r\n" yields the line
-							// "AB". Each remaining byte becomes one char, and TextEncoding is not
-							// applied on receive.
+							// "AB". Each remaining byte is kept, and the finished line is decoded
+							// with TextEncoding.
 							if (b < 32)
 							{
 								if (b != 10)
@@ -703,7 +703,7 @@ namespace Transport
 								try
 								{
 									Monitor.Enter(obj3, ref flag5);
-									text = obj.LineBuffer.ToString();
+									text = TcpServer.DecodeLine(obj.LineBuffer.ToString(), obj.TextEncoding);
 									obj.LineBuffer.Length = 0;
 								}
 								finally

@@ -418,8 +418,6 @@ namespace Transport
                 try { if (session != null) { session.socket = null; } } catch { }
             }
             finally { clients[index] = null; }
-
-            if (!stopping) { BeginAcceptNext(); }
         }
 
         // ---------- BeginReceive completion ----------
@@ -470,7 +468,7 @@ namespace Transport
                                 {
                                     if (value == 10)
                                     {
-                                        string line = session.textBuffer.ToString();
+                                        string line = DecodeLine(session.textBuffer.ToString(), TextEncoding);
                                         session.textBuffer.Length = 0;
                                         try { lineHandler(session, line); } catch (Exception ex) { Logger.LogExceptionDetails(StringTable.LookupString202(), ex); }
                                         if (LoggingEnabled) { Logger.LogErrorWithColor(StringTable.LookupString181() + session.retryCount.ToString() + StringTable.LookupString183() + session.protocolName + StringTable.LookupString203() + line, 255, 150, 20); }
@@ -489,7 +487,7 @@ namespace Transport
                     if (LoggingEnabled) { Logger.LogMessageWithColor(StringTable.LookupString181() + session.retryCount.ToString() + StringTable.LookupString183() + session.protocolName + StringTable.LookupString204(), 255, 150, 20); }
                     if (session.textBuffer.Length > 0)
                     {
-                        string line = session.textBuffer.ToString();
+                        string line = DecodeLine(session.textBuffer.ToString(), TextEncoding);
                         session.textBuffer.Length = 0;
                         LineReceivedHandler lineHandler = LineReceived;
                         if (lineHandler != null) { try { lineHandler(session, line); } catch (Exception ex) { Logger.LogExceptionDetails(StringTable.LookupString202(), ex); } }
@@ -603,10 +601,18 @@ namespace Transport
         private void FlushLine(ConnectionSession session)
         {
             if (session == null || session.textBuffer.Length == 0) { return; }
-            string line = session.textBuffer.ToString();
+            string line = DecodeLine(session.textBuffer.ToString(), TextEncoding);
             session.textBuffer.Length = 0;
             LineReceivedHandler lineHandler = LineReceived;
             if (lineHandler != null) { try { lineHandler(session, line); } catch (Exception ex) { Logger.LogExceptionDetails(StringTable.LookupString222(), ex); } }
+        }
+
+        // Received bytes are kept one char each until the line ends; the line is then decoded.
+        internal static string DecodeLine(string raw, Encoding encoding)
+        {
+            byte[] bytes = new byte[raw.Length];
+            for (int i = 0; i < raw.Length; i++) { bytes[i] = (byte)raw[i]; }
+            return (encoding ?? Encoding.UTF8).GetString(bytes);
         }
 
         // ---------- Send helpers ----------

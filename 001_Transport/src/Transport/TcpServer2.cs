@@ -73,8 +73,7 @@ namespace Transport
         public Socket ListenSocket;
 
         /// <summary>
-        /// Used only when sending. Received lines map each byte to one char and ignore this
-        /// encoding.
+        /// Used when sending, and to decode each received line.
         /// </summary>
         public Encoding TextEncoding = Encoding.UTF8;
 
@@ -537,7 +536,8 @@ namespace Transport
                                 // line, and every other control byte, including CR and tab, is
                                 // dropped. For example, "AB\r\n" gives "AB"; "HE" in one receive
                                 // and "LLO\n" in the next give "HELLO"; a lone "\n" gives an empty
-                                // line; UTF-8 bytes C3 A9 become two chars, 0xC3 and 0xA9.
+                                // line. The finished line is decoded with TextEncoding, so UTF-8
+                                // bytes C3 A9 give one char.
                                 if (value < 32)
                                 {
                                     if (value == 10)
@@ -547,7 +547,7 @@ namespace Transport
                                         // The handlers are called outside it.
                                         lock (server.lineLock)
                                         {
-                                            line = server.lineBuffer.ToString();
+                                            line = TcpServer.DecodeLine(server.lineBuffer.ToString(), server.TextEncoding);
                                             server.lineBuffer.Length = 0;
                                         }
 
