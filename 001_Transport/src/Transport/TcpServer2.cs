@@ -674,7 +674,7 @@ namespace Transport
         /// <summary>
         /// State is swapped under socketLock, so only the caller that saw IsConnected true fires
         /// the disconnect handlers, once per connection. The method can be called with no client.
-        /// Its finally re-arms the accept unless stopping, even when nothing was connected.
+        /// Its finally re-arms the accept unless stopping, and only when this call took the client.
         /// </summary>
         public void Disconnect()
         {
@@ -758,7 +758,7 @@ namespace Transport
             {
                 // Re-arming lets the next queued client be served. StopListening sets stopping
                 // first to prevent this.
-                if (!stopping)
+                if (!stopping && client != null)
                 {
                     BeginAcceptNext();
                 }
