@@ -113,12 +113,24 @@ namespace Transport
 						TextReceived(text);
 					}
 					// The next receive is armed only after both handlers return. An exception in a
-					// handler lands in the catch, and no further receive is started.
+					// handler lands in the catch, which arms the next receive while still listening.
 					client.BeginReceive(OnReceive, state);
 				}
 				catch (Exception ex)
 				{
 					Logger.LogExceptionDetails(StringTable.GetString366(), ex);
+					if (isListening)
+					{
+						try
+						{
+							UdpMessenger.UdpListenerState retryState = (UdpMessenger.UdpListenerState)result.AsyncState;
+							retryState.Client.BeginReceive(OnReceive, retryState);
+						}
+						catch (Exception rearmEx)
+						{
+							Logger.LogExceptionDetails(StringTable.GetString366(), rearmEx);
+						}
+					}
 				}
 			}
 		}
