@@ -181,6 +181,7 @@ public class SyncHttp
         ApplyHeaders(request, headers);
         using CancellationTokenSource cts = new CancellationTokenSource(10000);
         using HttpResponseMessage response = sharedClient.Send(request, HttpCompletionOption.ResponseHeadersRead, cts.Token);
+        response.EnsureSuccessStatusCode();
         using Stream stream = response.Content.ReadAsStream(cts.Token);
         using Stream fileStream = File.Create(filepath);
         // File.Create overwrites any existing file. It is only created once response headers
