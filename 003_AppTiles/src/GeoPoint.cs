@@ -288,11 +288,11 @@ namespace App.Tiles
             bisector = new Line((Point2D)c2, (Point2D)bisectorPoint);
             // start lies distance metres back along the first leg. The centre is where the
             // perpendicular at start meets the bisector, and end is the foot of the perpendicular
-            // from the centre on the second leg. radius is measured from c2 to the centre.
+            // from the centre on the second leg. radius is measured from start to the centre.
             start = Destination(c2, backBearing, distance);
             Line firstPerpendicular = firstLine.PerpendicularThrough((Point2D)start);
             center = new GeoPoint(firstPerpendicular.IntersectWith(bisector));
-            radius = c2.HaversineDistance(center);
+            radius = start.HaversineDistance(center);
             Line secondPerpendicular = secondLine.PerpendicularThrough((Point2D)center);
             end = new GeoPoint(secondPerpendicular.IntersectWith(secondLine));
         }
