@@ -37,14 +37,14 @@ namespace App.Tiles
             return new Line(1, 0, 0);
         }
 
-        public static Line CreateHorizontal(double value)//x=value
-        {
-            return new Line(1, 0, -value);
-        }
-
-        public static Line CreateVertical(double value)//y=value
+        public static Line CreateHorizontal(double value)//y=value
         {
             return new Line(0, 1, -value);
+        }
+
+        public static Line CreateVertical(double value)//x=value
+        {
+            return new Line(1, 0, -value);
         }
 
         /// <summary>

@@ -227,10 +227,10 @@ namespace App.Tiles
 
             Line bisector;
             // tan is unbounded at ±π/2, so a vertical bisector is built separately with
-            // Line.CreateHorizontal(this.X).
+            // Line.CreateVertical(this.X).
             if (bisectorAngle == (Math.PI / 2) || bisectorAngle == (-Math.PI / 2))
             {
-                bisector = Line.CreateHorizontal(this.X);
+                bisector = Line.CreateVertical(this.X);
             }
             else
             {
