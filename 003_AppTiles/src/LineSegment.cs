@@ -115,9 +115,9 @@ namespace App.Tiles
         //方位角
         public double Angle()
         {
-            // A near-vertical segment, whose x change is under 1/10000 of Start.X, returns π/2 or
-            // -π/2.
-            if (Math.Abs((this.Start.X - this.End.X) / this.Start.X * 10000.0) < 1.0)
+            // A near-vertical segment, whose x change is zero or under 1/10000 of Start.X, returns
+            // π/2 or -π/2.
+            if (this.Start.X == this.End.X || Math.Abs((this.Start.X - this.End.X) / this.Start.X * 10000.0) < 1.0)
             {
                 if (this.Start.Y < this.End.Y)
                 {
