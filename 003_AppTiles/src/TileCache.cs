@@ -74,9 +74,8 @@ namespace App.Tiles
          {
             if (File.Exists(path))
             {
-               FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
-               result = Image.FromStream(fileStream, true);
-               fileStream.Close();
+               MemoryStream memoryStream = new MemoryStream(File.ReadAllBytes(path));
+               result = Image.FromStream(memoryStream, true);
             }
             else
             {
