@@ -101,7 +101,9 @@ namespace App.Tiles
          Bitmap _map = new Bitmap(256, 256);
          try
          {
+            Bitmap _blank = _map;
             _map = FetchBitmap(_url, Strings.GetString0());
+            _blank.Dispose();
          }
          catch (Exception _exception)
          {
@@ -280,6 +282,8 @@ namespace App.Tiles
                   bitmap = DownloadTileWithKey(zoomLevel, _left + _X, _top + _Y, Strings.GetString64());
                   _graphics.DrawImage(bitmap, _X * 256, _Y * 256);
                }
+
+               bitmap?.Dispose();
             }
          }
 

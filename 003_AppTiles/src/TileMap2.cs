@@ -283,7 +283,11 @@ namespace App.Tiles
             if (File.Exists(filePath))
             {
                 // A cached tile is read from disk and nothing is downloaded.
-                return new Bitmap(Image.FromStream(new FileStream(filePath, FileMode.Open, FileAccess.Read)));
+                using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+                using (Image cached = Image.FromStream(stream))
+                {
+                    return new Bitmap(cached);
+                }
             }
             else
             {
@@ -592,6 +596,7 @@ namespace App.Tiles
                     Image tile = FetchTile(ZoomLevel, MinTileX + column, MinTileY + row, mapType);
                     // Tiles are placed edge to edge on the 256-pixel grid, shifted by the offsets.
                     Canvas.DrawImage(tile, (-OffsetX) + (column * 256), (-OffsetY) + (row * 256));
+                    tile.Dispose();
                 }
             }
 
