@@ -33,13 +33,15 @@ namespace App.Tiles
             return y / 180 * Math.PI * R;
         }
         /// <summary>
-        /// преобразование градусы по долготе в метры
+        /// преобразование метров по оси Y в градусы широты
         /// </summary>
-        /// <param name="long_рад">долгота в градусах</param>
-        /// <returns>долгота в метрах</returns>
+        /// <param name="long_рад">координата Y в метрах</param>
+        /// <returns>широта в градусах</returns>
         public static double InverseMercatorY(double long_рад)
         {
-            return Math.Atan(Math.Exp((long_рад / 180d * Math.PI))) * R;
+            // This is the inverse of MercatorY: 0 m gives 0°, and π·R ≈ 20037508.34 m gives about
+            // 85.05°.
+            return (2 * Math.Atan(Math.Exp(long_рад / R)) - Math.PI / 2) * 180d / Math.PI;
         }
 
         /// <summary>
