@@ -372,7 +372,7 @@ namespace App.Tiles
             double result;
             if (this.yCoefficient == 0)
             {
-                result = 1.5707963267948966;
+                result = Math.PI / 2;
             }
             else
             {
@@ -391,7 +391,7 @@ namespace App.Tiles
             else
             {
                 // Slope 1 gives 45 and a vertical line gives 90.
-                result = Math.Atan(-this.xCoefficient / this.yCoefficient) / 3.141592653589793 * 180.0;
+                result = Math.Atan(-this.xCoefficient / this.yCoefficient) / Math.PI * 180.0;
             }
             return result;
         }

@@ -22,8 +22,8 @@ namespace App.Tiles
         public LineSegment(Point2D start, double length, double angleDegrees)
         {
             this.Start = start;
-            double endX = start.X + length * Math.Cos(angleDegrees / 180.0 * 3.141592653589793);
-            double endY = start.Y + length * Math.Sin(angleDegrees / 180.0 * 3.141592653589793);
+            double endX = start.X + length * Math.Cos(angleDegrees / 180.0 * Math.PI);
+            double endY = start.Y + length * Math.Sin(angleDegrees / 180.0 * Math.PI);
             this.End = new Point2D(endX, endY);
         }
 
@@ -121,9 +121,9 @@ namespace App.Tiles
             {
                 if (this.Start.Y < this.End.Y)
                 {
-                    return 1.5707963267948966;
+                    return Math.PI / 2;
                 }
-                return -1.5707963267948966;
+                return -Math.PI / 2;
             }
             double dy = this.End.Y - this.Start.Y;
             double dx = this.End.X - this.Start.X;
@@ -136,15 +136,15 @@ namespace App.Tiles
             }
             else if (dx < 0.0 && dy >= 0.0)
             {
-                result = 3.141592653589793 - baseAngle;
+                result = Math.PI - baseAngle;
             }
             else if (dx < 0.0 && dy < 0.0)
             {
-                result = 3.141592653589793 + baseAngle;
+                result = Math.PI + baseAngle;
             }
             else
             {
-                result = 6.283185307179586 - baseAngle;
+                result = 2 * Math.PI - baseAngle;
             }
             return result;
         }
@@ -157,13 +157,13 @@ namespace App.Tiles
             // Example: other at 350 degrees and this at 10 gives -340, which becomes +20, so the
             // result is true. Equal angles give false.
             double difference = this.Angle() - otherAngle;
-            if (difference >= 3.141592653589793)
+            if (difference >= Math.PI)
             {
-                difference -= 6.283185307179586;
+                difference -= 2 * Math.PI;
             }
-            if (difference < -3.141592653589793)
+            if (difference < -Math.PI)
             {
-                difference += 6.283185307179586;
+                difference += 2 * Math.PI;
             }
             bool result;
             if (difference > 0.0)
@@ -183,7 +183,7 @@ namespace App.Tiles
             // Turning the direction by ±90 degrees and moving both ends by the same vector keeps
             // the length and direction. Example: a segment along +x moved left by 1 shifts up by
             // 1.
-            double angle = this.Angle() * 180.0 / 3.141592653589793;
+            double angle = this.Angle() * 180.0 / Math.PI;
             if (toLeft)
             {
                 angle += 90.0;
@@ -192,11 +192,11 @@ namespace App.Tiles
             {
                 angle -= 90.0;
             }
-            double startX = this.Start.X + distance * Math.Cos(angle / 180.0 * 3.141592653589793);
-            double startY = this.Start.Y + distance * Math.Sin(angle / 180.0 * 3.141592653589793);
+            double startX = this.Start.X + distance * Math.Cos(angle / 180.0 * Math.PI);
+            double startY = this.Start.Y + distance * Math.Sin(angle / 180.0 * Math.PI);
             Point2D newStart = new Point2D(startX, startY);
-            double endX = this.End.X + distance * Math.Cos(angle / 180.0 * 3.141592653589793);
-            double endY = this.End.Y + distance * Math.Sin(angle / 180.0 * 3.141592653589793);
+            double endX = this.End.X + distance * Math.Cos(angle / 180.0 * Math.PI);
+            double endY = this.End.Y + distance * Math.Sin(angle / 180.0 * Math.PI);
             Point2D newEnd = new Point2D(endX, endY);
             return new LineSegment(newStart, newEnd);
         }

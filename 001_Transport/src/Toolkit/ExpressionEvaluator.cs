@@ -898,14 +898,14 @@ namespace Toolkit
             bool result;
             if (name == StringTable.StringEntry1069())
             {
-                value = 3.1415926535897931;
+                value = Math.PI;
                 result = true;
             }
             else
             {
                 if (name == StringTable.GetCachedString987())
                 {
-                    value = 2.7182818284590451;
+                    value = Math.E;
                     result = true;
                 }
                 else

@@ -380,7 +380,7 @@ namespace Toolkit
             // 19 points. If start is greater than end, the list is empty.
             for (double angle = start; angle <= end; angle += 5d)
             {
-                double radians = angle / 180.0 * 3.1415926535897931;
+                double radians = angle / 180.0 * Math.PI;
                 // Radius is added to the degree values directly. Angle 0 gives (latitude + radius,
                 // longitude), and angle 90 gives (latitude, longitude - radius).
                 double pointLatitude = latitude + radius * System.Math.Cos(radians);
@@ -462,7 +462,7 @@ namespace Toolkit
             // Same sampling as AddArc; only the path tag written at the end differs.
             for (double angle = start; angle <= end; angle += 5d)
             {
-                double radians = angle / 180.0 * 3.1415926535897931;
+                double radians = angle / 180.0 * Math.PI;
                 double pointLatitude = latitude + radius * System.Math.Cos(radians);
                 double pointLongitude = longitude - radius * System.Math.Sin(radians);
                 points.Add(new Point(pointLatitude, pointLongitude));
@@ -490,12 +490,12 @@ namespace Toolkit
             // the path even when end - start is not a multiple of 5.
             for (angle = start; angle < end; angle += 5d)
             {
-                radians = angle / 180.0 * 3.1415926535897931;
+                radians = angle / 180.0 * Math.PI;
                 pointLatitude = latitude + outerRadius * System.Math.Cos(radians);
                 pointLongitude = longitude - outerRadius * System.Math.Sin(radians);
                 points.Add(new Point(pointLatitude, pointLongitude));
             }
-            endRadians = end / 180.0 * 3.1415926535897931;
+            endRadians = end / 180.0 * Math.PI;
             endLatitude = latitude + outerRadius * System.Math.Cos(endRadians);
             endLongitude = longitude - outerRadius * System.Math.Sin(endRadians);
             points.Add(new Point(endLatitude, endLongitude));
@@ -505,14 +505,14 @@ namespace Toolkit
             for (double backAngle = end; backAngle > start; backAngle -= 5d)
             {
                 double backRadians, backLatitude, backLongitude;
-                backRadians = backAngle / 180.0 * 3.1415926535897931;
+                backRadians = backAngle / 180.0 * Math.PI;
                 backLatitude = latitude + innerRadius * System.Math.Cos(backRadians);
                 backLongitude = longitude - innerRadius * System.Math.Sin(backRadians);
                 points.Add(new Point(backLatitude, backLongitude));
             }
             // When start equals end, both loops are empty and the path holds only two points at
             // that angle, outer then inner.
-            double startRadians = start / 180.0 * 3.1415926535897931;
+            double startRadians = start / 180.0 * Math.PI;
             var startLatitude = latitude + innerRadius * System.Math.Cos(startRadians);
             var startLongitude = longitude - innerRadius * System.Math.Sin(startRadians);
             points.Add(new Point(startLatitude, startLongitude));
