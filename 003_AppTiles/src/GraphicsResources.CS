@@ -142,7 +142,7 @@ namespace App.Tiles
         }
         public static Color RandomColor()
         {
-            return Color.FromArgb((int)Rouge.__nabfbd10daf8965c8860b3582(), (int)Rouge.__nabfbd10daf8965c8860b3582(), (int)Rouge.__nabfbd10daf8965c8860b3582());
+            return Color.FromArgb(Rouge.NextComponent(), Rouge.NextComponent(), Rouge.NextComponent());
         }
         public static SolidBrush RandomBrush()
         {

@@ -15,7 +15,7 @@ namespace App.Tiles
             random = new Random(Guid.NewGuid().GetHashCode());
         }
 
-        public static int __nabfbd10daf8965c8860b3582()
+        public static int NextComponent()
         {
             return random.Next(256);
         }
