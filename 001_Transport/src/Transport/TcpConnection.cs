@@ -324,35 +324,35 @@ namespace Transport
 
 		private void ConnectCallback(IAsyncResult result)
 		{
-			TcpConnection obj = (TcpConnection)result.AsyncState;
+			TcpConnection connection = (TcpConnection)result.AsyncState;
 			try
 			{
-				obj.Socket.EndConnect(result);
-				obj.Socket.NoDelay = obj.NoDelay;
+				connection.Socket.EndConnect(result);
+				connection.Socket.NoDelay = connection.NoDelay;
 				// On close, unsent data gets up to one second before the socket is reset.
-				obj.Socket.LingerState = new LingerOption(true, 1);
-				lock (obj.lineLock)
+				connection.Socket.LingerState = new LingerOption(true, 1);
+				lock (connection.lineLock)
 				{
 					// Cleared so leftover text from an earlier link does not prefix the first
 					// line.
-					obj.LineBuffer.Length = 0;
+					connection.LineBuffer.Length = 0;
 				}
 				// Must be true before BeginReceive, since ReceiveCallback discards data while not
 				// connected.
-				obj.IsConnected = true;
-				obj.IsConnecting = false;
+				connection.IsConnected = true;
+				connection.IsConnecting = false;
 				try
 				{
-					IPEndPoint iPEndPoint = (IPEndPoint)obj.Socket.RemoteEndPoint;
-					obj.RemoteAddress = iPEndPoint.Address.ToString();
-					obj.RemotePort = iPEndPoint.Port.ToString();
+					IPEndPoint iPEndPoint = (IPEndPoint)connection.Socket.RemoteEndPoint;
+					connection.RemoteAddress = iPEndPoint.Address.ToString();
+					connection.RemotePort = iPEndPoint.Port.ToString();
 				}
 				catch
 				{
 				}
-				obj.Socket.BeginReceive(obj.ReceiveBuffer, 0, 65536, SocketFlags.None, ReceiveCallback, obj);
-				Logger.LogMessageWithColor(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString253() + obj.Host + StringTable.LookupString183() + obj.Port, 200, 200, 0);
-				TcpConnection.ConnectHandler connectHandler = obj.OnConnected;
+				connection.Socket.BeginReceive(connection.ReceiveBuffer, 0, 65536, SocketFlags.None, ReceiveCallback, connection);
+				Logger.LogMessageWithColor(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString253() + connection.Host + StringTable.LookupString183() + connection.Port, 200, 200, 0);
+				TcpConnection.ConnectHandler connectHandler = connection.OnConnected;
 				if (connectHandler != null)
 				{
 					try
@@ -361,56 +361,56 @@ namespace Transport
 					}
 					catch (Exception ex)
 					{
-						Logger.LogExceptionDetails(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString254(), ex);
+						Logger.LogExceptionDetails(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString254(), ex);
 					}
 				}
-				TcpConnection.ConnectSenderHandler connectSenderHandler = obj.OnConnectedSender;
+				TcpConnection.ConnectSenderHandler connectSenderHandler = connection.OnConnectedSender;
 				if (connectSenderHandler != null)
 				{
 					try
 					{
-						connectSenderHandler(obj);
+						connectSenderHandler(connection);
 					}
 					catch (Exception ex2)
 					{
-						Logger.LogExceptionDetails(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString255(), ex2);
+						Logger.LogExceptionDetails(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString255(), ex2);
 					}
 				}
 				// Set last, after the connect callbacks, so the first tick after connecting has an
 				// extra second of grace before the silence check.
-				obj.idleTicks = -1;
+				connection.idleTicks = -1;
 			}
 			catch (SocketException ex3)
 			{
-				obj.IsConnected = false;
-				obj.IsConnecting = false;
+				connection.IsConnected = false;
+				connection.IsConnecting = false;
 				int socketErrorCode = (int)ex3.SocketErrorCode;
 				if (ex3.SocketErrorCode == SocketError.ConnectionRefused)
 				{
-					Logger.LogMessageWithColor(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString256(), 200, 200, 0);
+					Logger.LogMessageWithColor(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString256(), 200, 200, 0);
 				}
 				else
 				{
-					Logger.LogExceptionDetails(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString257() + socketErrorCode + StringTable.LookupString212() + ex3.NativeErrorCode, ex3);
+					Logger.LogExceptionDetails(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString257() + socketErrorCode + StringTable.LookupString212() + ex3.NativeErrorCode, ex3);
 				}
-				obj.StopAfterFailedConnect();
-				obj.RaiseClosed();
+				connection.StopAfterFailedConnect();
+				connection.RaiseClosed();
 			}
 			catch (ObjectDisposedException)
 			{
-				obj.IsConnected = false;
-				obj.IsConnecting = false;
-				Logger.LogDebugWithColor(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString258(), 200, 200, 0);
-				obj.StopAfterFailedConnect();
-				obj.RaiseClosed();
+				connection.IsConnected = false;
+				connection.IsConnecting = false;
+				Logger.LogDebugWithColor(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString258(), 200, 200, 0);
+				connection.StopAfterFailedConnect();
+				connection.RaiseClosed();
 			}
 			catch (Exception ex5)
 			{
-				obj.IsConnected = false;
-				obj.IsConnecting = false;
-				Logger.LogExceptionDetails(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString259(), ex5);
-				obj.StopAfterFailedConnect();
-				obj.RaiseClosed();
+				connection.IsConnected = false;
+				connection.IsConnecting = false;
+				Logger.LogExceptionDetails(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString259(), ex5);
+				connection.StopAfterFailedConnect();
+				connection.RaiseClosed();
 			}
 		}
 
@@ -459,40 +459,18 @@ namespace Transport
 				// reopens the socket within about a second. Otherwise started is cleared and
 				// stopEvent wakes the loop so it exits.
 				tickRunning = AutoReconnect && started;
-				object obj;
-				bool flag;
 				if (!tickRunning)
 				{
-					obj = startLock;
-					flag = false;
-					try
+					lock (startLock)
 					{
-						Monitor.Enter(obj, ref flag);
 						started = false;
-					}
-					finally
-					{
-						if (flag)
-						{
-							Monitor.Exit(obj);
-						}
 					}
 					stopEvent.Set();
 				}
 				CloseSocket();
-				obj = lineLock;
-				flag = false;
-				try
+				lock (lineLock)
 				{
-					Monitor.Enter(obj, ref flag);
 					LineBuffer.Length = 0;
-				}
-				finally
-				{
-					if (flag)
-					{
-						Monitor.Exit(obj);
-					}
 				}
 				// A close of a link that was never up, with no reason given, raises no closed
 				// callbacks.
@@ -581,43 +559,33 @@ namespace Transport
 			{
 				return;
 			}
-			TcpConnection obj = (TcpConnection)result.AsyncState;
-			if (obj.Socket == null)
+			TcpConnection connection = (TcpConnection)result.AsyncState;
+			if (connection.Socket == null)
 			{
 				return;
 			}
 			try
 			{
-				int num;
+				int received;
 				try
 				{
-					num = obj.Socket.EndReceive(result);
+					received = connection.Socket.EndReceive(result);
 				}
 				catch (ObjectDisposedException)
 				{
-					Logger.LogDebugWithColor(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString199(), 200, 200, 0);
+					Logger.LogDebugWithColor(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString199(), 200, 200, 0);
 					return;
 				}
 				// Data arriving after a close is discarded, along with any partial line.
-				if (!obj.IsConnected)
+				if (!connection.IsConnected)
 				{
-					object obj2 = obj.lineLock;
-					bool flag = false;
-					try
+					lock (connection.lineLock)
 					{
-						Monitor.Enter(obj2, ref flag);
-						obj.LineBuffer.Length = 0;
-					}
-					finally
-					{
-						if (flag)
-						{
-							Monitor.Exit(obj2);
-						}
+						connection.LineBuffer.Length = 0;
 					}
 					return;
 				}
-				TcpConnection.BufferHandler bufferHandler = obj.OnBufferReceived;
+				TcpConnection.BufferHandler bufferHandler = connection.OnBufferReceived;
 				if (bufferHandler != null)
 				{
 					try
@@ -626,42 +594,41 @@ namespace Transport
 						// what they keep before returning. A handler that swaps the array through
 						// ref must leave one of at least 65536 bytes. A count of 0 (peer closed)
 						// is still passed here.
-						bufferHandler(ref obj.ReceiveBuffer, num);
+						bufferHandler(ref connection.ReceiveBuffer, received);
 					}
 					catch (Exception ex2)
 					{
-						Logger.LogExceptionDetails(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString263(), ex2);
+						Logger.LogExceptionDetails(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString263(), ex2);
 					}
 				}
-				TcpConnection.BufferSenderHandler bufferSenderHandler = obj.OnBufferSender;
+				TcpConnection.BufferSenderHandler bufferSenderHandler = connection.OnBufferSender;
 				if (bufferSenderHandler != null)
 				{
 					try
 					{
-						bufferSenderHandler(obj, ref obj.ReceiveBuffer, num);
+						bufferSenderHandler(connection, ref connection.ReceiveBuffer, received);
 					}
 					catch (Exception ex3)
 					{
-						Logger.LogExceptionDetails(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString264(), ex3);
+						Logger.LogExceptionDetails(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString264(), ex3);
 					}
 				}
 				// A zero-byte read means the peer closed; no new receive is posted and the link is
 				// closed below.
-				if (num > 0)
+				if (received > 0)
 				{
-					TcpConnection.ByteHandler byteHandler = obj.OnByteReceived;
-					TcpConnection.ByteSenderHandler byteSenderHandler = obj.OnByteSender;
-					TcpConnection.LineHandler lineHandler = obj.OnLineReceived;
-					TcpConnection.LineSenderHandler lineSenderHandler = obj.OnLineSender;
-					bool flag2 = byteHandler != null || byteSenderHandler != null;
-					bool flag3 = lineHandler != null || lineSenderHandler != null;
+					TcpConnection.ByteHandler byteHandler = connection.OnByteReceived;
+					TcpConnection.ByteSenderHandler byteSenderHandler = connection.OnByteSender;
+					TcpConnection.LineHandler lineHandler = connection.OnLineReceived;
+					TcpConnection.LineSenderHandler lineSenderHandler = connection.OnLineSender;
+					bool hasByteHandlers = byteHandler != null || byteSenderHandler != null;
+					bool hasLineHandlers = lineHandler != null || lineSenderHandler != null;
 					bool logEnabled = Logger.ErrorEnabled;
-					bool flag4 = flag2 | flag3;
-					if (flag4)
+					if (hasByteHandlers || hasLineHandlers)
 					{
-						for (int i = 0; i < num; i++)
+						for (int i = 0; i < received; i++)
 						{
-							byte b = obj.ReceiveBuffer[i];
+							byte b = connection.ReceiveBuffer[i];
 							if (byteHandler != null)
 							{
 								try
@@ -670,21 +637,21 @@ namespace Transport
 								}
 								catch (Exception ex4)
 								{
-									Logger.LogExceptionDetails(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString265(), ex4);
+									Logger.LogExceptionDetails(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString265(), ex4);
 								}
 							}
 							if (byteSenderHandler != null)
 							{
 								try
 								{
-									byteSenderHandler(obj, b);
+									byteSenderHandler(connection, b);
 								}
 								catch (Exception ex5)
 								{
-									Logger.LogExceptionDetails(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString266(), ex5);
+									Logger.LogExceptionDetails(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString266(), ex5);
 								}
 							}
-							if (!flag3)
+							if (!hasLineHandlers)
 							{
 								continue;
 							}
@@ -697,21 +664,11 @@ namespace Transport
 								{
 									continue;
 								}
-								object obj3 = obj.lineLock;
-								bool flag5 = false;
 								string text;
-								try
+								lock (connection.lineLock)
 								{
-									Monitor.Enter(obj3, ref flag5);
-									text = TcpServer.DecodeLine(obj.LineBuffer.ToString(), obj.TextEncoding);
-									obj.LineBuffer.Length = 0;
-								}
-								finally
-								{
-									if (flag5)
-									{
-										Monitor.Exit(obj3);
-									}
+									text = TcpServer.DecodeLine(connection.LineBuffer.ToString(), connection.TextEncoding);
+									connection.LineBuffer.Length = 0;
 								}
 								// Line handlers run outside lineLock, so a handler may call
 								// members that take it.
@@ -723,48 +680,38 @@ namespace Transport
 									}
 									catch (Exception ex6)
 									{
-										Logger.LogExceptionDetails(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString267(), ex6);
+										Logger.LogExceptionDetails(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString267(), ex6);
 									}
 								}
 								if (lineSenderHandler != null)
 								{
 									try
 									{
-										lineSenderHandler(obj, text);
+										lineSenderHandler(connection, text);
 									}
 									catch (Exception ex7)
 									{
-										Logger.LogExceptionDetails(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString268(), ex7);
+										Logger.LogExceptionDetails(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString268(), ex7);
 									}
 								}
 								if (logEnabled)
 								{
-									Logger.LogErrorWithColor(StringTable.LookupString233() + obj.LogPrefix + StringTable.LookupString269() + text, 200, 200, 0);
+									Logger.LogErrorWithColor(StringTable.LookupString233() + connection.LogPrefix + StringTable.LookupString269() + text, 200, 200, 0);
 								}
 							}
 							else
 							{
-								object obj3 = obj.lineLock;
-								bool flag5 = false;
-								try
+								lock (connection.lineLock)
 								{
-									Monitor.Enter(obj3, ref flag5);
-									obj.LineBuffer.Append((char)b);
-								}
-								finally
-								{
-									if (flag5)
-									{
-										Monitor.Exit(obj3);
-									}
+									connection.LineBuffer.Append((char)b);
 								}
 							}
 						}
 					}
 					try
 					{
-						obj.Socket.NoDelay = obj.NoDelay;
-						obj.Socket.BeginReceive(obj.ReceiveBuffer, 0, 65536, SocketFlags.None, ReceiveCallback, obj);
+						connection.Socket.NoDelay = connection.NoDelay;
+						connection.Socket.BeginReceive(connection.ReceiveBuffer, 0, 65536, SocketFlags.None, ReceiveCallback, connection);
 						return;
 					}
 					catch (ObjectDisposedException)
@@ -772,9 +719,9 @@ namespace Transport
 						return;
 					}
 				}
-				if (obj.IsConnected)
+				if (connection.IsConnected)
 				{
-					obj.CloseWithReason(StringTable.LookupString270());
+					connection.CloseWithReason(StringTable.LookupString270());
 				}
 			}
 			catch (SocketException ex9)
@@ -783,33 +730,33 @@ namespace Transport
 				int errorCode = (int)socketError;
 				if (socketError == SocketError.ConnectionReset || socketError == SocketError.ConnectionAborted)
 				{
-					Logger.LogMessage(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString208() + socketError + StringTable.LookupString209());
+					Logger.LogMessage(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString208() + socketError + StringTable.LookupString209());
 				}
 				else if (socketError == SocketError.OperationAborted)
 				{
-					Logger.LogMessage(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString210());
+					Logger.LogMessage(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString210());
 				}
 				else if (socketError == SocketError.Interrupted)
 				{
-					Logger.LogMessage(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString271());
+					Logger.LogMessage(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString271());
 				}
 				else
 				{
-					Logger.LogExceptionDetails(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString211() + errorCode + StringTable.LookupString212() + ex9.NativeErrorCode, ex9);
+					Logger.LogExceptionDetails(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString211() + errorCode + StringTable.LookupString212() + ex9.NativeErrorCode, ex9);
 				}
 				// Close only if still connected, so a link already closed elsewhere does not raise
 				// the closed callbacks twice.
-				if (obj.IsConnected)
+				if (connection.IsConnected)
 				{
-					obj.CloseWithReason(StringTable.LookupString272() + errorCode + StringTable.LookupString273());
+					connection.CloseWithReason(StringTable.LookupString272() + errorCode + StringTable.LookupString273());
 				}
 			}
 			catch (Exception ex10)
 			{
-				Logger.LogExceptionDetails(StringTable.LookupString240() + obj.LogPrefix + StringTable.LookupString214(), ex10);
-				if (obj.IsConnected)
+				Logger.LogExceptionDetails(StringTable.LookupString240() + connection.LogPrefix + StringTable.LookupString214(), ex10);
+				if (connection.IsConnected)
 				{
-					obj.CloseWithReason(StringTable.LookupString274());
+					connection.CloseWithReason(StringTable.LookupString274());
 				}
 			}
 		}
