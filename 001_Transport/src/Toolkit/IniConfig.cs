@@ -397,10 +397,10 @@ namespace Toolkit
   /// </summary>
   public string GetOrAdd(string key, string defaultValue)
   {
-   int num = this.IndexOfKey(key);
-   if (num > -1)
+   int index = this.IndexOfKey(key);
+   if (index > -1)
    {
-    return entries[num].Value;
+    return entries[index].Value;
    }
    if (CanAddKeys)
    {
@@ -424,10 +424,10 @@ namespace Toolkit
   /// </summary>
   public string GetOrAddInSection(string section, string key, string defaultValue)
   {
-   int num = this.IndexOfSectionKey(section, key);
-   if (num > -1)
+   int index = this.IndexOfSectionKey(section, key);
+   if (index > -1)
    {
-    return entries[num].Value;
+    return entries[index].Value;
    }
    if (CanAddKeys)
    {
@@ -446,10 +446,10 @@ namespace Toolkit
   }
   public bool GetOrAddBool(string key, bool defaultValue)
   {
-   int num = this.IndexOfKey(key);
-   if (num > -1)
+   int index = this.IndexOfKey(key);
+   if (index > -1)
    {
-    return ValueConverter.ParseFlexibleBool(entries[num].Value);
+    return ValueConverter.ParseFlexibleBool(entries[index].Value);
    }
    if (CanAddKeys)
    {
@@ -468,10 +468,10 @@ namespace Toolkit
   }
   public bool GetOrAddBoolInSection(string section, string key, bool defaultValue)
   {
-   int num = this.IndexOfSectionKey(section, key);
-   if (num > -1)
+   int index = this.IndexOfSectionKey(section, key);
+   if (index > -1)
    {
-    return ValueConverter.ParseFlexibleBool(entries[num].Value);
+    return ValueConverter.ParseFlexibleBool(entries[index].Value);
    }
    if (CanAddKeys)
    {
@@ -490,10 +490,10 @@ namespace Toolkit
   }
   public int GetOrAddInt(string key, int defaultValue)
   {
-   int num = this.IndexOfKey(key);
-   if (num > -1)
+   int index = this.IndexOfKey(key);
+   if (index > -1)
    {
-    return ValueConverter.ParseInt(entries[num].Value);
+    return ValueConverter.ParseInt(entries[index].Value);
    }
    if (CanAddKeys)
    {
@@ -512,10 +512,10 @@ namespace Toolkit
   }
   public int GetOrAddIntInSection(string section, string key, int defaultValue)
   {
-   int num = this.IndexOfSectionKey(section, key);
-   if (num > -1)
+   int index = this.IndexOfSectionKey(section, key);
+   if (index > -1)
    {
-    return ValueConverter.ParseInt(entries[num].Value);
+    return ValueConverter.ParseInt(entries[index].Value);
    }
    if (CanAddKeys)
    {
@@ -534,10 +534,10 @@ namespace Toolkit
   }
   public double GetOrAddDouble(string key, double defaultValue)
   {
-   int num = this.IndexOfKey(key);
-   if (num > -1)
+   int index = this.IndexOfKey(key);
+   if (index > -1)
    {
-    return ValueConverter.ParseDouble(entries[num].Value);
+    return ValueConverter.ParseDouble(entries[index].Value);
    }
    if (CanAddKeys)
    {
@@ -556,10 +556,10 @@ namespace Toolkit
   }
   public double GetOrAddDoubleInSection(string section, string key, double defaultValue)
   {
-   int num = this.IndexOfSectionKey(section, key);
-   if (num > -1)
+   int index = this.IndexOfSectionKey(section, key);
+   if (index > -1)
    {
-    return ValueConverter.ParseDouble(entries[num].Value);
+    return ValueConverter.ParseDouble(entries[index].Value);
    }
    if (CanAddKeys)
    {
@@ -611,10 +611,10 @@ namespace Toolkit
   /// </summary>
   public void SetValue(string key, string value)
   {
-   int num = this.IndexOfKey(key);
-   if (num > -1)
+   int index = this.IndexOfKey(key);
+   if (index > -1)
    {
-    entries[num].Value = value;
+    entries[index].Value = value;
     return;
    }
    if (CanAddKeys)
@@ -633,10 +633,10 @@ namespace Toolkit
   }
   public void SetValueInSection(string section, string key, string value)
   {
-   int num = this.IndexOfSectionKey(section, key);
-   if (num > -1)
+   int index = this.IndexOfSectionKey(section, key);
+   if (index > -1)
    {
-    entries[num].Value = value;
+    entries[index].Value = value;
     return;
    }
    if (CanAddKeys)
@@ -655,10 +655,10 @@ namespace Toolkit
   }
   public void SetInt(string key, int value)
   {
-   int num = this.IndexOfKey(key);
-   if (num > -1)
+   int index = this.IndexOfKey(key);
+   if (index > -1)
    {
-    entries[num].Value = Convert.ToString(value);
+    entries[index].Value = Convert.ToString(value);
     return;
    }
    if (CanAddKeys)
@@ -677,10 +677,10 @@ namespace Toolkit
   }
   public void SetIntInSection(string section, string key, int value)
   {
-   int num = this.IndexOfSectionKey(section, key);
-   if (num > -1)
+   int index = this.IndexOfSectionKey(section, key);
+   if (index > -1)
    {
-    entries[num].Value = Convert.ToString(value);
+    entries[index].Value = Convert.ToString(value);
     return;
    }
    if (CanAddKeys)
@@ -699,10 +699,10 @@ namespace Toolkit
   }
   public void SetBool(string key, bool value)
   {
-   int num = this.IndexOfKey(key);
-   if (num > -1)
+   int index = this.IndexOfKey(key);
+   if (index > -1)
    {
-    entries[num].Value = Convert.ToString(value);
+    entries[index].Value = Convert.ToString(value);
     return;
    }
    if (CanAddKeys)
@@ -721,10 +721,10 @@ namespace Toolkit
   }
   public void SetBoolInSection(string section, string key, bool value)
   {
-   int num = this.IndexOfSectionKey(section, key);
-   if (num > -1)
+   int index = this.IndexOfSectionKey(section, key);
+   if (index > -1)
    {
-    entries[num].Value = Convert.ToString(value);
+    entries[index].Value = Convert.ToString(value);
     return;
    }
    if (CanAddKeys)
@@ -743,10 +743,10 @@ namespace Toolkit
   }
   public void SetDouble(string key, double value)
   {
-   int num = this.IndexOfKey(key);
-   if (num > -1)
+   int index = this.IndexOfKey(key);
+   if (index > -1)
    {
-    entries[num].Value = ValueConverter.DoubleToStringDot(value);
+    entries[index].Value = ValueConverter.DoubleToStringDot(value);
     return;
    }
    if (CanAddKeys)
@@ -765,10 +765,10 @@ namespace Toolkit
   }
   public void SetDoubleInSection(string section, string key, double value)
   {
-   int num = this.IndexOfSectionKey(section, key);
-   if (num > -1)
+   int index = this.IndexOfSectionKey(section, key);
+   if (index > -1)
    {
-    entries[num].Value = ValueConverter.DoubleToStringDot(value);
+    entries[index].Value = ValueConverter.DoubleToStringDot(value);
     return;
    }
    if (CanAddKeys)
@@ -792,7 +792,7 @@ namespace Toolkit
   /// </summary>
   public void SaveAs(string path)
   {
-   string text = StringTable.LookupString2();
+   string lastSection = StringTable.LookupString2();
    StreamWriter streamWriter = new StreamWriter(path);
    int i = 0;
    while (i < entries.Count)
@@ -807,25 +807,25 @@ namespace Toolkit
      break;
     case 2:
     {
-     string text2 = entries[i].Section;
-     if (text2 != text)
+     string section = entries[i].Section;
+     if (section != lastSection)
      {
-      streamWriter.WriteLine(StringTable.LookupString233() + text2 + StringTable.LookupString273());
-      text = text2;
+      streamWriter.WriteLine(StringTable.LookupString233() + section + StringTable.LookupString273());
+      lastSection = section;
      }
-     string text3 = StringTable.LookupString2();
-     if (text2.Length > 0)
+     string indent = StringTable.LookupString2();
+     if (section.Length > 0)
      {
-      text3 = StringTable.GetString572();
+      indent = StringTable.GetString572();
      }
-     string text4 = entries[i].Comment;
-     if (text4.Length > 0)
+     string comment = entries[i].Comment;
+     if (comment.Length > 0)
      {
       // Comment already holds its leading comment character from Load; only a separator is put in
       // front.
-      text4 = StringTable.LookupString43() + text4;
+      comment = StringTable.LookupString43() + comment;
      }
-     streamWriter.WriteLine(text3 + entries[i].Key + StringTable.GetCachedString878() + Escape(entries[i].Value) + text4);
+     streamWriter.WriteLine(indent + entries[i].Key + StringTable.GetCachedString878() + Escape(entries[i].Value) + comment);
      break;
     }
     }
@@ -975,7 +975,7 @@ namespace Toolkit
   /// </summary>
   public void PrintAll()
   {
-   string text = StringTable.LookupString2();
+   string lastSection = StringTable.LookupString2();
    int i = 0;
    while (i < entries.Count)
    {
@@ -989,23 +989,23 @@ namespace Toolkit
      break;
     case 2:
     {
-     string text2 = entries[i].Section;
-     if (text2 != text)
+     string section = entries[i].Section;
+     if (section != lastSection)
      {
-      Console.WriteLine(StringTable.LookupString233() + text2 + StringTable.LookupString273());
-      text = text2;
+      Console.WriteLine(StringTable.LookupString233() + section + StringTable.LookupString273());
+      lastSection = section;
      }
-     string text3 = StringTable.LookupString2();
-     if (text2.Length > 0)
+     string indent = StringTable.LookupString2();
+     if (section.Length > 0)
      {
-      text3 = StringTable.GetString572();
+      indent = StringTable.GetString572();
      }
-     string text4 = entries[i].Comment;
-     if (text4.Length > 0)
+     string comment = entries[i].Comment;
+     if (comment.Length > 0)
      {
-      text4 = StringTable.LookupString43() + text4;
+      comment = StringTable.LookupString43() + comment;
      }
-     Console.WriteLine(text3 + entries[i].Key + StringTable.GetCachedString878() + entries[i].Value + text4);
+     Console.WriteLine(indent + entries[i].Key + StringTable.GetCachedString878() + entries[i].Value + comment);
      break;
     }
     }
