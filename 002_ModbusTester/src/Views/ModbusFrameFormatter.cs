@@ -113,14 +113,14 @@ public static class ModbusFrameFormatter
         if (pdu.Length == 0)
             return LanguageSettings.Localize(StringCache.bbq(), StringCache.bbr());
 
-        var num = pdu[0];
+        var functionCode = pdu[0];
         // A set top bit marks an error reply; the low seven bits are the original function code
         // and the next byte, if present, is the error code.
-        if ((num & 0x80) != 0)
-            return StringCache.bbs() + (num & 0x7F).ToString(StringCache.CachedText117()) + LanguageSettings.Localize(StringCache.bbt(), StringCache.bbu()) + (pdu.Length > 1 ? pdu[1].ToString(StringCache.CachedText213()) + StringCache.asn() + GetExceptionName(pdu[1]) : StringCache.CachedText0());
+        if ((functionCode & 0x80) != 0)
+            return StringCache.bbs() + (functionCode & 0x7F).ToString(StringCache.CachedText117()) + LanguageSettings.Localize(StringCache.bbt(), StringCache.bbu()) + (pdu.Length > 1 ? pdu[1].ToString(StringCache.CachedText213()) + StringCache.asn() + GetExceptionName(pdu[1]) : StringCache.CachedText0());
 
-        var text = StringCache.bbs() + num.ToString(StringCache.CachedText117()) + StringCache.asn() + GetFunctionName(num);
-        switch (num)
+        var text = StringCache.bbs() + functionCode.ToString(StringCache.CachedText117()) + StringCache.asn() + GetFunctionName(functionCode);
+        switch (functionCode)
         {
             case 1:
             case 2:
@@ -138,16 +138,16 @@ public static class ModbusFrameFormatter
                 {
                     var address = ReadWord(pdu, 1);
                     var value = ReadWord(pdu, 3);
-                    string text7;
+                    string valueText;
                     // For a single coil 65280 (0xFF00) and 0 are the two named states; any other
                     // value is printed as a raw number.
                     if (value == 65280)
-                        text7 = StringCache.bce();
+                        valueText = StringCache.bce();
                     else if (value == 0)
-                        text7 = StringCache.bcd();
+                        valueText = StringCache.bcd();
                     else
-                        text7 = LanguageSettings.Localize(StringCache.bca(), StringCache.bcb()) + value.ToString(StringCache.bcc());
-                    return text + LanguageSettings.Localize(StringCache.bbx(), StringCache.bby()) + address + StringCache.CachedText235() + text7;
+                        valueText = LanguageSettings.Localize(StringCache.bca(), StringCache.bcb()) + value.ToString(StringCache.bcc());
+                    return text + LanguageSettings.Localize(StringCache.bbx(), StringCache.bby()) + address + StringCache.CachedText235() + valueText;
                 }
             case 6:
                 {

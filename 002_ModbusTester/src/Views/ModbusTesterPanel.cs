@@ -649,9 +649,9 @@ public sealed class ModbusTesterPanel : UserControl
   private bool HasRecentChanges()
   {
     long ticks = System.Diagnostics.Stopwatch.GetTimestamp() * 1000 / System.Diagnostics.Stopwatch.Frequency;
-    foreach (long num2 in this.lastChanged.Values)
+    foreach (long changedAt in this.lastChanged.Values)
     {
-      if (ticks - num2 < 2200L)
+      if (ticks - changedAt < 2200L)
       {
         return true;
       }
@@ -936,16 +936,16 @@ public sealed class ModbusTesterPanel : UserControl
     this.grid.RefreshCells();
   }
 
-  /// <summary>행의 마지막 변경 시각을 돌려준다. 기록이 없으면 null.</summary>
+  /// <summary>주소의 마지막 변경 시각을 돌려준다. 기록이 없으면 null.</summary>
   private long? OnReadLastUpdated(
-    int index)
+    int address)
   {
-    long num;
+    long changedAt;
     return !this.lastChanged.TryGetValue(
-      (this.grid.Area, index),
-      out num)
+      (this.grid.Area, address),
+      out changedAt)
       ? default(long?)
-      : new long?(num);
+      : new long?(changedAt);
   }
 
   /// <summary>0.25초마다 표와 상태 라벨을 갱신한다.</summary>
