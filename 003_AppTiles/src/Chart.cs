@@ -826,12 +826,12 @@ namespace App.Tiles
             y1Label = y1;
             y2Label = y2;
         }
-        public void SetSeriesVisible(int serial, bool flag)
+        public void SetSeriesVisible(int serial, bool visible)
         {
             // 1-based, and pads the list the same way as AddPoint.
             while (seriesList.Count < serial)
                 seriesList.Add(new Series());
-            seriesList[serial - 1].isVisible = flag;
+            seriesList[serial - 1].isVisible = visible;
         }
 
         public string SetSeriesColor(int serial, string color)
@@ -1250,27 +1250,27 @@ namespace App.Tiles
                 #endregion
 
                 #region draw grid for Value
-                bool flag1 = false, flag2 = false, flag3 = false, flag4 = false;
+                bool fiftyGrid = false, tenGrid = false, unitGrid = false, tenthGrid = false;
                 // The value range picks two grid densities at once. Under 3 it uses 0.1 and 1,
                 // under 30 it uses 1 and 10, under 100 it uses 10 and 50, and otherwise only 50.
                 if (viewMaxValue - viewMinValue < 3)
                 {
-                    flag4 = true; flag3 = true;
+                    tenthGrid = true; unitGrid = true;
                 }
                 else if (viewMaxValue - viewMinValue < 30)
                 {
-                    flag3 = true; flag2 = true;
+                    unitGrid = true; tenGrid = true;
                 }
                 else if (viewMaxValue - viewMinValue < 100)
                 {
-                    flag1 = true; flag2 = true;
+                    fiftyGrid = true; tenGrid = true;
                 }
                 else
                 {
-                    flag1 = true;
+                    fiftyGrid = true;
                 }
 
-                if (flag4)
+                if (tenthGrid)
                 {
                     // Integer division truncates toward zero, so a view of 2.37 to 4.9 gives
                     // istart 1 and iend 5, which is 40 tenth-lines from 1.0 to 5.0. Lines outside
@@ -1297,7 +1297,7 @@ namespace App.Tiles
                         canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                     }
                 }
-                if (flag3)
+                if (unitGrid)
                 {
                     // Integer lines start at the first whole number strictly above viewMinValue,
                     // so a minimum of 2.0 puts the first line at 3.
@@ -1317,7 +1317,7 @@ namespace App.Tiles
                         canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                     }
                 }
-                if (flag2)
+                if (tenGrid)
                 {
                     int istart = 10 * (int)System.Math.Floor(viewMinValue / 10.0) + 10;
                     int iend = 10 * (int)System.Math.Floor(viewMaxValue / 10.0);
@@ -1335,7 +1335,7 @@ namespace App.Tiles
                         canvas.Clip = new Region(new System.Drawing.Rectangle(plotLeft, plotTop, plotRight - plotLeft, plotBottom - plotTop));
                     }
                 }
-                if (flag1)
+                if (fiftyGrid)
                 {
                     int istart = 50 * (int)System.Math.Floor(viewMinValue / 50.0) + 50;
                     int iend = 50 * (int)System.Math.Floor(viewMaxValue / 50.0);

@@ -60,13 +60,13 @@ namespace App.Tiles
         /// </summary>
         public bool Contains(Point2D point)
         {
-            bool flag = false;
-            bool flag2 = false;
+            bool withinX = false;
+            bool withinY = false;
             if (this.Start.X <= this.End.X)
             {
                 if (point.X >= this.Start.X && point.X <= this.End.X)
                 {
-                    flag = true;
+                    withinX = true;
                 }
                 else
                 {
@@ -75,7 +75,7 @@ namespace App.Tiles
             }
             else if (point.X >= this.End.X && point.X <= this.Start.X)
             {
-                flag = true;
+                withinX = true;
             }
             else
             {
@@ -85,7 +85,7 @@ namespace App.Tiles
             {
                 if (point.Y >= this.Start.Y && point.Y <= this.End.Y)
                 {
-                    flag2 = true;
+                    withinY = true;
                 }
                 else
                 {
@@ -94,14 +94,14 @@ namespace App.Tiles
             }
             else if (point.Y >= this.End.Y && point.Y <= this.Start.Y)
             {
-                flag2 = true;
+                withinY = true;
             }
             else
             {
                 return false;
             }
             bool result;
-            if (flag && flag2)
+            if (withinX && withinY)
             {
                 result = true;
             }
