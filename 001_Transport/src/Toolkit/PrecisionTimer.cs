@@ -10,7 +10,7 @@ namespace Toolkit
 		/// <summary>
 		/// With a Frequency of 10,000,000, each tick is 0.1 µs.
 		/// </summary>
-		private readonly double towMicroSecPerTick = 1e6 / (double)Stopwatch.Frequency;
+		private readonly double microsPerTick = 1e6 / (double)Stopwatch.Frequency;
 
 		public HighResStopwatch()
 		{
@@ -22,7 +22,7 @@ namespace Toolkit
 
 		public long ElapsedMicros()
 		{
-			return (long)((double)base.ElapsedTicks * towMicroSecPerTick);
+			return (long)((double)base.ElapsedTicks * microsPerTick);
 		}
 	}
 
@@ -39,9 +39,9 @@ namespace Toolkit
 			return sequence;
 		}
 
-		private void SetSequence(int nOver)
+		private void SetSequence(int value)
 		{
-			sequence = nOver;
+			sequence = value;
 		}
 
 		public long Ticks()
@@ -49,9 +49,9 @@ namespace Toolkit
 			return ticks;
 		}
 
-		private void SetTicks(long lOver)
+		private void SetTicks(long value)
 		{
-			ticks = lOver;
+			ticks = value;
 		}
 
 		public long Lateness()
@@ -59,9 +59,9 @@ namespace Toolkit
 			return lateness;
 		}
 
-		private void SetLateness(long lSum)
+		private void SetLateness(long value)
 		{
-			lateness = lSum;
+			lateness = value;
 		}
 
 		public long Interval()
@@ -69,17 +69,17 @@ namespace Toolkit
 			return interval;
 		}
 
-		private void SetInterval(long lHigh)
+		private void SetInterval(long value)
 		{
-			interval = lHigh;
+			interval = value;
 		}
 
-		public TimerEventArgs(int nOver, long l, long lSum, long lHigh)
+		public TimerEventArgs(int sequence, long ticks, long lateness, long interval)
 		{
-			SetSequence(nOver);
-			SetTicks(l);
-			SetLateness(lSum);
-			SetInterval(lHigh);
+			SetSequence(sequence);
+			SetTicks(ticks);
+			SetLateness(lateness);
+			SetInterval(interval);
 		}
 	}
 
