@@ -35,25 +35,25 @@ namespace App.Tiles
         /// <summary>
         /// преобразование метров по оси Y в градусы широты
         /// </summary>
-        /// <param name="long_рад">координата Y в метрах</param>
+        /// <param name="y">координата Y в метрах</param>
         /// <returns>широта в градусах</returns>
-        public static double InverseMercatorY(double long_рад)
+        public static double InverseMercatorY(double y)
         {
             // This is the inverse of MercatorY: 0 m gives 0°, and π·R ≈ 20037508.34 m gives about
             // 85.05°.
-            return (2 * Math.Atan(Math.Exp(long_рад / R)) - Math.PI / 2) * 180d / Math.PI;
+            return (2 * Math.Atan(Math.Exp(y / R)) - Math.PI / 2) * 180d / Math.PI;
         }
 
         /// <summary>
         /// Преобразование градусов по широте в метры
         /// </summary>
-        /// <param name="lat_рад">широта в градусах</param>
+        /// <param name="latitude">широта в градусах</param>
         /// <returns>широта в метрах</returns>
-        public static double MercatorY(double lat_рад)
+        public static double MercatorY(double latitude)
         {
             // This computes ln(tan(π/4 + lat/2))·R. The equator maps to 0, and ±90° maps to an
             // infinite value.
-            return Math.Log(Math.Tan((((lat_рад + 90) / 360d) * Math.PI))) * R;
+            return Math.Log(Math.Tan((((latitude + 90) / 360d) * Math.PI))) * R;
         }
 
         #endregion
