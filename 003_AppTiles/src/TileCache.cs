@@ -63,13 +63,15 @@ namespace App.Tiles
       }
 
       /// <summary>
-      /// Returns the cached image for path, or else loads it from disk, scales it and caches it.
-      /// Returns null when neither the cache nor the disk has it. Nothing is cached then, so a
-      /// later call tries the disk again.
+      /// Returns the cached image for path and scale, or else loads it from disk, scales it and
+      /// caches it. Returns null when neither the cache nor the disk has it. Nothing is cached
+      /// then, so a later call tries the disk again.
       /// </summary>
       public static Image LoadImage(String path, float scale)
       {
-         Image result = (Image)imageCache[path];
+         // A scaled copy is kept apart from the image itself, which stays under the plain path.
+         String key = scale == 1 ? path : path + "|" + scale;
+         Image result = (Image)imageCache[key];
          if (result == null)
          {
             if (File.Exists(path))
@@ -92,7 +94,7 @@ namespace App.Tiles
                   result = new Bitmap(result, new Size(width, height));
                }
 
-               imageCache.Add(path, result);
+               imageCache.Add(key, result);
                Logger.Write(Strings.GetString48() + path + Strings.GetString49() + result.PixelFormat + Strings.GetString50() + result.Size);
             }
          }

@@ -23,6 +23,10 @@ namespace Tests.AppTiles
             try
             {
                 TileCache.SaveAsPng(bitmap, path);
+                // A scaled copy neither stands for the image nor is saved over its file.
+                Assert.Equal(new Size(2, 1), TileCache.LoadImage(path, 0.5f).Size);
+                TileCache.SavePngFromCache(path);
+                using (Image onDisk = Image.FromFile(path)) Assert.Equal(new Size(4, 3), onDisk.Size);
                 Image loaded = TileCache.LoadImage(path, 1);
                 Assert.Same(loaded, TileCache.LoadImage(path, 1));
                 Assert.Equal(new byte[] { 10, 20, 30 }, TileCache.GetPixelBytes((Bitmap)loaded, 2, 1));
