@@ -399,14 +399,14 @@ namespace App.Tiles
         public static int ZoomForBounds(double latitude1, double longitude1, double latitude2, double longitude2, int width, int height, int mapType)
         {
 
-            // Example: a span of 0.01 degrees over 100 px gives 0.0001 degrees per pixel and
-            // log2(3 600 000) ≈ 21.8. Equal coordinates give infinity here, which the cap below
-            // turns into maxZoom.
+            // The world is 256 pixels wide at zoom 0. Example: a span of 0.01 degrees over 100 px
+            // gives 0.0001 degrees per pixel and log2(3 600 000 / 256) ≈ 13.8. Equal coordinates
+            // give infinity here, which the cap below turns into maxZoom.
             double longitudePerPixel = (longitude2 - longitude1) / width;
-            double zoomX = Math.Log(360.0 / Math.Abs(longitudePerPixel), 2);
+            double zoomX = Math.Log(360.0 / 256.0 / Math.Abs(longitudePerPixel), 2);
 
             double latitudePerPixel = (latitude2 - latitude1) / height;
-            double zoomY = Math.Log(360.0 / Math.Abs(latitudePerPixel), 2);
+            double zoomY = Math.Log(360.0 / 256.0 / Math.Abs(latitudePerPixel), 2);
 
             // Type 0 and any unknown type are capped at 19, and types 1 to 5 at 22.
             int maxZoom = 19;

@@ -82,6 +82,13 @@ namespace Tests.AppTiles
         }
 
         [Fact]
+        public void ZoomForBoundsFitsTheSpanIntoTheImage()
+        {
+            // At zoom 8 a 256-pixel tile spans 1.4 degrees, at zoom 9 only 0.7.
+            Assert.Equal(8, TileMap2.ZoomForBounds(0, 10, 1, 11, 256, 256));
+        }
+
+        [Fact]
         public void BuildMapStitchesTheTilesOfABox()
         {
             var tileMap = new TileMap();
