@@ -26,6 +26,10 @@ namespace Tests.Toolkit
             Assert.InRange(TimerRegistry.GetMilliseconds(name), 295, 5000);
             TimerRegistry.StopTimer(name);
             Assert.False(TimerRegistry.IsRunning(name));
+            // A stopped timer keeps the time it had at the stop.
+            int atStop = TimerRegistry.GetMilliseconds(name);
+            Thread.Sleep(50);
+            Assert.Equal(atStop, TimerRegistry.GetMilliseconds(name));
         }
     }
 }

@@ -332,8 +332,10 @@ namespace Toolkit
 			/// <returns></returns>
 			public int GetElapsedMilliseconds()
 			{
+				// A stopped timer counts up to its stop time.
+				long endTicks = State == 1 ? DateTime.UtcNow.Ticks : StoppedTicks;
 				// ミリ秒単位に変換して出力
-				return (int)((DateTime.UtcNow.Ticks - StartTicks) / 10000L);
+				return (int)((endTicks - StartTicks) / 10000L);
 			}
 
 			/// <summary>
