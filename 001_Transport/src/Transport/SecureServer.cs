@@ -102,8 +102,9 @@ public sealed class SecureServer : IAsyncDisposable
     public void Start()
     {
         // A call while the accept loop is still running is ignored, so no second listener binds
-        // the same port. After a stop the loop has ended, and Start opens a fresh listener.
-        if (_acceptTask is { IsCompleted: false })
+        // the same port. After a stop, even one the loop has not yet seen, Start opens a fresh
+        // listener.
+        if (_acceptTask is { IsCompleted: false } && !_token.IsCancellationRequested)
             return;
         
         // A cancelled token source cannot be reset, so each start gets a new one.
@@ -163,19 +164,20 @@ public sealed class SecureServer : IAsyncDisposable
 
     private async Task AcceptLoopAsync()
     {
-        // A local copy, so this loop keeps using the listener it was started with.
+        // Local copies, so this loop keeps using the listener and token it was started with.
         var listener = _listener;
+        var token = _token;
         if (listener == null)
             return;
 
         try
         {
-            while (!_token.IsCancellationRequested)
+            while (!token.IsCancellationRequested)
             {
                 TcpClient client;
                 try
                 {
-                    client = await listener.AcceptTcpClientAsync().WaitAsync(_token);
+                    client = await listener.AcceptTcpClientAsync().WaitAsync(token);
                 }
                 catch (OperationCanceledException)
                 {

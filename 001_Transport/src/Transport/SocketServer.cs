@@ -72,9 +72,9 @@ namespace Transport {
             if (autoStart) Start();
         }
         public void Start() {
-            // Start does nothing while the accept loop is still running. After it completes, Start
-            // builds a new token source and listener.
-            if (_acceptTask != null && !_acceptTask.IsCompleted) return;
+            // Start does nothing while the accept loop is still running. After a stop, even one the
+            // loop has not yet seen, Start builds a new token source and listener.
+            if (_acceptTask != null && !_acceptTask.IsCompleted && !_token.IsCancellationRequested) return;
             _cts = new CancellationTokenSource();
             _token = _cts.Token;
             _listener = CreateListener(GetListenPort());
@@ -103,14 +103,15 @@ namespace Transport {
         }
         private async Task AcceptLoopAsync() {
             try {
-                // Local copy, so a later Start that replaces _listener does not change the
-                // listener this loop accepts from.
+                // Local copies, so a later Start that replaces _listener and _token does not change
+                // the listener and token this loop uses.
                 TcpListener listener = _listener;
+                CancellationToken token = _token;
                 if (listener == null) return;
-                while (!_token.IsCancellationRequested) {
+                while (!token.IsCancellationRequested) {
                     TcpClient client;
                     try {
-                        client = await listener.AcceptTcpClientAsync().WaitAsync(_token);
+                        client = await listener.AcceptTcpClientAsync().WaitAsync(token);
                     }
                     catch (OperationCanceledException) { break; }
                     catch (Exception ex) {
